@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace Dorrefen
+{
+    /// <summary>
+    /// Buttons for the guild screen's tabs.
+    /// </summary>
+    public class GuildSubMenuViewBindings : MonoBehaviour
+    {
+        public UIButton buttonMyGuild;
+        public UIButton buttonGuildList;
+        public UIButton buttonRaid;
+    }
+}

@@ -1,0 +1,23 @@
+namespace Dorrefen
+{
+    /// <summary>
+    /// Chat event for a user leaving a local room; args wrap the user.
+    /// </summary>
+    public class LocalRoomUserLeftVo
+    {
+        public LocalRoomUserLeftVo()
+        { }
+
+        public string name { get; set; }
+
+        public InnerDataClass[] args { get; set; }
+
+        public class InnerDataClass
+        {
+            public InnerDataClass()
+            { }
+
+            public ChatUserVo user { get; set; }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+
+namespace Dorrefen
+{
+	public class MovieTexture : Texture
+	{
+		public bool loop;
+		
+		public void Play () {}
+	}
+}
