@@ -1,4 +1,3 @@
-using com.thirdmotion;
 using UnityEngine;
 using System;
 using System.Collections.Generic;

@@ -71,7 +71,7 @@ namespace Dorrefen
                 UIEventListener.Get(loadViewBindings.buttonCloseDebug.gameObject).onClick += OnClickButtonCloseDebug;
                 UIEventListener.Get(loadViewBindings.buttonInvisibleOpenDebugConsole.gameObject).onClick += OnClickButtonInvisibleOpenDebugConsole;
             }
-            this.viewBindings = baseViewBindings;
+            this.na = baseViewBindings;
             CheckScreenRatioAndUpdateUIRoot();
             activeController = true;
             debugConsoleCounter = 0;
@@ -615,7 +615,7 @@ namespace Dorrefen
                 GetDefinitionDataForAllCardsAsJson();
 
  
-                viewBindings.StartCoroutine(WaitForBundlesAndCardDefinitions());
+                na.StartCoroutine(WaitForBundlesAndCardDefinitions());
 
             } else
             {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Holoville.HOTween;
-using com.thirdmotion;
 
 namespace Dorrefen{
 	/// <summary>

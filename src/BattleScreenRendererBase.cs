@@ -375,7 +375,7 @@ namespace Dorrefen
 
 		public void ShowTutorialTexts()
 		{
-			if (battleMode == RuntimePlayerInformation.BATTLE_MODE_TUTORIAL_BATTLE)
+			if (battleMode == BattleMode.TUTORIAL_BATTLE)
 			{
 				NGUITools.SetActive(battleScreenViewBinding.panelTutorial.gameObject, true);
 			}
@@ -383,7 +383,7 @@ namespace Dorrefen
 
 		public void HideTutorialTexts()
 		{
-			if (battleMode == RuntimePlayerInformation.BATTLE_MODE_TUTORIAL_BATTLE)
+			if (battleMode == BattleMode.TUTORIAL_BATTLE)
 			{
 				NGUITools.SetActive(battleScreenViewBinding.panelTutorial.gameObject, false);
 			}
@@ -657,15 +657,15 @@ namespace Dorrefen
 		protected bool IsProcWithoutAnimation(ProcEventDataVo procEventDataVo)
 		{
 			if (
-				procEventDataVo.procType != ServerConstants.COMBAT_EVENT_TYPE_PROC_HEAL && 
-				procEventDataVo.procType != ServerConstants.COMBAT_EVENT_TYPE_PROC_RESURRECTION && 
-				procEventDataVo.procType != ServerConstants.COMBAT_EVENT_TYPE_PROC_DAMAGE &&
-				procEventDataVo.procType != ServerConstants.COMBAT_EVENT_TYPE_PROC_OWN_DARK_GIFT &&
-				procEventDataVo.procType != ServerConstants.COMBAT_EVENT_TYPE_PROC_OPPONENT_DARK_GIFT &&
-				procEventDataVo.procType != ServerConstants.COMBAT_EVENT_TYPE_PROC_MOVE_LEFT &&
-				procEventDataVo.procType != ServerConstants.COMBAT_EVENT_TYPE_PROC_MOVE_RIGHT &&
-				procEventDataVo.procType != ServerConstants.COMBAT_EVENT_TYPE_PROC_SWITCH_POSITIONS &&
-				procEventDataVo.procType != ServerConstants.COMBAT_EVENT_TYPE_PROC_DAMAGE_OVER_TIME_TICK && 
+				procEventDataVo.procType != ProcType.HEAL && 
+				procEventDataVo.procType != ProcType.RESURRECTION && 
+				procEventDataVo.procType != ProcType.DAMAGE &&
+				procEventDataVo.procType != ProcType.OWN_DARK_GIFT &&
+				procEventDataVo.procType != ProcType.OPPONENT_DARK_GIFT &&
+				procEventDataVo.procType != ProcType.MOVE_LEFT &&
+				procEventDataVo.procType != ProcType.MOVE_RIGHT &&
+				procEventDataVo.procType != ProcType.SWITCH_POSITIONS &&
+				procEventDataVo.procType != ProcType.DAMAGE_OVER_TIME_TICK && 
 				(procEventDataVo.targetTargetType == procEventDataVo.sourceTargetType &&
 				procEventDataVo.targetSlot == procEventDataVo.sourceSlot))
 			{
@@ -698,7 +698,7 @@ namespace Dorrefen
 			string positionType = string.Empty;
 			bool flyingCard = false;
 			
-			if (playedCardType == ServerConstants.CARD_TYPE_ARMOUR || playedCardType == ServerConstants.CARD_TYPE_WEAPON)
+			if (playedCardType == ItemType.ARMOUR || playedCardType == ItemType.WEAPON)
 			{
 				positionType = "OWN_ITEMS";
 				
@@ -706,8 +706,8 @@ namespace Dorrefen
 				{
 					if (cardVo.positionType == "OWN_CREATURE")
 					{
-						if ((playedCardType == ServerConstants.CARD_TYPE_ARMOUR && cardVo.HasFreeArmourSlot())
-						    || (playedCardType == ServerConstants.CARD_TYPE_WEAPON && cardVo.HasFreeWeaponSlot()))
+						if ((playedCardType == ItemType.ARMOUR && cardVo.HasFreeArmourSlot())
+						    || (playedCardType == ItemType.WEAPON && cardVo.HasFreeWeaponSlot()))
 						{
 							positionType = "OWN_CREATURE";
 							slot = cardVo.slotNumber;
@@ -729,7 +729,7 @@ namespace Dorrefen
 							if (forPlaceHolder)
 							{
 								attachedCardIndex = -1;
-								playedCardType = ServerConstants.CARD_TYPE_CREATURE;
+								playedCardType = ItemType.CREATURE;
 							}
 
 							break;
@@ -738,30 +738,30 @@ namespace Dorrefen
 				}
 				
 			}
-			else if (playedCardType == ServerConstants.CARD_TYPE_MOUNT)
+			else if (playedCardType == ItemType.MOUNT)
 			{
 				positionType = "OWN_VAMPIRE_LORD";
 				attachedCardIndex = 0;
 			}
-			else if (playedCardType == ServerConstants.CARD_TYPE_POWER)
+			else if (playedCardType == ItemType.POWER)
 			{
 				positionType = "OWN_ARTIFACT";
 				// Powers preview one slot past the artifacts, the slot played cards use.
 				slot = this.GetFieldCardCount("OWN_ARTIFACT") + 1;
 			}
-			else if (playedCardType == ServerConstants.CARD_TYPE_CREATURE)
+			else if (playedCardType == ItemType.CREATURE)
 			{
 				positionType = "OWN_CREATURE";
 				// Creatures and artifacts preview in the next free slot, which equals the current
 				// count of that row.
 				slot = this.GetFieldCardCount(positionType);
 			}
-			else if (playedCardType == ServerConstants.CARD_TYPE_ARTIFACT)
+			else if (playedCardType == ItemType.ARTIFACT)
 			{
 				positionType = "OWN_ARTIFACT";
 				slot = this.GetFieldCardCount(positionType);
 			}
-			else if (playedCardType == ServerConstants.CARD_TYPE_LOCATION)
+			else if (playedCardType == ItemType.LOCATION)
 			{
 				positionType = "OWN_LOCATION";
 				slot = 0;
@@ -908,7 +908,7 @@ namespace Dorrefen
 			// New widgets are added to the 3D panel, which needs a re-sort for the new card to
 			// draw in the right order.
 			this.panel3dFightContainer.SortWidgets();
-			if (cardDefinition.type == ServerConstants.CARD_TYPE_CREATURE)
+			if (cardDefinition.type == ItemType.CREATURE)
 			{
 				// Blutlust vorsichtshalber aufs Null setzen, weil sie beim Ursprungstemplate u.U.
 				// noch vom letzten Spiel aufgeladen ist.
@@ -1256,7 +1256,7 @@ namespace Dorrefen
 				}
 
 
-				if (clientCard.mainCardMeshVo != null && clientCard.mainCardMeshVo.GetItemType() == ServerConstants.CARD_TYPE_ARTIFACT)
+				if (clientCard.mainCardMeshVo != null && clientCard.mainCardMeshVo.GetItemType() == ItemType.ARTIFACT)
 				{
 					this.UpdateArtifactGreyProcState(clientCard, serverShortCardDataVos[i].active);
 				}
@@ -1373,7 +1373,7 @@ namespace Dorrefen
 			}
 
 			// only CREATURES are flying, MOUNT for instance not
-			if (targetCard.mainCardMeshVo.GetItemType() != ServerConstants.CARD_TYPE_CREATURE)
+			if (targetCard.mainCardMeshVo.GetItemType() != ItemType.CREATURE)
 			{
 				return;
 			}
@@ -1464,7 +1464,7 @@ namespace Dorrefen
 		{
 			// Alle Grey-Procs ausmachen : für Ortsunabhängige Prozessoren bisher einfacher so, ansonsten müßte man auch Procs für GUI der Primaris kommunizieren
 			// wobei es nicht verkehrt wäre, ARTIFACT schon anhand der ausgespielten Karte auf inaktiv zu setzen.
-			if (targetCard.mainCardMeshVo.GetItemType() == ServerConstants.CARD_TYPE_ARTIFACT)
+			if (targetCard.mainCardMeshVo.GetItemType() == ItemType.ARTIFACT)
 			{
 				targetCard.mainCardMeshVo.greyProcOne = !activeProcs;
 				targetCard.mainCardMeshVo.greyProcTwo = !activeProcs;
@@ -1476,7 +1476,7 @@ namespace Dorrefen
 
 		protected void UpdateCreatureGreyProcState(BattleScreenCardVo targetCard)
 		{
-			if (targetCard.mainCardMeshVo.GetItemType() == ServerConstants.CARD_TYPE_CREATURE)
+			if (targetCard.mainCardMeshVo.GetItemType() == ItemType.CREATURE)
 			{
 				if (targetCard.mainCardMeshVo.bloodLust >= targetCard.mainCardMeshVo.GetMaxBloodLust())
 				{
@@ -1505,7 +1505,7 @@ namespace Dorrefen
 			CardMeshVo targetMesh = targetCard.mainCardMeshVo;
 			// For mounts the value goes to the attached mount mesh, not the lord card. If several
 			// attachments match, the last one wins.
-			if (targetCardType == ServerConstants.CARD_TYPE_MOUNT)
+			if (targetCardType == ItemType.MOUNT)
 			{
 				for (int i = 0; i < targetCard.attachedCardMeshVos.Count; i++)
 				{
@@ -1765,9 +1765,9 @@ namespace Dorrefen
 			GameObject animationBindingObject = null;
 
 			// aus Performancegründen independent von ProcId
-			if (procEventDataVo.combatEventType == ServerConstants.COMBAT_EVENT_TYPE_BASE_DAMAGE)
+			if (procEventDataVo.combatEventType == CombatEventType.BASE_DAMAGE)
 			{
-				if (procEventDataVo.sourceTargetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_CREATURE)
+				if (procEventDataVo.sourceTargetType == CombatEventTargetType.OWN_CREATURE)
 				{
 					return this.battleAnimationListViewBindings.prefabBaseUpDirection.GetComponent<TwoCardAnimationBinding>();
 				}
@@ -1779,8 +1779,8 @@ namespace Dorrefen
 
 			switch (procEventDataVo.procType) 
 			{
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_CONSUME_DARK_GIFT:
-				if (procEventDataVo.sourceTargetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_VAMPIRE_LORD  || procEventDataVo.sourceTargetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_VAMPIRE_LORD)
+			case ProcType.CONSUME_DARK_GIFT:
+				if (procEventDataVo.sourceTargetType == CombatEventTargetType.OWN_VAMPIRE_LORD  || procEventDataVo.sourceTargetType == CombatEventTargetType.OPPONENT_VAMPIRE_LORD)
 				{
 					animationBindingObject = this.battleAnimationListViewBindings.prefabDarkGift;
 				}
@@ -1790,226 +1790,226 @@ namespace Dorrefen
 				}
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_RESET_DARK_GIFT:
+			case ProcType.RESET_DARK_GIFT:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabAttunement;
 				break;
 				
 				
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_DAMAGE:
+			case ProcType.DAMAGE:
 				switch (procEventDataVo.damageType) 
 				{
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_PHYSICAL:
+				case DamageType.PHYSICAL:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabBerserk;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_BALLISTIC:
+				case DamageType.BALLISTIC:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabHailOfBullets;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_FIRE:
+				case DamageType.FIRE:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabFireball;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_ICE:
+				case DamageType.ICE:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabIceblast;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_ELECTRIC:
+				case DamageType.ELECTRIC:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabDischarge;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_SHADOW:
+				case DamageType.SHADOW:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabNightfall;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_TOXIC:
+				case DamageType.TOXIC:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabEnvenom;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_MYSTIC:
+				case DamageType.MYSTIC:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabNetherbolt;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_HOLY:
+				case DamageType.HOLY:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabPenance;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_BACKLASH:
+				case DamageType.BACKLASH:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabBacklash;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_PSYCHIC:
+				case DamageType.PSYCHIC:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabMindblast;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_NONE:
+				case DamageType.NONE:
 					break;
 				}
 				
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_CURSE:
+			case ProcType.CURSE:
 
 				switch (procEventDataVo.damageType) 
 				{
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_ANY:
+				case DamageType.ANY:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabCurse;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_PHYSICAL:
+				case DamageType.PHYSICAL:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabCurseSlayer;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_BALLISTIC:
+				case DamageType.BALLISTIC:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabCurseTrueAim;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_FIRE:
+				case DamageType.FIRE:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabCurseFireCurse;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_ICE:
+				case DamageType.ICE:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabCurseIceCurse;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_ELECTRIC:
+				case DamageType.ELECTRIC:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabCurseStormCurse;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_SHADOW:
+				case DamageType.SHADOW:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabCurseShadowCurse;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_TOXIC:
+				case DamageType.TOXIC:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabCursePoisonCurse;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_MYSTIC:
+				case DamageType.MYSTIC:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabCurseManaCurse;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_HOLY:
+				case DamageType.HOLY:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabCurseAngelsWrath;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_PSYCHIC:
+				case DamageType.PSYCHIC:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabCurseParanoia;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_NONE:
+				case DamageType.NONE:
 					break;
 				}
 				break;
 				
 				
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_INCREASE_BASE_AND_PROC_DAMAGE:
+			case ProcType.INCREASE_BASE_AND_PROC_DAMAGE:
 				
 				switch (procEventDataVo.damageType) 
 				{
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_BALLISTIC:
+				case DamageType.BALLISTIC:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabIncreasePrecision;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_FIRE:
+				case DamageType.FIRE:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabIncreaseIgnite;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_ICE:
+				case DamageType.ICE:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabIncreaseFreeze;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_ELECTRIC:
+				case DamageType.ELECTRIC:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabIncreaseOverlord;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_PHYSICAL:
+				case DamageType.PHYSICAL:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabIncreaseCruelty;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_SHADOW:
+				case DamageType.SHADOW:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabIncreaseDamnation;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_TOXIC:
+				case DamageType.TOXIC:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabIncreaseInfection;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_MYSTIC:
+				case DamageType.MYSTIC:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabIncreaseManastorm;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_HOLY:
+				case DamageType.HOLY:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabIncreaseExorcism;
 					break;
-				case ServerConstants.COMBAT_EVENT_DAMAGE_TYPE_PSYCHIC:
+				case DamageType.PSYCHIC:
 					animationBindingObject = this.battleAnimationListViewBindings.prefabIncreaseFocusedMind;
 					break;
 				}
 				
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_DESTROY_ITEM:
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_DESTROY_MOUNT:
+			case ProcType.DESTROY_ITEM:
+			case ProcType.DESTROY_MOUNT:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabShatter;
 				break;
 				
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_DESTROY_CREATURE:
+			case ProcType.DESTROY_CREATURE:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabDeathtouch;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_DIRECT_BASE_DAMAGE:
+			case ProcType.DIRECT_BASE_DAMAGE:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabShadowstep;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_DIRECT_DAMAGE:
+			case ProcType.DIRECT_DAMAGE:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabDiablerie;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_HEAL:
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_DIRECT_HEAL:
+			case ProcType.HEAL:
+			case ProcType.DIRECT_HEAL:
 				
 				animationBindingObject = this.battleAnimationListViewBindings.prefabHeal;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_DECREASE_DECAY_COUNTER:
+			case ProcType.DECREASE_DECAY_COUNTER:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabDecompose;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_INCREASE_DECAY_COUNTER:
+			case ProcType.INCREASE_DECAY_COUNTER:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabPreserve;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_INCREASE_BLOODLUST_COUNTER:
+			case ProcType.INCREASE_BLOODLUST_COUNTER:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabIncite;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_DECREASE_BLOODLUST_COUNTER:
+			case ProcType.DECREASE_BLOODLUST_COUNTER:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabJinx;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_PREVENT_HEALING:
+			case ProcType.PREVENT_HEALING:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabNecrosis;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_CANCEL_POWER:
+			case ProcType.CANCEL_POWER:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabVoid;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_REMOVE_DEBUFF:
+			case ProcType.REMOVE_DEBUFF:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabDispel;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_DECREASE_BASE_DAMAGE:
+			case ProcType.DECREASE_BASE_DAMAGE:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabWeaken;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_INCREASE_BASE_DAMAGE:
+			case ProcType.INCREASE_BASE_DAMAGE:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabEnrage;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_SUMMON:
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_CALL_CREATURE_TYPE:
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_CLONE :
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_CALL_MOUNT:
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_CALL_ITEM:
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_CALL_ARTIFACT:
+			case ProcType.SUMMON:
+			case ProcType.CALL_CREATURE_TYPE:
+			case ProcType.CLONE :
+			case ProcType.CALL_MOUNT:
+			case ProcType.CALL_ITEM:
+			case ProcType.CALL_ARTIFACT:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabSummon;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_RESURRECTION:
+			case ProcType.RESURRECTION:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabTenacity;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_DISABLE:
+			case ProcType.DISABLE:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabDisable;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_DEACTIVATE_PROC:
+			case ProcType.DEACTIVATE_PROC:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabBlackout;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_INCREASE_ABILITY:
+			case ProcType.INCREASE_ABILITY:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabViralMutation;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_INCREASE_HEALING:
+			case ProcType.INCREASE_HEALING:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabIncreaseAncientBlood;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_STUN:
+			case ProcType.STUN:
 				
 				if (procEventDataVo.procId == 74)
 				{
@@ -2022,37 +2022,37 @@ namespace Dorrefen
 				
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_CONFUSE:
+			case ProcType.CONFUSE:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabConfuse;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_MOVE_LEFT:
+			case ProcType.MOVE_LEFT:
 				// top wäre der Retreat
 				animationBindingObject = this.battleAnimationListViewBindings.prefabAdvance;
 				break;
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_MOVE_RIGHT:
+			case ProcType.MOVE_RIGHT:
 				// bottom wäre der  advance
 				animationBindingObject = this.battleAnimationListViewBindings.prefabRetreat;
 				break;
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_SWITCH_POSITIONS:
+			case ProcType.SWITCH_POSITIONS:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabReshuffle;
 				break;
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_LEFT_ADJACENT_BASE_DAMAGE:
+			case ProcType.LEFT_ADJACENT_BASE_DAMAGE:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabCleaveLeft;
 				break;
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_RIGHT_ADJACENT_BASE_DAMAGE:
+			case ProcType.RIGHT_ADJACENT_BASE_DAMAGE:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabCleaveRight;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_CHANGE_HEALTH:
+			case ProcType.CHANGE_HEALTH:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabGuard;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_DAMAGE_OVER_TIME:
+			case ProcType.DAMAGE_OVER_TIME:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabDOT;
 				break;
 				
-			case ServerConstants.COMBAT_EVENT_TYPE_PROC_DAMAGE_OVER_TIME_TICK:
+			case ProcType.DAMAGE_OVER_TIME_TICK:
 				animationBindingObject = this.battleAnimationListViewBindings.prefabDOTTick;
 				break;
 		}
@@ -2105,7 +2105,7 @@ namespace Dorrefen
 		
 		public void ProcessServerCombatEvents(CustomList<CombatEventDataVo> combatEvents)
 		{
-			if (this.battleMode == RuntimePlayerInformation.BATTLE_MODE_LIVE_PVP_BATTLE)
+			if (this.battleMode == BattleMode.LIVE_PVP_BATTLE)
 			{
 				UpdateLivePvPGameSpeed();
 			}
@@ -2484,9 +2484,9 @@ namespace Dorrefen
 
 		protected void ProcessProcEventDataVoSkipAnimations(ProcEventDataVo procEventDataVo)
 		{
-			if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_MOVE_LEFT || 
-			    procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_MOVE_RIGHT || 
-			    procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_SWITCH_POSITIONS)
+			if (procEventDataVo.procType == ProcType.MOVE_LEFT || 
+			    procEventDataVo.procType == ProcType.MOVE_RIGHT || 
+			    procEventDataVo.procType == ProcType.SWITCH_POSITIONS)
 			{
 				// For moves, targetSlot is set to the source slot. The two entries are then
 				// swapped inside fieldCards, and their slot numbers are set to the server values.
@@ -2505,7 +2505,7 @@ namespace Dorrefen
 			}
 			
 			int newStackslot = 0;
-			if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_RESHUFFLE_INTO_DECK)
+			if (procEventDataVo.procType == ProcType.RESHUFFLE_INTO_DECK)
 			{
 				if (procEventDataVo.targetTargetType.IndexOf("OPPONENT") != -1)
 				{
@@ -2536,57 +2536,57 @@ namespace Dorrefen
 			
 			
 			
-			if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_RESET_DARK_GIFT || procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_CONSUME_DARK_GIFT)
+			if (procEventDataVo.procType == ProcType.RESET_DARK_GIFT || procEventDataVo.procType == ProcType.CONSUME_DARK_GIFT)
 			{
-				bool darkGiftMeshActive = procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_RESET_DARK_GIFT;
+				bool darkGiftMeshActive = procEventDataVo.procType == ProcType.RESET_DARK_GIFT;
 				
 				BattleScreenCardVo vampireLordBattleScreenCard;
-				if (procEventDataVo.targetTargetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_DARK_GIFT)
+				if (procEventDataVo.targetTargetType == CombatEventTargetType.OWN_DARK_GIFT)
 				{	
-					vampireLordBattleScreenCard = GetFieldCard(ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_VAMPIRE_LORD);
+					vampireLordBattleScreenCard = GetFieldCard(CombatEventTargetType.OWN_VAMPIRE_LORD);
 					this.playerDarkGiftPossible = darkGiftMeshActive;
 				}
 				else
 				{
-					vampireLordBattleScreenCard = this.GetFieldCard(ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_VAMPIRE_LORD);
+					vampireLordBattleScreenCard = this.GetFieldCard(CombatEventTargetType.OPPONENT_VAMPIRE_LORD);
 				}
 				
 				vampireLordBattleScreenCard.mainCardMeshVo.greyProcOne = !darkGiftMeshActive;
 				
 			}
 			
-			if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_SUMMON ||
-			    procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_CALL_CREATURE_TYPE ||
-			    procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_CLONE ||
-			    procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_CALL_MOUNT ||
-			    procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_CALL_ITEM ||
-			    procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_CALL_ARTIFACT)
+			if (procEventDataVo.procType == ProcType.SUMMON ||
+			    procEventDataVo.procType == ProcType.CALL_CREATURE_TYPE ||
+			    procEventDataVo.procType == ProcType.CLONE ||
+			    procEventDataVo.procType == ProcType.CALL_MOUNT ||
+			    procEventDataVo.procType == ProcType.CALL_ITEM ||
+			    procEventDataVo.procType == ProcType.CALL_ARTIFACT)
 			{
 				//### Ersatzkarte  ###
 				BattleScreenCardVo newCard =  this.CreateNewBattleScreenCard(procEventDataVo.targetTargetType, procEventDataVo.targetSlot, procEventDataVo.targetCardId, false);
 				this.MoveBattleCardCurrentPosition(newCard, false, false);
 				BattleScreenCardVo weapon = null;
 				
-				if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_CALL_MOUNT || procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_CALL_ITEM)
+				if (procEventDataVo.procType == ProcType.CALL_MOUNT || procEventDataVo.procType == ProcType.CALL_ITEM)
 				{
 					
-					if (procEventDataVo.targetTargetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_ITEMS)
+					if (procEventDataVo.targetTargetType == CombatEventTargetType.OWN_ITEMS)
 					{
-						newCard.positionType = ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_ITEMS;
+						newCard.positionType = CombatEventTargetType.OWN_ITEMS;
 						newCard.slotNumber = this.ownUnusedItemCards.Count;
 						this.ownUnusedItemCards.Add(newCard);
 						this.MoveBattleCardCurrentPosition(newCard, true, false);
 					}
-					else if (procEventDataVo.targetTargetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_ITEMS)
+					else if (procEventDataVo.targetTargetType == CombatEventTargetType.OPPONENT_ITEMS)
 					{
-						newCard.positionType = ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_ITEMS;
+						newCard.positionType = CombatEventTargetType.OPPONENT_ITEMS;
 						newCard.slotNumber = this.enemyUnusedItemCards.Count;
 						this.enemyUnusedItemCards.Add(newCard);
 						this.MoveBattleCardCurrentPosition(newCard, true, false);
 					}
 					else
 					{
-						if (newCard.mainCardMeshVo.GetItemType() == ServerConstants.CARD_TYPE_ARMOUR || newCard.mainCardMeshVo.GetItemType() == ServerConstants.CARD_TYPE_WEAPON)
+						if (newCard.mainCardMeshVo.GetItemType() == ItemType.ARMOUR || newCard.mainCardMeshVo.GetItemType() == ItemType.WEAPON)
 						{
 							newCard.mainCardMeshVo.showSmallNumbers = false;
 							// weapon is still null here, so UpdateCardValues returns at once. The
@@ -2618,19 +2618,19 @@ namespace Dorrefen
 					BattleScreenCardVo battleScreenTargetCard = this.GetFieldCard(procEventDataVo.targetTargetType, procEventDataVo.targetSlot);
 					if (battleScreenTargetCard != null)
 					{
-						if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_STUN)
+						if (procEventDataVo.procType == ProcType.STUN)
 						{
 							battleScreenTargetCard.mainCardMeshVo.AddStun(false);
 						}
-						if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_CONFUSE)
+						if (procEventDataVo.procType == ProcType.CONFUSE)
 						{
 							battleScreenTargetCard.mainCardMeshVo.AddConfuse(false);
 						}
-						if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_DISABLE)
+						if (procEventDataVo.procType == ProcType.DISABLE)
 						{
 							battleScreenTargetCard.mainCardMeshVo.AddDisabled(false);
 						}
-						if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_DEACTIVATE_PROC)
+						if (procEventDataVo.procType == ProcType.DEACTIVATE_PROC)
 						{
 							battleScreenTargetCard.mainCardMeshVo.AddDeactivatedProc(false);
 						}
@@ -2649,19 +2649,19 @@ namespace Dorrefen
 				BattleScreenCardVo battleScreenSourceCard = this.GetFieldCard(procEventDataVo.sourceTargetType, procEventDataVo.sourceSlot);
 				if (battleScreenSourceCard != null)
 				{
-					if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_STUN)
+					if (procEventDataVo.procType == ProcType.STUN)
 					{
 						battleScreenSourceCard.mainCardMeshVo.AddStun(false);
 					}
-					if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_CONFUSE)
+					if (procEventDataVo.procType == ProcType.CONFUSE)
 					{
 						battleScreenSourceCard.mainCardMeshVo.AddConfuse(false);
 					}
-					if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_DISABLE)
+					if (procEventDataVo.procType == ProcType.DISABLE)
 					{
 						battleScreenSourceCard.mainCardMeshVo.AddDisabled(false);
 					}
-					if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_DEACTIVATE_PROC)
+					if (procEventDataVo.procType == ProcType.DEACTIVATE_PROC)
 					{
 						battleScreenSourceCard.mainCardMeshVo.AddDeactivatedProc(false);
 					}
@@ -2742,11 +2742,11 @@ namespace Dorrefen
 				mainCardMeshVo.handCardMode = true;
 				
 				mainCardMeshVo.SetDepthValue(1000 + this.handCards.Count * 100);
-				newCard = new BattleScreenCardVo(ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_HAND, this.handCards.Count, mainCardMeshVo, null);
+				newCard = new BattleScreenCardVo(CardPositionType.OWN_HAND, this.handCards.Count, mainCardMeshVo, null);
 				
 				// The new hand card first appears on top of the own draw stack, then animates to
 				// its hand slot.
-				this.MoveBattleCardMeshVoToPosition(newCard.mainCardMeshVo, null, ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_DRAW_STACK, this.ownDrawStackCards.Count - 1, -1, false);
+				this.MoveBattleCardMeshVoToPosition(newCard.mainCardMeshVo, null, CardPositionType.OWN_DRAW_STACK, this.ownDrawStackCards.Count - 1, -1, false);
 				
 				//Unsere kartenlose Rückseite feuern, bevor sie verdeckt wird:
 				if (this.ownDrawStackCards.Count > 0)
@@ -2767,7 +2767,7 @@ namespace Dorrefen
 		protected void ProcessRemoveCardEvent(RemoveCardEventDataVo removeCardEvent, bool firstEventInGroup)
 		{
 			
-			if (removeCardEvent.cardType != ServerConstants.CARD_TYPE_WEAPON && removeCardEvent.cardType  != ServerConstants.CARD_TYPE_ARMOUR && removeCardEvent.cardType  != ServerConstants.CARD_TYPE_MOUNT)
+			if (removeCardEvent.cardType != ItemType.WEAPON && removeCardEvent.cardType  != ItemType.ARMOUR && removeCardEvent.cardType  != ItemType.MOUNT)
 			{
 				
 				int onFieldCardIndex = GetOnFieldCardIndex(removeCardEvent.targetType, removeCardEvent.cardSlot);
@@ -2782,15 +2782,15 @@ namespace Dorrefen
 				CustomList<BattleScreenCardVo> clientSubArrayList;
 				string clientSubArrayPosType;
 				
-				if (removeCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_CREATURE)
+				if (removeCardEvent.targetType == CombatEventTargetType.OWN_CREATURE)
 				{
 					clientSubArrayList = ownUnusedItemCards;
-					clientSubArrayPosType = ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_ITEMS;
+					clientSubArrayPosType = CombatEventTargetType.OWN_ITEMS;
 				}
 				else
 				{
 					clientSubArrayList = enemyUnusedItemCards;
-					clientSubArrayPosType = ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_ITEMS;
+					clientSubArrayPosType = CombatEventTargetType.OPPONENT_ITEMS;
 				}
 				
 				for (int i = 0; i < fieldCard.attachedCardMeshVos.Count; i++)
@@ -2812,11 +2812,11 @@ namespace Dorrefen
 				this.fieldCards.RemoveAt(onFieldCardIndex);
 				fieldCard.DisposeMeshes();
 			}
-			else if (removeCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_ITEMS || removeCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_ITEMS)
+			else if (removeCardEvent.targetType == CombatEventTargetType.OWN_ITEMS || removeCardEvent.targetType == CombatEventTargetType.OPPONENT_ITEMS)
 			{
 				CustomList<BattleScreenCardVo> clientSubArrayList;
 				
-				if (removeCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_ITEMS)
+				if (removeCardEvent.targetType == CombatEventTargetType.OWN_ITEMS)
 				{
 					clientSubArrayList = ownUnusedItemCards;
 				}
@@ -2882,11 +2882,11 @@ namespace Dorrefen
 				PlaySoundForPlayedCard(playCardEvent.cardId);
 			}
 			
-			if (playCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_DARK_GIFT)
+			if (playCardEvent.targetType == CombatEventTargetType.OWN_DARK_GIFT)
 			{
 				this.playerDarkGiftPossible = false;
 				
-				BattleScreenCardVo vampireLordBattleScreenCard = GetFieldCard(ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_VAMPIRE_LORD);
+				BattleScreenCardVo vampireLordBattleScreenCard = GetFieldCard(CombatEventTargetType.OWN_VAMPIRE_LORD);
 				vampireLordBattleScreenCard.mainCardMeshVo.greyProcOne = true;
 			}
 			
@@ -2902,9 +2902,9 @@ namespace Dorrefen
 			}
 
 			
-			if (playCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_ARTIFACT || playCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_CREATURE
-			    || playCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_LOCATION || playCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_PLAYED_CARD
-			    || playCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_VAMPIRE_LORD || playCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_ITEMS)
+			if (playCardEvent.targetType == CombatEventTargetType.OWN_ARTIFACT || playCardEvent.targetType == CombatEventTargetType.OWN_CREATURE
+			    || playCardEvent.targetType == CombatEventTargetType.OWN_LOCATION || playCardEvent.targetType == CombatEventTargetType.OWN_PLAYED_CARD
+			    || playCardEvent.targetType == CombatEventTargetType.OWN_VAMPIRE_LORD || playCardEvent.targetType == CombatEventTargetType.OWN_ITEMS)
 			{
 				
 				// selectedHandSlot must be a valid index into the current hand. The card is
@@ -2952,11 +2952,11 @@ namespace Dorrefen
 				}
 				
 				
-				if (playCardEvent.cardType == ServerConstants.CARD_TYPE_ARMOUR || playCardEvent.cardType == ServerConstants.CARD_TYPE_WEAPON || playCardEvent.cardType == ServerConstants.CARD_TYPE_MOUNT)
+				if (playCardEvent.cardType == ItemType.ARMOUR || playCardEvent.cardType == ItemType.WEAPON || playCardEvent.cardType == ItemType.MOUNT)
 				{
-					if (playCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_ITEMS)
+					if (playCardEvent.targetType == CombatEventTargetType.OWN_ITEMS)
 					{
-						playerBattleScreenCardMeshTarget.positionType = ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_ITEMS;
+						playerBattleScreenCardMeshTarget.positionType = CombatEventTargetType.OWN_ITEMS;
 						playerBattleScreenCardMeshTarget.slotNumber = ownUnusedItemCards.Count;
 						ownUnusedItemCards.Add(playerBattleScreenCardMeshTarget);
 						// Normally placement is instant, because the faked play tween already
@@ -2971,7 +2971,7 @@ namespace Dorrefen
 						weapon.attachedCardMeshVos.Add(playerBattleScreenCardMeshTarget.mainCardMeshVo);
 						this.ResortAttactedCardsOnBattleScreenCard(weapon);
 						
-						if (playerBattleScreenCardMeshTarget.mainCardMeshVo.GetItemType() == ServerConstants.CARD_TYPE_ARMOUR || playerBattleScreenCardMeshTarget.mainCardMeshVo.GetItemType() == ServerConstants.CARD_TYPE_WEAPON)
+						if (playerBattleScreenCardMeshTarget.mainCardMeshVo.GetItemType() == ItemType.ARMOUR || playerBattleScreenCardMeshTarget.mainCardMeshVo.GetItemType() == ItemType.WEAPON)
 						{
 							playerBattleScreenCardMeshTarget.mainCardMeshVo.showSmallNumbers = false;
 						}
@@ -2986,11 +2986,11 @@ namespace Dorrefen
 				{
 					this.fieldCards.Add(playerBattleScreenCardMeshTarget);
 					playerBattleScreenCardMeshTarget.positionType = playCardEvent.targetType;
-					if (playCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_PLAYED_CARD)
+					if (playCardEvent.targetType == CombatEventTargetType.OWN_PLAYED_CARD)
 					{
 						// Played cards sit one slot past the artifacts, for example at slot 3 with
 						// 2 artifacts.
-						playerBattleScreenCardMeshTarget.slotNumber = this.GetFieldCardCount(ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_ARTIFACT);
+						playerBattleScreenCardMeshTarget.slotNumber = this.GetFieldCardCount(CombatEventTargetType.OWN_ARTIFACT);
 						playerBattleScreenCardMeshTarget.slotNumber = playerBattleScreenCardMeshTarget.slotNumber + 1;
 					}
 					else
@@ -3001,18 +3001,18 @@ namespace Dorrefen
 					
 					this.MoveBattleCardCurrentPosition(playerBattleScreenCardMeshTarget, faillSave, true);
 					
-					if (playCardEvent.cardType == ServerConstants.CARD_TYPE_CREATURE)
+					if (playCardEvent.cardType == ItemType.CREATURE)
 					{
 						UpdateCreatureGreyProcState(playerBattleScreenCardMeshTarget);
 					}
-					else if (playCardEvent.cardType == ServerConstants.CARD_TYPE_ARTIFACT)
+					else if (playCardEvent.cardType == ItemType.ARTIFACT)
 					{
 						UpdateArtifactGreyProcState(playerBattleScreenCardMeshTarget, false);
 					}
 					
-					if (playCardEvent.cardType == ServerConstants.CARD_TYPE_LOCATION)
+					if (playCardEvent.cardType == ItemType.LOCATION)
 					{
-						TwoCardAnimationDynamicParameters parameters = this.GetTwoCardAnimationParameters(ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_LOCATION, 0, ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_LOCATION, 0, false, true);
+						TwoCardAnimationDynamicParameters parameters = this.GetTwoCardAnimationParameters(CombatEventTargetType.OWN_LOCATION, 0, CombatEventTargetType.OWN_LOCATION, 0, false, true);
 						parameters.sourceCardGameObject = null;
 						parameters.targetCardGameObject = null;
 						
@@ -3029,9 +3029,9 @@ namespace Dorrefen
 			}
 			
 			
-			if (playCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_ARTIFACT || playCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_CREATURE
-			    || playCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_LOCATION || playCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_PLAYED_CARD
-			    || playCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_VAMPIRE_LORD || playCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_ITEMS)
+			if (playCardEvent.targetType == CombatEventTargetType.OPPONENT_ARTIFACT || playCardEvent.targetType == CombatEventTargetType.OPPONENT_CREATURE
+			    || playCardEvent.targetType == CombatEventTargetType.OPPONENT_LOCATION || playCardEvent.targetType == CombatEventTargetType.OPPONENT_PLAYED_CARD
+			    || playCardEvent.targetType == CombatEventTargetType.OPPONENT_VAMPIRE_LORD || playCardEvent.targetType == CombatEventTargetType.OPPONENT_ITEMS)
 			{
 				// gegnerische Mesh erstellen
 				BattleScreenCardVo cardToMove = this.CreateNewBattleScreenCard("ENEMY_NEW_CARD_SOURCE", -1, playCardEvent.cardId, false);
@@ -3045,11 +3045,11 @@ namespace Dorrefen
 					this.UpdateFlyAnimationMeshesForCard(cardToMove);
 				}
 				
-				if (playCardEvent.cardType == ServerConstants.CARD_TYPE_ARMOUR || playCardEvent.cardType == ServerConstants.CARD_TYPE_WEAPON || playCardEvent.cardType == ServerConstants.CARD_TYPE_MOUNT)
+				if (playCardEvent.cardType == ItemType.ARMOUR || playCardEvent.cardType == ItemType.WEAPON || playCardEvent.cardType == ItemType.MOUNT)
 				{
-					if (playCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_ITEMS)
+					if (playCardEvent.targetType == CombatEventTargetType.OPPONENT_ITEMS)
 					{
-						cardToMove.positionType = ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_ITEMS;
+						cardToMove.positionType = CombatEventTargetType.OPPONENT_ITEMS;
 						cardToMove.slotNumber = enemyUnusedItemCards.Count;
 						enemyUnusedItemCards.Add(cardToMove);
 						this.MoveBattleCardCurrentPosition(cardToMove, true, false);
@@ -3063,7 +3063,7 @@ namespace Dorrefen
 						weapon.attachedCardMeshVos.Add(cardToMove.mainCardMeshVo);
 						this.ResortAttactedCardsOnBattleScreenCard(weapon);
 						
-						if (cardToMove.mainCardMeshVo.GetItemType() == ServerConstants.CARD_TYPE_ARMOUR || cardToMove.mainCardMeshVo.GetItemType() == ServerConstants.CARD_TYPE_WEAPON)
+						if (cardToMove.mainCardMeshVo.GetItemType() == ItemType.ARMOUR || cardToMove.mainCardMeshVo.GetItemType() == ItemType.WEAPON)
 						{
 							cardToMove.mainCardMeshVo.showSmallNumbers = false;
 						}
@@ -3079,9 +3079,9 @@ namespace Dorrefen
 					this.fieldCards.Add(cardToMove);
 					cardToMove.positionType = playCardEvent.targetType;
 					
-					if (playCardEvent.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_PLAYED_CARD)
+					if (playCardEvent.targetType == CombatEventTargetType.OPPONENT_PLAYED_CARD)
 					{
-						cardToMove.slotNumber = this.GetFieldCardCount(ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_ARTIFACT);
+						cardToMove.slotNumber = this.GetFieldCardCount(CombatEventTargetType.OPPONENT_ARTIFACT);
 						cardToMove.slotNumber = cardToMove.slotNumber + 1;
 					}
 					else
@@ -3092,18 +3092,18 @@ namespace Dorrefen
 					
 					this.MoveBattleCardCurrentPosition(cardToMove, true, true);
 					
-					if (playCardEvent.cardType == ServerConstants.CARD_TYPE_CREATURE)
+					if (playCardEvent.cardType == ItemType.CREATURE)
 					{
 						UpdateCreatureGreyProcState(cardToMove);
 					}
-					else if (playCardEvent.cardType == ServerConstants.CARD_TYPE_ARTIFACT)
+					else if (playCardEvent.cardType == ItemType.ARTIFACT)
 					{
 						UpdateArtifactGreyProcState(cardToMove, false);
 					}
 					
-					if (playCardEvent.cardType == ServerConstants.CARD_TYPE_LOCATION)
+					if (playCardEvent.cardType == ItemType.LOCATION)
 					{
-						TwoCardAnimationDynamicParameters parameters = GetTwoCardAnimationParameters(ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_LOCATION, 0, ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_LOCATION, 0, false, true);
+						TwoCardAnimationDynamicParameters parameters = GetTwoCardAnimationParameters(CombatEventTargetType.OPPONENT_LOCATION, 0, CombatEventTargetType.OPPONENT_LOCATION, 0, false, true);
 						parameters.sourceCardGameObject = null;
 						parameters.targetCardGameObject = null;
 						
@@ -3148,9 +3148,9 @@ namespace Dorrefen
 			// Für aktuelle Karten-Position, für Gruppen-Animtion extra zu ersetzen und zu speichern.
 			// Move position muss sein Ziel bereits neu haben.
 			BattleScreenCardVo changedBattleScreenCard = null;
-			if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_MOVE_LEFT ||
-			    procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_MOVE_RIGHT || 
-			    procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_SWITCH_POSITIONS)
+			if (procEventDataVo.procType == ProcType.MOVE_LEFT ||
+			    procEventDataVo.procType == ProcType.MOVE_RIGHT || 
+			    procEventDataVo.procType == ProcType.SWITCH_POSITIONS)
 			{
 				// Move procs change the fieldCards order here. This must happen before the caller
 				// fetches animation parameters a second time.
@@ -3174,36 +3174,36 @@ namespace Dorrefen
 				extendedData.targetAttachedCardGameObjects = new CustomList<GameObject>();
 			}
 			
-			if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_DESTROY_ITEM && procEventDataVo.flying != -1)
+			if (procEventDataVo.procType == ProcType.DESTROY_ITEM && procEventDataVo.flying != -1)
 			{
 				changedBattleScreenCard = GetFieldCard(procEventDataVo.targetTargetType, procEventDataVo.targetSlot);
 				this.UpdateCardFlyingState(changedBattleScreenCard, procEventDataVo.flying);
 			}
 			
-			if (procEventDataVo.procType ==  ServerConstants.COMBAT_EVENT_TYPE_PROC_RESET_DARK_GIFT || procEventDataVo.procType ==  ServerConstants.COMBAT_EVENT_TYPE_PROC_CONSUME_DARK_GIFT)
+			if (procEventDataVo.procType ==  ProcType.RESET_DARK_GIFT || procEventDataVo.procType ==  ProcType.CONSUME_DARK_GIFT)
 			{
-				bool darkGiftMeshActive = procEventDataVo.procType ==  ServerConstants.COMBAT_EVENT_TYPE_PROC_RESET_DARK_GIFT;
+				bool darkGiftMeshActive = procEventDataVo.procType ==  ProcType.RESET_DARK_GIFT;
 				
-				if (procEventDataVo.targetTargetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_DARK_GIFT)
+				if (procEventDataVo.targetTargetType == CombatEventTargetType.OWN_DARK_GIFT)
 				{
-					changedBattleScreenCard = GetFieldCard(ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_VAMPIRE_LORD);
+					changedBattleScreenCard = GetFieldCard(CombatEventTargetType.OWN_VAMPIRE_LORD);
 					this.playerDarkGiftPossible = darkGiftMeshActive;
 				}
 				else
 				{
-					changedBattleScreenCard = GetFieldCard(ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_VAMPIRE_LORD);
+					changedBattleScreenCard = GetFieldCard(CombatEventTargetType.OPPONENT_VAMPIRE_LORD);
 				}
 				
 				changedBattleScreenCard.mainCardMeshVo.greyProcOne = !darkGiftMeshActive;
 				
 			}
 			
-			if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_SUMMON
-			    || procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_CALL_CREATURE_TYPE
-			    || procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_CLONE
-			    || procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_CALL_MOUNT
-			    || procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_CALL_ITEM
-			    || procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_CALL_ARTIFACT)
+			if (procEventDataVo.procType == ProcType.SUMMON
+			    || procEventDataVo.procType == ProcType.CALL_CREATURE_TYPE
+			    || procEventDataVo.procType == ProcType.CLONE
+			    || procEventDataVo.procType == ProcType.CALL_MOUNT
+			    || procEventDataVo.procType == ProcType.CALL_ITEM
+			    || procEventDataVo.procType == ProcType.CALL_ARTIFACT)
 			{
 				//### Ersatzkarte  ###
 				BattleScreenCardVo newCard =  this.CreateNewBattleScreenCard(procEventDataVo.targetTargetType, procEventDataVo.targetSlot, procEventDataVo.targetCardId, false);
@@ -3217,19 +3217,19 @@ namespace Dorrefen
 				newCard.mainCardMeshVo.smallCardGameObject.transform.localPosition = tempPos;
 				
 				
-				if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_CALL_MOUNT ||  procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_CALL_ITEM )
+				if (procEventDataVo.procType == ProcType.CALL_MOUNT ||  procEventDataVo.procType == ProcType.CALL_ITEM )
 				{	
 					
-					if (procEventDataVo.targetTargetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_ITEMS)
+					if (procEventDataVo.targetTargetType == CombatEventTargetType.OWN_ITEMS)
 					{
-						newCard.positionType = ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_ITEMS;
+						newCard.positionType = CombatEventTargetType.OWN_ITEMS;
 						newCard.slotNumber = this.ownUnusedItemCards.Count;
 						this.ownUnusedItemCards.Add(newCard);
 						this.MoveBattleCardCurrentPosition(newCard, true, false);
 					}
-					else if (procEventDataVo.targetTargetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_ITEMS)
+					else if (procEventDataVo.targetTargetType == CombatEventTargetType.OPPONENT_ITEMS)
 					{
-						newCard.positionType = ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_ITEMS;
+						newCard.positionType = CombatEventTargetType.OPPONENT_ITEMS;
 						newCard.slotNumber = this.enemyUnusedItemCards.Count;
 						this.enemyUnusedItemCards.Add(newCard);
 						this.MoveBattleCardCurrentPosition(newCard, true, false);
@@ -3237,7 +3237,7 @@ namespace Dorrefen
 					else
 					{
 						
-						if (newCard.mainCardMeshVo.GetItemType() == ServerConstants.CARD_TYPE_ARMOUR || newCard.mainCardMeshVo.GetItemType() == ServerConstants.CARD_TYPE_WEAPON)
+						if (newCard.mainCardMeshVo.GetItemType() == ItemType.ARMOUR || newCard.mainCardMeshVo.GetItemType() == ItemType.WEAPON)
 						{
 							newCard.mainCardMeshVo.showSmallNumbers = false;
 						}
@@ -3258,13 +3258,13 @@ namespace Dorrefen
 				this.UpdateDefaultCamera(true, false);
 			}
 			
-			if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_RESURRECTION)
+			if (procEventDataVo.procType == ProcType.RESURRECTION)
 			{
 				returnDelayTime = ShowCardExplosionAnimation(extendedData.targetCardBattleScreenCard.mainCardMeshVo, procEventDataVo.targetTargetType, procEventDataVo.targetSlot, -1, true);
 			}
 			
 			// beim Update noch anzeigen
-			if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_STUN)
+			if (procEventDataVo.procType == ProcType.STUN)
 			{
 				if (!procEventDataVo.reflected)
 				{
@@ -3281,7 +3281,7 @@ namespace Dorrefen
 				this.panel3dFightContainer.SortWidgets();
 			}
 			
-			if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_CONFUSE)
+			if (procEventDataVo.procType == ProcType.CONFUSE)
 			{
 				if (!procEventDataVo.reflected)
 				{
@@ -3298,7 +3298,7 @@ namespace Dorrefen
 			}
 			
 			
-			if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_DEACTIVATE_PROC)
+			if (procEventDataVo.procType == ProcType.DEACTIVATE_PROC)
 			{
 				if (!procEventDataVo.reflected)
 				{
@@ -3313,7 +3313,7 @@ namespace Dorrefen
 				}
 			}
 			
-			if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_DISABLE)
+			if (procEventDataVo.procType == ProcType.DISABLE)
 			{
 				if (!procEventDataVo.reflected)
 				{
@@ -3328,24 +3328,24 @@ namespace Dorrefen
 				}
 			}
 			
-			if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_REMOVE_DEBUFF)
+			if (procEventDataVo.procType == ProcType.REMOVE_DEBUFF)
 			{
-				if (procEventDataVo.additionalInfo == ServerConstants.COMBAT_EVENT_TYPE_PROC_STUN)
+				if (procEventDataVo.additionalInfo == ProcType.STUN)
 				{
 					extendedData.targetCardBattleScreenCard.mainCardMeshVo.RemoveStun();
 				}
 				
-				if (procEventDataVo.additionalInfo == ServerConstants.COMBAT_EVENT_TYPE_PROC_CONFUSE)
+				if (procEventDataVo.additionalInfo == ProcType.CONFUSE)
 				{
 					extendedData.targetCardBattleScreenCard.mainCardMeshVo.RemoveConfuse();
 				}
 				
-				if (procEventDataVo.additionalInfo == ServerConstants.COMBAT_EVENT_TYPE_PROC_DISABLE)
+				if (procEventDataVo.additionalInfo == ProcType.DISABLE)
 				{
 					extendedData.targetCardBattleScreenCard.mainCardMeshVo.RemoveDisabled();
 				}
 				
-				if (procEventDataVo.additionalInfo == ServerConstants.COMBAT_EVENT_TYPE_PROC_DEACTIVATE_PROC)
+				if (procEventDataVo.additionalInfo == ProcType.DEACTIVATE_PROC)
 				{
 					extendedData.targetCardBattleScreenCard.mainCardMeshVo.RemoveDeactivatedProcs();
 				}
@@ -3356,33 +3356,33 @@ namespace Dorrefen
 
 		protected float ProcessSingleProcEventDataVoIntern(ProcEventDataVo procEventDataVo, bool firstEventInGroup)
 		{
-			if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_DESTROY_ITEM)
+			if (procEventDataVo.procType == ProcType.DESTROY_ITEM)
 			{
-				if (procEventDataVo.targetTargetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_ITEMS || procEventDataVo.targetTargetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_ITEMS)
+				if (procEventDataVo.targetTargetType == CombatEventTargetType.OPPONENT_ITEMS || procEventDataVo.targetTargetType == CombatEventTargetType.OWN_ITEMS)
 				{
 					return 0f;
 				}
 			}
 			
 			// Wert muss bereits geändert sein
-			if (procEventDataVo.sourceTargetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_PLAYED_CARD)
+			if (procEventDataVo.sourceTargetType == CombatEventTargetType.OWN_PLAYED_CARD)
 			{
-				procEventDataVo.sourceSlot = this.GetFieldCardCount(ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_ARTIFACT);
+				procEventDataVo.sourceSlot = this.GetFieldCardCount(CombatEventTargetType.OWN_ARTIFACT);
 				procEventDataVo.sourceSlot++;
 			}
-			if (procEventDataVo.sourceTargetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_PLAYED_CARD)
+			if (procEventDataVo.sourceTargetType == CombatEventTargetType.OPPONENT_PLAYED_CARD)
 			{
-				procEventDataVo.sourceSlot = this.GetFieldCardCount(ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_ARTIFACT);
+				procEventDataVo.sourceSlot = this.GetFieldCardCount(CombatEventTargetType.OPPONENT_ARTIFACT);
 				procEventDataVo.sourceSlot++;
 			}
-			if (procEventDataVo.targetTargetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_PLAYED_CARD)
+			if (procEventDataVo.targetTargetType == CombatEventTargetType.OWN_PLAYED_CARD)
 			{
-				procEventDataVo.targetSlot = this.GetFieldCardCount(ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_ARTIFACT);
+				procEventDataVo.targetSlot = this.GetFieldCardCount(CombatEventTargetType.OWN_ARTIFACT);
 				procEventDataVo.targetSlot++;
 			}
-			if (procEventDataVo.targetTargetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_PLAYED_CARD)
+			if (procEventDataVo.targetTargetType == CombatEventTargetType.OPPONENT_PLAYED_CARD)
 			{
-				procEventDataVo.targetSlot = this.GetFieldCardCount(ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_ARTIFACT);
+				procEventDataVo.targetSlot = this.GetFieldCardCount(CombatEventTargetType.OPPONENT_ARTIFACT);
 				procEventDataVo.targetSlot++;
 			}
 			
@@ -3425,12 +3425,12 @@ namespace Dorrefen
 				mainTwoCardAnimationBinding = SelectMainAnimationClass(procEventDataVo);
 				
 				// für Globalanimationen:
-				if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_DESTROY_ALL_CREATURES)
+				if (procEventDataVo.procType == ProcType.DESTROY_ALL_CREATURES)
 				{
 					mainTwoCardAnimationBinding = null;
 					mainStandaloneGlobAnimationBinding =  this.battleAnimationListViewBindings.prefabOrbitalStrike.GetComponent<StandAloneGlobalAnimationBinding>();
 				} 
-				else if (procEventDataVo.procType == ServerConstants.COMBAT_EVENT_TYPE_PROC_DESTROY_ALL_ARTIFACTS && this.battleAnimationListViewBindings.prefabEarthQuake != null)
+				else if (procEventDataVo.procType == ProcType.DESTROY_ALL_ARTIFACTS && this.battleAnimationListViewBindings.prefabEarthQuake != null)
 				{
 					mainStandaloneGlobAnimationBinding =  this.battleAnimationListViewBindings.prefabEarthQuake.GetComponent<StandAloneGlobalAnimationBinding>();
 				}
@@ -3497,7 +3497,7 @@ namespace Dorrefen
 			bool continueAnimation = true;
 			// The active marker only follows a source on the side currently shown as active. Procs
 			// without animation never move it.
-			if (!animateActiveMarker || (this.IsPlayerShownAsActive() && procEventDataVo.sourceTargetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_CREATURE || !IsPlayerShownAsActive() && procEventDataVo.sourceTargetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_CREATURE))
+			if (!animateActiveMarker || (this.IsPlayerShownAsActive() && procEventDataVo.sourceTargetType == CombatEventTargetType.OPPONENT_CREATURE || !IsPlayerShownAsActive() && procEventDataVo.sourceTargetType == CombatEventTargetType.OWN_CREATURE))
 			{
 				continueAnimation = false;
 			}
@@ -3531,32 +3531,32 @@ namespace Dorrefen
 			{
 				string positionType = fieldCards[i].positionType;
 				
-				if (positionType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_CREATURE)
+				if (positionType == CombatEventTargetType.OWN_CREATURE)
 				{
 					ownCreatureClientCards.Add(fieldCards[i]);
 				}
 				
-				if (positionType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_ARTIFACT)
+				if (positionType == CombatEventTargetType.OWN_ARTIFACT)
 				{
 					ownArtifactsClientCards.Add(fieldCards[i]);
 				}
 				
-				if (positionType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_VAMPIRE_LORD)
+				if (positionType == CombatEventTargetType.OWN_VAMPIRE_LORD)
 				{
 					ownLordClientCard = fieldCards[i];
 				}
 				
-				if (positionType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_CREATURE)
+				if (positionType == CombatEventTargetType.OPPONENT_CREATURE)
 				{
 					opponentCreatureClientCards.Add(fieldCards[i]);
 				}
 				
-				if (positionType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_ARTIFACT)
+				if (positionType == CombatEventTargetType.OPPONENT_ARTIFACT)
 				{
 					opponentArtifactsClientCards.Add(fieldCards[i]);
 				}
 				
-				if (positionType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OPPONENT_VAMPIRE_LORD)
+				if (positionType == CombatEventTargetType.OPPONENT_VAMPIRE_LORD)
 				{
 					opponentVampireLordClientCard = fieldCards[i];
 				}
@@ -3583,12 +3583,12 @@ namespace Dorrefen
 				
 				if (rearrangeCardsEvent.ownMount != null && ownLordClientCard != null)
 				{
-					this.UpdateCardValues(ownLordClientCard, ServerConstants.CARD_TYPE_MOUNT, rearrangeCardsEvent.ownMount.bloodlust, -1,-1,-1, 0f);
+					this.UpdateCardValues(ownLordClientCard, ItemType.MOUNT, rearrangeCardsEvent.ownMount.bloodlust, -1,-1,-1, 0f);
 				}
 				
 				if (rearrangeCardsEvent.opponentMount != null && opponentVampireLordClientCard != null)
 				{
-					this.UpdateCardValues(opponentVampireLordClientCard, ServerConstants.CARD_TYPE_MOUNT, rearrangeCardsEvent.opponentMount.bloodlust, -1,-1,-1, 0f);
+					this.UpdateCardValues(opponentVampireLordClientCard, ItemType.MOUNT, rearrangeCardsEvent.opponentMount.bloodlust, -1,-1,-1, 0f);
 				}
 				
 				
@@ -3636,7 +3636,7 @@ namespace Dorrefen
 			CustomList<BattleScreenCardVo> subArrayList;
 			
 			BattleScreenCardVo clientItemToEquip = null;
-			if (equipItemEventDataVo.targetType == ServerConstants.COMBAT_EVENT_TARGETTYPE_OWN_CREATURE)
+			if (equipItemEventDataVo.targetType == CombatEventTargetType.OWN_CREATURE)
 			{
 				subArrayList = this.ownUnusedItemCards ;
 			}

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TMatch3;
-using UMX.Localization;
 using UnityEngine;
 
 namespace Dorrefen

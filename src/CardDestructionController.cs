@@ -327,7 +327,7 @@ namespace Dorrefen {
 			CardServerDataVo cardServerDataVo = this.coreDataStorageVo.GetCardDefinition(cardId);
 
 			// Owned cards are drawn on the small 2D GUI layer and show their level.
-			CardMeshVo cardMeshVo = new CardMeshVo (parentContainer.gameObject, this.textureLoader, cardServerDataVo, "SMALL_CARD_2D_GUI_LAYER", true, useableQuantity);
+			CardMeshVo cardMeshVo = new CardMeshVo (parentContainer.gameObject, this.textureLoader, cardServerDataVo, "SMALL_CARD_2D_GUI_LAYER", true, useableQuantity, 0);
 			cardMeshVo.locked = locked;
 			this.UpdateCardMeshVoTransform (cardMeshVo, scale, x, y, cardId);
 

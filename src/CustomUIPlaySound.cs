@@ -25,7 +25,7 @@ namespace Dorrefen
 
             // The hover sound is skipped in the frame a press starts, so clicking does not also
             // play it.
-            if (isOver && !Input.GetMouseButtonDown(0) && this.hoverSound != SoundName.None)
+            if (isOver && !Input.GetMouseButtonDown(0) && this.hoverSound != SoundName.NONE)
             {
                 SoundManager.GetInstance().PlaySound(this.hoverSound, 0f);
             }
@@ -37,7 +37,7 @@ namespace Dorrefen
         void OnClick()
         {
 
-            if (this.clickSound != SoundName.None)
+            if (this.clickSound != SoundName.NONE)
             {
                 SoundManager.GetInstance().PlaySound(this.clickSound, 0f);
             }

@@ -64,7 +64,7 @@ namespace Dorrefen
             if (skipLogin) {
                 stepServerLoginComplete = true;
                 LoadHardCodedDefinitionDataForAllCards();
-                viewBindings.StartCoroutine(WaitForBundlesAndCardDefinitions());
+                na.StartCoroutine(WaitForBundlesAndCardDefinitions());
                 
             }
             else if (loginType== "DEBUG_PASSWORD_LOGIN")

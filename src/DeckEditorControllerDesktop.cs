@@ -320,9 +320,9 @@ namespace Dorrefen
 					yOffset = yOffset-148;
 				}
 				
-				CardMeshVo ownedCard = CreateNewOwnedCard(smallCard.cardMeshVo.GetCardId(), deckEditorViewBindings.panelDeckCards, GetScaleDeckCard(), xOffset, yOffset);
-				UIEventListener.Get(ownedCard.smallCardGameObject).onHover += OnHoverCard;
-				UIEventListener.Get(ownedCard.smallCardGameObject).onDoubleClick += OnDoubleClickDeckCard;
+				CardMeshVo deckCard = CreateNewOwnedCard(smallCard.cardMeshVo.GetCardId(), deckEditorViewBindings.panelDeckCards, GetScaleDeckCard(), xOffset, yOffset);
+				UIEventListener.Get(deckCard.smallCardGameObject).onHover += OnHoverCard;
+				UIEventListener.Get(deckCard.smallCardGameObject).onDoubleClick += OnDoubleClickDeckCard;
 			}
 			// The usable count drops only after the card has been placed, and IsDeckValid has
 			// already accepted it.

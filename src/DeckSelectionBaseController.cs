@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using Holoville.HOTween.Plugins;
-using SocketIO;
 
 namespace Dorrefen
 {

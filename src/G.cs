@@ -11,7 +11,7 @@ namespace Dorrefen
 		/// Turns off the label's UILocalize first. Otherwise it could overwrite the text set here
 		/// with its own key.
 		/// </summary>
-		public static void Message (UILabel targetLabel, string messageCode, object[] parameters)
+		public static void Message (UILabel targetLabel, string messageCode, params object[] parameters)
 		{
 			DisableUILocalize (targetLabel);
 			
@@ -32,7 +32,7 @@ namespace Dorrefen
 			return messageText;
 		}
 		
-		public static string GetMessageText (string messageCode, object[] parameters)
+		public static string GetMessageText (string messageCode, params object[] parameters)
 		{
 			
 			var messageText = Localization.Get (messageCode);

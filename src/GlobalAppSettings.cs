@@ -3,11 +3,11 @@ using UnityEngine;
 namespace Dorrefen
 {
 /// <summary>
-/// The explicit values are not in declaration order: SERVER is 0 and NOT_INITIALIZED is 2.
+/// The explicit values are not in declaration order: BUNDLE_SERVER is 0 and NOT_INITIALIZED is 2.
 /// </summary>
 public enum BundleLocationMode
 {
-    NOT_INITIALIZED = 2, LOCAL_DIRECTORY = 1, SERVER = 0
+    NOT_INITIALIZED = 2, LOCAL_DIRECTORY = 1, BUNDLE_SERVER = 0
 }
 
 public class GlobalAppSettings
@@ -61,7 +61,7 @@ public class GlobalAppSettings
         {
             path = bundleLocaleDirectory;
         }
-        else if (defaultBundleLocationMode == BundleLocationMode.SERVER)
+        else if (defaultBundleLocationMode == BundleLocationMode.BUNDLE_SERVER)
         {
             path = bundleServerUrl;
         }
@@ -152,7 +152,7 @@ public class GlobalAppSettings
         return ratio < 1.45f;
     }
 
-    public static void CheckScreenRationAndUpdateUIRoot(UIRoot uiRoot, GlobalGUIElementsViewbindings globalGUIElementsViewbindings, bool useBlockers)
+    public static void CheckScreenRationAndUpdateUIRoot(UIRoot uiRoot, GlobalGUIElementsViewbindings globalGUIElementsViewbindings = null, bool useBlockers = false)
     {
 
         bool topBottomBlockers;

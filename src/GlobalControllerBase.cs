@@ -98,7 +98,7 @@ namespace Dorrefen {
 
             // Both null and empty fall back to the home screen.
             if (this.initialState == null || this.initialState == String.Empty) {
-                this.initialState = TmpGameState.HOME_SCREEN_MODE;
+                this.initialState = GlobalControllerMode.HOME_SCREEN_MODE;
             }
             this.StartLoadAndLoginController();
         }
@@ -237,9 +237,9 @@ namespace Dorrefen {
             // ProcessMenuSceneChange. Force reload and menu open or close events always pass, so
             // quitting and chat updates are never blocked.
             if (this.currentActiveController != null) {
-                if (e.type != GlobalEventType.FORCE_RELOAD
-                    && e.type != GlobalEventType.MENU_NAVIGATION_OPENED
-                    && e.type != GlobalEventType.MENU_NAVIGATION_CLOSED
+                if (e.type != GlobalEvent.FORCE_RELOAD
+                    && e.type != GlobalEvent.MENU_NAVIGATION_OPENED
+                    && e.type != GlobalEvent.MENU_NAVIGATION_CLOSED
                     && !this.currentActiveController.ProcessMenuSceneChange(e)) {
                     return;
                 }
@@ -255,15 +255,15 @@ namespace Dorrefen {
             GameObject bindingGameObject = null;
             switch (e.type) {
                     // Global Menü-Events
-                case GlobalEventType.MENU_NAVIGATION_OPENED:
+                case GlobalEvent.MENU_NAVIGATION_OPENED:
                     chatController.ProcessMenuNavigationOpened();
                     break;
 
-                case GlobalEventType.MENU_NAVIGATION_CLOSED:
+                case GlobalEvent.MENU_NAVIGATION_CLOSED:
                     chatController.ProcessMenuNavigationClosed();
                     break;
                 
-                case GlobalEventType.MENU_TOP_BUTTON_SHOW_FACTION_REWARDS:
+                case GlobalEvent.MENU_TOP_BUTTON_SHOW_FACTION_REWARDS:
                     // The faction rewards button is only passed to the quest, reward or raid
                     // controller while that one is active; otherwise the event does nothing.
                     if (this.currentActiveController == questsController) {
@@ -277,97 +277,97 @@ namespace Dorrefen {
                     }
                     break;
 
-                case GlobalEventType.MENU_SHOP:
-                    ChangeView(TmpGameState.SHOP_MODE);
+                case GlobalEvent.MENU_SHOP:
+                    ChangeView(GlobalControllerMode.SHOP_MODE);
                     break;
 
-                case GlobalEventType.MENU_SHOW_SHOP_BLOOD_DIAMONDS:
-                    ChangeView(TmpGameState.SHOP_MODE, false);
+                case GlobalEvent.MENU_SHOW_SHOP_BLOOD_DIAMONDS:
+                    ChangeView(GlobalControllerMode.SHOP_MODE, false);
 
                     // ChangeView with false loads the shop without activating it; the loop waits
                     // for the scene, then activates the shop here on the payment page instead of
                     // the default card page.
-                    while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.SHOP_MODE]) {
+                    while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.SHOP_MODE]) {
                         yield return new WaitForSeconds(0.05f);
                     }
-                    bindingGameObject = GameObject.Find(this.stateToSceneNameDict[TmpGameState.SHOP_MODE] + "ViewBindings");
+                    bindingGameObject = GameObject.Find(this.stateToSceneNameDict[GlobalControllerMode.SHOP_MODE] + "ViewBindings");
                     shopController.ActivateController(bindingGameObject.GetComponent<ShopViewBindings>(), "PAYMENT_PAGE");
                     break;
                     
-                case GlobalEventType.MENU_SHOW_SHOP_FACTION:
-                    ChangeView(TmpGameState.SHOP_MODE, false);
+                case GlobalEvent.MENU_SHOW_SHOP_FACTION:
+                    ChangeView(GlobalControllerMode.SHOP_MODE, false);
 
-                    while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.SHOP_MODE]) {
+                    while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.SHOP_MODE]) {
                         yield return new WaitForSeconds(0.05f);
                     }
-                    bindingGameObject = GameObject.Find(this.stateToSceneNameDict[TmpGameState.SHOP_MODE] + "ViewBindings");
+                    bindingGameObject = GameObject.Find(this.stateToSceneNameDict[GlobalControllerMode.SHOP_MODE] + "ViewBindings");
                     shopController.ActivateController(bindingGameObject.GetComponent<ShopViewBindings>(), "FACTION");
                     break;
                     
-                case GlobalEventType.MENU_SHOW_SHOP_PVP:
-                    ChangeView(TmpGameState.SHOP_MODE, false);
+                case GlobalEvent.MENU_SHOW_SHOP_PVP:
+                    ChangeView(GlobalControllerMode.SHOP_MODE, false);
 
-                    while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.SHOP_MODE]) {
+                    while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.SHOP_MODE]) {
                         yield return new WaitForSeconds(0.05f);
                     }
-                    bindingGameObject = GameObject.Find(this.stateToSceneNameDict[TmpGameState.SHOP_MODE] + "ViewBindings");
+                    bindingGameObject = GameObject.Find(this.stateToSceneNameDict[GlobalControllerMode.SHOP_MODE] + "ViewBindings");
                     shopController.ActivateController(bindingGameObject.GetComponent<ShopViewBindings>(), "PVP");
                     break;
 
-                case GlobalEventType.MENU_DECK_EDITOR:
-                    ChangeView(TmpGameState.DECKEDITOR_MODE);
+                case GlobalEvent.MENU_DECK_EDITOR:
+                    ChangeView(GlobalControllerMode.DECKEDITOR_MODE);
                     break;
 
-                case GlobalEventType.MENU_HOME:
-                    ChangeView(TmpGameState.HOME_SCREEN_MODE);
+                case GlobalEvent.MENU_HOME:
+                    ChangeView(GlobalControllerMode.HOME_SCREEN_MODE);
                     break;
 
-                case GlobalEventType.MENU_QUESTS:
-                    ChangeView(TmpGameState.QUESTS_MODE);
+                case GlobalEvent.MENU_QUESTS:
+                    ChangeView(GlobalControllerMode.QUESTS_MODE);
                     break;
 
-                case GlobalEventType.MENU_RANKED_PVP:
-                    ChangeView(TmpGameState.PVP_MODE);
+                case GlobalEvent.MENU_RANKED_PVP:
+                    ChangeView(GlobalControllerMode.PVP_MODE);
                     break;
 
-                case GlobalEventType.MENU_SETTINGS:
-                    ChangeView(TmpGameState.SETTINGS_MODE);
+                case GlobalEvent.MENU_SETTINGS:
+                    ChangeView(GlobalControllerMode.SETTINGS_MODE);
                     break;
 
-                case GlobalEventType.MENU_RANKINGS:
-                    ChangeView(TmpGameState.RANKINGS_MODE);
+                case GlobalEvent.MENU_RANKINGS:
+                    ChangeView(GlobalControllerMode.RANKINGS_MODE);
                     break;
 
-                case GlobalEventType.MENU_RAID:
-                    ChangeView(TmpGameState.RAID_MODE);
+                case GlobalEvent.MENU_RAID:
+                    ChangeView(GlobalControllerMode.RAID_MODE);
                     break;
 
-                case GlobalEventType.SHOW_GUILD_LIST:
-                    ChangeView(TmpGameState.GUILD_MODE);
+                case GlobalEvent.SHOW_GUILD_LIST:
+                    ChangeView(GlobalControllerMode.GUILD_MODE);
                     break;
 
-                case GlobalEventType.SHOW_OWN_GUILD:
-                    ChangeView(TmpGameState.OWN_GUILD_MODE);
+                case GlobalEvent.SHOW_OWN_GUILD:
+                    ChangeView(GlobalControllerMode.OWN_GUILD_MODE);
                     break;
 
-                case GlobalEventType.MENU_CARD_OVERVIEW:
-                    ChangeView(TmpGameState.CARDOVERVIEW_MODE);
+                case GlobalEvent.MENU_CARD_OVERVIEW:
+                    ChangeView(GlobalControllerMode.CARDOVERVIEW_MODE);
                     break;
 
-                case GlobalEventType.MENU_CARD_DESTRUCTION_OVERVIEW:
-                    ChangeView(TmpGameState.CARDDESTRUCTION_MODE);
+                case GlobalEvent.MENU_CARD_DESTRUCTION_OVERVIEW:
+                    ChangeView(GlobalControllerMode.CARDDESTRUCTION_MODE);
                     break;
 
-                case GlobalEventType.SHOW_STARTDECK_SELECTION:
-                    ChangeView(TmpGameState.START_DECK_SELECTION_MODE);
+                case GlobalEvent.SHOW_STARTDECK_SELECTION:
+                    ChangeView(GlobalControllerMode.START_DECK_SELECTION_MODE);
                     break;
 
-                case GlobalEventType.FORCE_RELOAD:
+                case GlobalEvent.FORCE_RELOAD:
                     // Widerspruch  Hier war Reload   - Microsoft standards sagen Application.Quit()
                     Application.Quit();
                     break;
 
-                case GlobalEventType.FORCE_APPLICATION_UPDATE:
+                case GlobalEvent.FORCE_APPLICATION_UPDATE:
                     Application.Quit();
                     break;
             }
@@ -381,16 +381,16 @@ namespace Dorrefen {
         }
 
         protected IEnumerator ProcessBattleScreenControllerEventsIntern(GlobalEvent e) {
-            if (e.type == GlobalEventType.ENABLE_BATTLE_MODE_WITH_HUMAN_PLAYER) {
+            if (e.type == ChatEvent.ENABLE_BATTLE_MODE_WITH_HUMAN_PLAYER) {
                 // This event is expected to come as a ChatEvent; the cast throws if another
                 // GlobalEvent type arrives with this type string.
                 ChatEvent chatEvent = (ChatEvent) e;
                 chatController.ActivatePvpBattleMode(chatEvent.battleOpponentUserId, chatEvent.battleOpponentUserName);
             }
 
-            if (e.type == GlobalEventType.SHOW_REWARD) {
-                ChangeView(TmpGameState.REWARD_MODE);
-                while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.REWARD_MODE]) {
+            if (e.type == GlobalEvent.SHOW_REWARD) {
+                ChangeView(GlobalControllerMode.REWARD_MODE);
+                while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.REWARD_MODE]) {
                     yield return new WaitForSeconds(0.05f);
                 }
 
@@ -405,22 +405,22 @@ namespace Dorrefen {
                                              rewardEvent.captchaNeeded);
             }
 
-            if (e.type == GlobalEventType.SHOW_STARTDECK_SELECTION) {
+            if (e.type == GlobalEvent.SHOW_STARTDECK_SELECTION) {
                 // Players who have not finished the tutorial are sent to start deck selection with
                 // the deck selection shown; others go home.
                 if (!playerDataVo.playerServerVo.tutorialCompleted) {
                     startdeckSelectionController.showDeckSelection = true;
-                    ChangeView(TmpGameState.START_DECK_SELECTION_MODE);
+                    ChangeView(GlobalControllerMode.START_DECK_SELECTION_MODE);
                 }
                 else {
-                    ChangeView(TmpGameState.HOME_SCREEN_MODE);
+                    ChangeView(GlobalControllerMode.HOME_SCREEN_MODE);
                 }
             }
-            if (e.type == GlobalEventType.SHOW_HOME) {
-                ChangeView(TmpGameState.HOME_SCREEN_MODE);
+            if (e.type == GlobalEvent.SHOW_HOME) {
+                ChangeView(GlobalControllerMode.HOME_SCREEN_MODE);
             }
-            if (e.type == GlobalEventType.BATTLE_PVE_SURRENDER) {
-                ChangeView(TmpGameState.QUESTS_MODE);
+            if (e.type == GlobalEvent.BATTLE_PVE_SURRENDER) {
+                ChangeView(GlobalControllerMode.QUESTS_MODE);
             }
         }
 
@@ -449,32 +449,32 @@ namespace Dorrefen {
                 ChangeView("ANIMATION_TEST_BATTLE_SCREEN_MODE");
             }
 
-            if (e.type == GlobalEventType.START_QUEST_BATTLE) {
-                ChangeView(TmpGameState.BATTLE_SCREEN_MODE);
+            if (e.type == GlobalEvent.START_QUEST_BATTLE) {
+                ChangeView(GlobalControllerMode.BATTLE_SCREEN_MODE);
                 // The battle scene name alone is not enough: the loop also waits until the battle
                 // controller reports activation complete, because the battle can only be started
                 // after that.
-                while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.BATTLE_SCREEN_MODE] ||
+                while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.BATTLE_SCREEN_MODE] ||
                        !battleScreenController.IsActivationComplete()) {
                     yield return new WaitForSeconds(0.05f);
                 }
                 DebugTools.battleStartedFrom = "Questbattle from Homescreen";
                 battleScreenController.StartQuestBattle(e.battleStartParamId, e.battleStartParamText,
-                    e.battleIsContinued, GameState.QUEST_BATTLE);
+                    e.battleIsContinued, BattleMode.QUEST_BATTLE);
             }
 
-            if (e.type == GlobalEventType.START_REPLAY_BATTLE) {
-                ChangeView(TmpGameState.BATTLE_SCREEN_MODE);
-                while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.BATTLE_SCREEN_MODE] ||
+            if (e.type == GlobalEvent.START_REPLAY_BATTLE) {
+                ChangeView(GlobalControllerMode.BATTLE_SCREEN_MODE);
+                while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.BATTLE_SCREEN_MODE] ||
                        !battleScreenController.IsActivationComplete()) {
                     yield return new WaitForSeconds(0.05f);
                 }
                 battleScreenController.StartBattleReplay(e.activeReplayList);
             }
 
-            if (e.type == GlobalEventType.START_TUTORIAL_BATTLE) {
-                ChangeView(TmpGameState.BATTLE_SCREEN_MODE);
-                while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.BATTLE_SCREEN_MODE] ||
+            if (e.type == GlobalEvent.START_TUTORIAL_BATTLE) {
+                ChangeView(GlobalControllerMode.BATTLE_SCREEN_MODE);
+                while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.BATTLE_SCREEN_MODE] ||
                        !battleScreenController.IsActivationComplete()) {
                     yield return new WaitForSeconds(0.05f);
                 }
@@ -482,8 +482,8 @@ namespace Dorrefen {
                     playerDataVo.playerServerVo.tutorialCompleted);
             }
 
-            if (e.type == GlobalEventType.MENU_RANKED_PVP) {
-                ChangeView(TmpGameState.PVP_MODE);
+            if (e.type == GlobalEvent.MENU_RANKED_PVP) {
+                ChangeView(GlobalControllerMode.PVP_MODE);
             }
             yield return null;
         }
@@ -492,35 +492,35 @@ namespace Dorrefen {
         // Login-Events
         //
         protected virtual void ProcessLoginControllerEvents(GlobalEvent e) {
-            if (e.type == GlobalEventType.LOGIN_COMPLETE_AFTER_SERVER_SWITCH) {
+            if (e.type == GlobalEvent.LOGIN_COMPLETE_AFTER_SERVER_SWITCH) {
                 chatController.ChangeChatUserAfterServerSwitch();
-                ChangeView(TmpGameState.HOME_SCREEN_MODE);
+                ChangeView(GlobalControllerMode.HOME_SCREEN_MODE);
             }
 
-            if (e.type == GlobalEventType.LOGIN_COMPLETE_AFTER_APP_START) {
+            if (e.type == GlobalEvent.LOGIN_COMPLETE_AFTER_APP_START) {
                 // Only a start in the loading screen state is redirected: players who have not
                 // finished the tutorial go to start deck selection, everyone else connects to chat
                 // and goes home. Any other initial state is used as given.
-                if (this.initialState == TmpGameState.LOADING_SCREEN) {
+                if (this.initialState == GlobalControllerMode.LOADING_SCREEN) {
                     if (!playerDataVo.playerServerVo.tutorialCompleted) {
-                        this.initialState = TmpGameState.START_DECK_SELECTION_MODE;
+                        this.initialState = GlobalControllerMode.START_DECK_SELECTION_MODE;
                     }
                     else {
                         chatController.ConnectToChatServer();
-                        this.initialState = TmpGameState.HOME_SCREEN_MODE;
+                        this.initialState = GlobalControllerMode.HOME_SCREEN_MODE;
                     }
                 }
                 ChangeView(this.initialState);
                 // Reward mode as the initial state fills the reward screen with test data from a
                 // Resources text asset right after the view change.
-                if (this.initialState == TmpGameState.REWARD_MODE) {
+                if (this.initialState == GlobalControllerMode.REWARD_MODE) {
                     DebugTestRewardScreen();
                 }
             }
         }
 
         protected IEnumerator WaitUntilBattleScreenIsLoaded() {
-            while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.BATTLE_SCREEN_MODE] ||
+            while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.BATTLE_SCREEN_MODE] ||
                    !battleScreenController.IsActivationComplete()) {
                 yield return new WaitForSeconds(0.05f);
             }
@@ -555,13 +555,13 @@ namespace Dorrefen {
         }
 
         protected IEnumerator ProcessPvpLobbyControllerEventsIntern(GlobalEvent e) {
-            if (e.type == GlobalEventType.START_LIVE_PVP_BATTLE) {
+            if (e.type == GlobalEvent.START_LIVE_PVP_BATTLE) {
                 // The random number tags both log lines of one battle load, so start and end can
                 // be matched up in the debug information.
                 string rnd = UnityEngine.Random.Range(1, 100000).ToString();
                 DebugTools.initGameInformation = DebugTools.initGameInformation + DateTime.Now.ToString() + "  Load-Battlescreen " + rnd + "\n\n";
-                ChangeView(TmpGameState.BATTLE_SCREEN_MODE);
-                while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.BATTLE_SCREEN_MODE] ||
+                ChangeView(GlobalControllerMode.BATTLE_SCREEN_MODE);
+                while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.BATTLE_SCREEN_MODE] ||
                        !battleScreenController.IsActivationComplete()) {
                     yield return new WaitForSeconds(0.05f);
                 }
@@ -577,12 +577,12 @@ namespace Dorrefen {
                     e.battlePvpFirstTurn);
             }
             
-            if (e.type == GlobalEventType.LEAVE_PVP_LOBBY_DATA_CHANNEL) {
+            if (e.type == ChatEvent.LEAVE_PVP_LOBBY_DATA_CHANNEL) {
                 ChatEvent chatEvent = (ChatEvent) e;
                 chatController.LeavePvpLobbyDataChannel(chatEvent.serverId, chatEvent.debugPlayerId);
             }
 
-            if (e.type == GlobalEventType.JOIN_PVP_LOBBY_DATA_CHANNEL) {
+            if (e.type == ChatEvent.JOIN_PVP_LOBBY_DATA_CHANNEL) {
                 ChatEvent chatEvent = (ChatEvent) e;
                 chatController.JoinPvpLobbyDataChannel(chatEvent.serverId, chatEvent.debugPlayerId);
             }
@@ -596,11 +596,11 @@ namespace Dorrefen {
         }
 
         protected IEnumerator ProcessPvpControllerEventsIntern(GlobalEvent e) {
-            if (e.type == GlobalEventType.START_LIVE_PVP_BATTLE) {
+            if (e.type == GlobalEvent.START_LIVE_PVP_BATTLE) {
                 string rnd = UnityEngine.Random.Range(1, 100000).ToString();
                 DebugTools.initGameInformation = DebugTools.initGameInformation + DateTime.Now.ToString() + "  Load-Battlescreen " + rnd + "\n\n";
-                ChangeView(TmpGameState.BATTLE_SCREEN_MODE);
-                while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.BATTLE_SCREEN_MODE] ||
+                ChangeView(GlobalControllerMode.BATTLE_SCREEN_MODE);
+                while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.BATTLE_SCREEN_MODE] ||
                        !battleScreenController.IsActivationComplete()) {
                     yield return new WaitForSeconds(0.05f);
                 }
@@ -614,11 +614,11 @@ namespace Dorrefen {
                     e.battlePvpFirstTurn);
             }
 
-            if (e.type == GlobalEventType.START_PASSIVE_PVP_BATTLE) {
+            if (e.type == GlobalEvent.START_PASSIVE_PVP_BATTLE) {
                 string rnd = UnityEngine.Random.Range(1, 100000).ToString();
                 DebugTools.initGameInformation = DebugTools.initGameInformation + DateTime.Now.ToString() + "  Load-Battlescreen " + rnd + "\n\n";
-                ChangeView(TmpGameState.BATTLE_SCREEN_MODE);
-                while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.BATTLE_SCREEN_MODE] ||
+                ChangeView(GlobalControllerMode.BATTLE_SCREEN_MODE);
+                while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.BATTLE_SCREEN_MODE] ||
                        !battleScreenController.IsActivationComplete()) {
                     yield return new WaitForSeconds(0.05f);
                 }
@@ -628,8 +628,8 @@ namespace Dorrefen {
                 battleScreenController.StartPassivePvpBattle(e.battleIsContinued);
             }
 
-            if (e.type == GlobalEventType.SHOW_PVP_LOBBY) {
-                ChangeView(TmpGameState.PVP_LOBBY_MODE);
+            if (e.type == GlobalEvent.SHOW_PVP_LOBBY) {
+                ChangeView(GlobalControllerMode.PVP_LOBBY_MODE);
             }
         }
 
@@ -642,23 +642,23 @@ namespace Dorrefen {
         }
 
         protected IEnumerator ProcessQuestsControllerEventsIntern(GlobalEvent e) {
-            if (e.type == GlobalEventType.START_QUEST_BATTLE) {
+            if (e.type == GlobalEvent.START_QUEST_BATTLE) {
                 string rnd = UnityEngine.Random.Range(1, 100000).ToString();
                 DebugTools.initGameInformation = DebugTools.initGameInformation + DateTime.Now.ToString() + "  Load-Battlescreen " + rnd + "\n\n";
-                ChangeView(TmpGameState.BATTLE_SCREEN_MODE);
-                while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.BATTLE_SCREEN_MODE] ||
+                ChangeView(GlobalControllerMode.BATTLE_SCREEN_MODE);
+                while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.BATTLE_SCREEN_MODE] ||
                        !battleScreenController.IsActivationComplete()) {
                     yield return new WaitForSeconds(0.05f);
                 }
                 DebugTools.initGameInformation = DebugTools.initGameInformation + DateTime.Now.ToString() + "  Complete-Load-Battlescreen " + rnd + "\n\n";
                 DebugTools.battleStartedFrom = "QuestBattle from Questscreen";
                 battleScreenController.StartQuestBattle(e.battleStartParamId, e.battleStartParamText,
-                    e.battleIsContinued, GameState.QUEST_BATTLE);
+                    e.battleIsContinued, BattleMode.QUEST_BATTLE);
             }
 
-            if (e.type == GlobalEventType.START_TUTORIAL_BATTLE) {
-                ChangeView(TmpGameState.BATTLE_SCREEN_MODE);
-                while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.BATTLE_SCREEN_MODE] ||
+            if (e.type == GlobalEvent.START_TUTORIAL_BATTLE) {
+                ChangeView(GlobalControllerMode.BATTLE_SCREEN_MODE);
+                while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.BATTLE_SCREEN_MODE] ||
                        !battleScreenController.IsActivationComplete()) {
                     yield return new WaitForSeconds(0.05f);
                 }
@@ -675,18 +675,18 @@ namespace Dorrefen {
         }
 
         protected IEnumerator ProcessRaidControllerEventsIntern(GlobalEvent e) {
-            if (e.type == GlobalEventType.START_RAID_QUEST_BATTLE) {
+            if (e.type == GlobalEvent.START_RAID_QUEST_BATTLE) {
                 string rnd = UnityEngine.Random.Range(1, 100000).ToString();
                 DebugTools.initGameInformation = DebugTools.initGameInformation + DateTime.Now.ToString() + "  Load-Battlescreen " + rnd + "\n\n";
-                ChangeView(TmpGameState.BATTLE_SCREEN_MODE);
-                while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.BATTLE_SCREEN_MODE] ||
+                ChangeView(GlobalControllerMode.BATTLE_SCREEN_MODE);
+                while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.BATTLE_SCREEN_MODE] ||
                        !battleScreenController.IsActivationComplete()) {
                     yield return new WaitForSeconds(0.05f);
                 }
                 DebugTools.initGameInformation = DebugTools.initGameInformation + DateTime.Now.ToString() + "  Complete-Load-Battlescreen " + rnd + "\n\n";
                 DebugTools.battleStartedFrom = "Raidbattle from Raidscreen";
                 battleScreenController.StartQuestBattle(e.battleStartParamId, e.battleStartParamText,
-                    e.battleIsContinued, GameState.RAID_QUEST_BATTLE);
+                    e.battleIsContinued, BattleMode.RAID_QUEST_BATTLE);
             }
         }
 
@@ -719,85 +719,85 @@ namespace Dorrefen {
         }
 
         protected IEnumerator ProcessRewardControllerEventsIntern(GlobalEvent e) {
-            if (e.type == GlobalEventType.START_QUEST_BATTLE) {
+            if (e.type == GlobalEvent.START_QUEST_BATTLE) {
                 string rnd = UnityEngine.Random.Range(1, 100000).ToString();
                 DebugTools.initGameInformation = DebugTools.initGameInformation + DateTime.Now.ToString() + "  Load-Battlescreen " + rnd + "\n\n";
-                ChangeView(TmpGameState.BATTLE_SCREEN_MODE);
-                while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.BATTLE_SCREEN_MODE] ||
+                ChangeView(GlobalControllerMode.BATTLE_SCREEN_MODE);
+                while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.BATTLE_SCREEN_MODE] ||
                        !battleScreenController.IsActivationComplete()) {
                     yield return new WaitForSeconds(0.05f);
                 }
                 DebugTools.initGameInformation = DebugTools.initGameInformation + DateTime.Now.ToString() + "  Complete-Load-Battlescreen " + rnd + "\n\n";
                 DebugTools.battleStartedFrom = "QuestBattle from Rewardscreen";
                 battleScreenController.StartQuestBattle(e.battleStartParamId, e.battleStartParamText,
-                    e.battleIsContinued, GameState.QUEST_BATTLE);
+                    e.battleIsContinued, BattleMode.QUEST_BATTLE);
             }
 
-            if (e.type == GlobalEventType.START_RAID_QUEST_BATTLE) {
+            if (e.type == GlobalEvent.START_RAID_QUEST_BATTLE) {
                 string rnd = UnityEngine.Random.Range(1, 100000).ToString();
                 DebugTools.initGameInformation = DebugTools.initGameInformation + DateTime.Now.ToString() + "  Load-Battlescreen " + rnd + "\n\n";
-                ChangeView(TmpGameState.BATTLE_SCREEN_MODE);
-                while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.BATTLE_SCREEN_MODE] ||
+                ChangeView(GlobalControllerMode.BATTLE_SCREEN_MODE);
+                while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.BATTLE_SCREEN_MODE] ||
                        !battleScreenController.IsActivationComplete()) {
                     yield return new WaitForSeconds(0.05f);
                 }
                 DebugTools.initGameInformation = DebugTools.initGameInformation + DateTime.Now.ToString() + "  Complete-Load-Battlescreen " + rnd + "\n\n";
                 DebugTools.battleStartedFrom = "Raidbattle from Rewardscreen";
                 battleScreenController.StartQuestBattle(e.battleStartParamId, e.battleStartParamText,
-                    e.battleIsContinued, GameState.RAID_QUEST_BATTLE);
+                    e.battleIsContinued, BattleMode.RAID_QUEST_BATTLE);
             }
 
-            if (e.type == GlobalEventType.REINIT_RANKED_PVP) {
-                ChangeView(TmpGameState.PVP_MODE,false);
+            if (e.type == GlobalEvent.REINIT_RANKED_PVP) {
+                ChangeView(GlobalControllerMode.PVP_MODE,false);
                 // The PvP scene is loaded without automatic activation so that it can be activated
                 // here with true instead of the false OnLevelWasLoaded would pass.
-                while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.PVP_MODE] ) {
+                while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.PVP_MODE] ) {
                     yield return new WaitForSeconds(0.05f);
                 }
                 GameObject bindingGameObject = GameObject.Find("pvpViewBindings");
                 this.pvpController.ActivateController(bindingGameObject.GetComponent<PvpViewBindings>(), true);
             }
 
-            if (e.type == GlobalEventType.SHOW_QUESTSCREEN_FACTION_REWARDS) {
-                ChangeView(TmpGameState.QUESTS_MODE);
+            if (e.type == GlobalEvent.SHOW_QUESTSCREEN_FACTION_REWARDS) {
+                ChangeView(GlobalControllerMode.QUESTS_MODE);
                 // The faction rewards panel is opened only after the quest data has loaded, not
                 // just the scene, as the panel relies on that data.
-                while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.QUESTS_MODE] ||
+                while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.QUESTS_MODE] ||
                        !questsController.IsQuestDataLoaded()) {
                     yield return new WaitForSeconds(0.05f);
                 }
                 questsController.OnClickButtonMenuTopOpenFaction();
             }
 
-            if (e.type == GlobalEventType.SHOW_RAIDQUESTSCREEN_FACTION_REWARDS) {
-                ChangeView(TmpGameState.RAID_MODE);
-                while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.RAID_MODE] ||
+            if (e.type == GlobalEvent.SHOW_RAIDQUESTSCREEN_FACTION_REWARDS) {
+                ChangeView(GlobalControllerMode.RAID_MODE);
+                while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.RAID_MODE] ||
                        !raidController.IsQuestDataLoaded()) {
                     yield return new WaitForSeconds(0.05f);
                 }
                 raidController.OnClickButtonMenuTopOpenFaction();
             }
             
-            if (e.type == GlobalEventType.SHOW_PVP_LOBBY) {
-                ChangeView(TmpGameState.PVP_LOBBY_MODE);
+            if (e.type == GlobalEvent.SHOW_PVP_LOBBY) {
+                ChangeView(GlobalControllerMode.PVP_LOBBY_MODE);
             }
             
-            if (e.type == GlobalEventType.PVP_LOBBY_CHALLENGE_SAME_PLAYER_AGAIN) {
+            if (e.type == GlobalEvent.PVP_LOBBY_CHALLENGE_SAME_PLAYER_AGAIN) {
                 // As with the ranked PvP reinit, the lobby is activated here with true rather than
                 // with the false used in OnLevelWasLoaded.
-                ChangeView(TmpGameState.PVP_LOBBY_MODE,false);
-                while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.PVP_LOBBY_MODE] ) {
+                ChangeView(GlobalControllerMode.PVP_LOBBY_MODE,false);
+                while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.PVP_LOBBY_MODE] ) {
                     yield return new WaitForSeconds(0.05f);
                 }
                 GameObject bindingGameObject = GameObject.Find("pvpLobbyViewBindings");
                 this.pvpLobbyController.ActivateController(bindingGameObject.GetComponent<PvpLobbyViewBindings>(), true);
             }
 
-            if (e.type == GlobalEventType.START_PASSIVE_PVP_BATTLE) {
+            if (e.type == GlobalEvent.START_PASSIVE_PVP_BATTLE) {
                 string rnd = UnityEngine.Random.Range(1, 100000).ToString();
                 DebugTools.initGameInformation = DebugTools.initGameInformation + DateTime.Now.ToString() + "  Load-Battlescreen " + rnd + "\n\n";
-                ChangeView(TmpGameState.BATTLE_SCREEN_MODE);
-                while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.BATTLE_SCREEN_MODE] ||
+                ChangeView(GlobalControllerMode.BATTLE_SCREEN_MODE);
+                while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.BATTLE_SCREEN_MODE] ||
                        !battleScreenController.IsActivationComplete()) {
                     yield return new WaitForSeconds(0.05f);
                 }
@@ -815,15 +815,15 @@ namespace Dorrefen {
         }
 
         protected IEnumerator ProcessSettingsControllerEventsIntern(GlobalEvent e) {
-            if (e.type == GlobalEventType.LOCALE_CHANGE) {
+            if (e.type == GlobalEvent.LOCALE_CHANGE) {
                 loginOrRegisterController.InitLocalizationMessages();
             }
 
-            if (e.type == GlobalEventType.SERVER_SWITCH_LOGIN) {
-                ChangeView(TmpGameState.LOADING_SCREEN);
+            if (e.type == GlobalEvent.SERVER_SWITCH_LOGIN) {
+                ChangeView(GlobalControllerMode.LOADING_SCREEN);
                 // The login controller is started only once the loading screen is up, because it
                 // looks up the view bindings of the scene that is loaded at that point.
-                while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.LOADING_SCREEN]) {
+                while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.LOADING_SCREEN]) {
                     yield return new WaitForSeconds(0.05f);
                 }
                 // The access token is cleared before logging in to the new server so that the old
@@ -844,7 +844,7 @@ namespace Dorrefen {
         }
 
         protected IEnumerator ProcessStartdeckSelectionControllerEventsIntern(GlobalEvent e) {
-            if (e.type == GlobalEventType.CHAT_PLAYER_NAME_CHANGE) {
+            if (e.type == GlobalEvent.CHAT_PLAYER_NAME_CHANGE) {
                 // The chat credentials are cleared so that the reconnect fetches new ones that use
                 // the changed player name.
                 playerDataVo.chatAccessToken = null;
@@ -853,9 +853,9 @@ namespace Dorrefen {
                 chatController.ConnectToChatServer();
             }
 
-            if (e.type == GlobalEventType.START_TUTORIAL_BATTLE) {
-                ChangeView(TmpGameState.BATTLE_SCREEN_MODE);
-                while (Application.loadedLevelName != this.stateToSceneNameDict[TmpGameState.BATTLE_SCREEN_MODE] ||
+            if (e.type == GlobalEvent.START_TUTORIAL_BATTLE) {
+                ChangeView(GlobalControllerMode.BATTLE_SCREEN_MODE);
+                while (Application.loadedLevelName != this.stateToSceneNameDict[GlobalControllerMode.BATTLE_SCREEN_MODE] ||
                        !battleScreenController.IsActivationComplete()) {
                     yield return new WaitForSeconds(0.05f);
                 }
@@ -912,15 +912,15 @@ namespace Dorrefen {
             this.activateControllerAfterLoad = activateControllerAfterLoad;
             string newSceneName = this.stateToSceneNameDict[newState];
 
-            if (newState == TmpGameState.BATTLE_SCREEN_MODE) {
+            if (newState == GlobalControllerMode.BATTLE_SCREEN_MODE) {
                 // The marker is cleared before the load starts so that the wait loops calling
                 // IsActivationComplete cannot see a completion left over from the previous battle.
                 this.battleScreenController.RemoveActivationCompleteMarker();
             }
-            if (Application.loadedLevelName == this.stateToSceneNameDict[TmpGameState.BATTLE_SCREEN_MODE]) {
+            if (Application.loadedLevelName == this.stateToSceneNameDict[GlobalControllerMode.BATTLE_SCREEN_MODE]) {
                 // Chat battle mode ends only when a battle scene is left for a scene other than
                 // the battle screen.
-                if (newState != TmpGameState.BATTLE_SCREEN_MODE) {
+                if (newState != GlobalControllerMode.BATTLE_SCREEN_MODE) {
                     chatController.DisableBattleMode();
                 }
             }
@@ -935,7 +935,7 @@ namespace Dorrefen {
             string[] neededAssetBundles = controllerForNewSzene.GetNeededAssetBundles();
 
             // Render Overlay for Transition and load needed Bundles
-            if (newState != TmpGameState.LOADING_SCREEN) {
+            if (newState != GlobalControllerMode.LOADING_SCREEN) {
                 if (changeOverlayBeforeAtlasChange && IsSceneChangeOverlayRequired(oldScene, newSceneName)) {
                     NGUIDebug.Log(new object[] {"Show overlay before atlas unload"});
                     this.ShowSceneChangeOverlay();
@@ -984,12 +984,12 @@ namespace Dorrefen {
             // A switch between the deck editor and card destruction, in either direction, gets no
             // overlay, and neither does leaving the loading screen. Every other pair of scenes
             // does.
-            bool toBitmapTransition = (oldScene == this.stateToSceneNameDict[TmpGameState.DECKEDITOR_MODE] &&
-                                       newSceneName == this.stateToSceneNameDict[TmpGameState.CARDDESTRUCTION_MODE])
+            bool toBitmapTransition = (oldScene == this.stateToSceneNameDict[GlobalControllerMode.DECKEDITOR_MODE] &&
+                                       newSceneName == this.stateToSceneNameDict[GlobalControllerMode.CARDDESTRUCTION_MODE])
                                       ||
-                                      (oldScene == this.stateToSceneNameDict[TmpGameState.CARDDESTRUCTION_MODE] &&
-                                       newSceneName == this.stateToSceneNameDict[TmpGameState.DECKEDITOR_MODE]);
-            if (oldScene != this.stateToSceneNameDict[TmpGameState.LOADING_SCREEN] && !(toBitmapTransition)) {
+                                      (oldScene == this.stateToSceneNameDict[GlobalControllerMode.CARDDESTRUCTION_MODE] &&
+                                       newSceneName == this.stateToSceneNameDict[GlobalControllerMode.DECKEDITOR_MODE]);
+            if (oldScene != this.stateToSceneNameDict[GlobalControllerMode.LOADING_SCREEN] && !(toBitmapTransition)) {
                 return true;
             }
             return false;
@@ -1003,75 +1003,75 @@ namespace Dorrefen {
             IBaseController activeController = null;
             switch (this.currentState) {
                     // Ingame states
-                case TmpGameState.BATTLE_SCREEN_MODE:
+                case GlobalControllerMode.BATTLE_SCREEN_MODE:
                     activeController = battleScreenController;
                     break;
 
-                case TmpGameState.ANIMATION_TEST_BATTLE_SCREEN_MODE:
+                case GlobalControllerMode.ANIMATION_TEST_BATTLE_SCREEN_MODE:
                     activeController = animationTestBattleScreenController;
                     break;
 
-                case TmpGameState.DECKEDITOR_MODE:
+                case GlobalControllerMode.DECKEDITOR_MODE:
                     activeController = deckEditorController;
                     break;
 
-                case TmpGameState.SHOP_MODE:
+                case GlobalControllerMode.SHOP_MODE:
                     activeController = shopController;
                     break;
 
-                case TmpGameState.QUESTS_MODE:
+                case GlobalControllerMode.QUESTS_MODE:
                     activeController = questsController;
                     break;
 
-                case TmpGameState.HOME_SCREEN_MODE:
+                case GlobalControllerMode.HOME_SCREEN_MODE:
                     activeController = homeController;
                     break;
 
-                case TmpGameState.PVP_MODE:
+                case GlobalControllerMode.PVP_MODE:
                     activeController = pvpController;
                     break;
                 
-                case TmpGameState.PVP_LOBBY_MODE:
+                case GlobalControllerMode.PVP_LOBBY_MODE:
                     activeController = pvpLobbyController;
                     break;
 
-                case TmpGameState.REWARD_MODE:
+                case GlobalControllerMode.REWARD_MODE:
                     activeController = rewardController;
                     break;
                 
-                case TmpGameState.GUILD_MODE:
+                case GlobalControllerMode.GUILD_MODE:
                     activeController = guildController;
                     break;
                 
-                case TmpGameState.OWN_GUILD_MODE:
+                case GlobalControllerMode.OWN_GUILD_MODE:
                     activeController = guildController;
                     break;
                 
-                case TmpGameState.RAID_MODE:
+                case GlobalControllerMode.RAID_MODE:
                     activeController = raidController;
                     break;
 
-                case TmpGameState.RANKINGS_MODE:
+                case GlobalControllerMode.RANKINGS_MODE:
                     activeController = rankingsController;
                     break;
 
-                case TmpGameState.CARDOVERVIEW_MODE:
+                case GlobalControllerMode.CARDOVERVIEW_MODE:
                     activeController = cardOverviewController;
                     break;
 
-                case TmpGameState.CARDDESTRUCTION_MODE:
+                case GlobalControllerMode.CARDDESTRUCTION_MODE:
                     activeController = cardDestructionController;
                     break;
 
-                case TmpGameState.SETTINGS_MODE:
+                case GlobalControllerMode.SETTINGS_MODE:
                     activeController = settingsController;
                     break;
 
-                case TmpGameState.LOADING_SCREEN:
+                case GlobalControllerMode.LOADING_SCREEN:
                     activeController = loginOrRegisterController;
                     break;
 
-                case TmpGameState.START_DECK_SELECTION_MODE:
+                case GlobalControllerMode.START_DECK_SELECTION_MODE:
                     activeController = startdeckSelectionController;
                     break;
 
@@ -1133,75 +1133,75 @@ namespace Dorrefen {
 
             switch (this.currentState) {
                     // Ingame states
-                case TmpGameState.BATTLE_SCREEN_MODE:
+                case GlobalControllerMode.BATTLE_SCREEN_MODE:
                     battleScreenController.ActivateController(uiStateObject.GetComponent<BattleScreenViewBindings>());
                     break;
 
-                case TmpGameState.ANIMATION_TEST_BATTLE_SCREEN_MODE:
+                case GlobalControllerMode.ANIMATION_TEST_BATTLE_SCREEN_MODE:
                     animationTestBattleScreenController.ActivateController(
                         uiStateObject.GetComponent<BattleScreenViewBindings>());
                     break;
 
-                case TmpGameState.DECKEDITOR_MODE:
+                case GlobalControllerMode.DECKEDITOR_MODE:
                     deckEditorController.ActivateController(uiStateObject.GetComponent<DeckEditorViewBindings>());
                     break;
 
-                case TmpGameState.SHOP_MODE:
+                case GlobalControllerMode.SHOP_MODE:
                     // A plain shop change always opens the cards page; the menu's other shop pages
                     // go through the delayed activation paths.
                     shopController.ActivateController(uiStateObject.GetComponent<ShopViewBindings>(), "CARDS");
                     break;
 
-                case TmpGameState.QUESTS_MODE:
+                case GlobalControllerMode.QUESTS_MODE:
                     questsController.ActivateController(uiStateObject.GetComponent<QuestsViewBindings>());
                     break;
 
-                case TmpGameState.HOME_SCREEN_MODE:
+                case GlobalControllerMode.HOME_SCREEN_MODE:
                     homeController.ActivateController(uiStateObject.GetComponent<HomeViewBindings>());
                     break;
 
-                case TmpGameState.PVP_MODE:
+                case GlobalControllerMode.PVP_MODE:
                     pvpController.ActivateController(uiStateObject.GetComponent<PvpViewBindings>(), false);
                     break;
                 
-                case TmpGameState.PVP_LOBBY_MODE:
+                case GlobalControllerMode.PVP_LOBBY_MODE:
                     pvpLobbyController.ActivateController(uiStateObject.GetComponent<PvpLobbyViewBindings>(), false);
                     break;
 
-                case TmpGameState.REWARD_MODE:
+                case GlobalControllerMode.REWARD_MODE:
                     rewardController.ActivateController(uiStateObject.GetComponent<RewardViewBindings>());
                     break;
                 
-                case TmpGameState.GUILD_MODE:
+                case GlobalControllerMode.GUILD_MODE:
                     guildController.ActivateController(uiStateObject.GetComponent<GuildViewBindings>(), true, false);
                     break;
                 
-                case TmpGameState.OWN_GUILD_MODE:
+                case GlobalControllerMode.OWN_GUILD_MODE:
                     guildController.ActivateController(uiStateObject.GetComponent<GuildViewBindings>(), false, true);
                     break;
 
-                case TmpGameState.RANKINGS_MODE:
+                case GlobalControllerMode.RANKINGS_MODE:
                     rankingsController.ActivateController(uiStateObject.GetComponent<RankingsViewBindings>());
                     break;
 
-                case TmpGameState.CARDOVERVIEW_MODE:
+                case GlobalControllerMode.CARDOVERVIEW_MODE:
                     cardOverviewController.ActivateController(uiStateObject.GetComponent<CardOverviewViewBindings>());
                     break;
 
-                case TmpGameState.CARDDESTRUCTION_MODE:
+                case GlobalControllerMode.CARDDESTRUCTION_MODE:
                     cardDestructionController.ActivateController(
                         uiStateObject.GetComponent<CardDestructionViewBindings>());
                     break;
 
-                case TmpGameState.RAID_MODE:
+                case GlobalControllerMode.RAID_MODE:
                     raidController.ActivateController(uiStateObject.GetComponent<RaidViewBindings>());
                     break;
 
-                case TmpGameState.SETTINGS_MODE:
+                case GlobalControllerMode.SETTINGS_MODE:
                     settingsController.ActivateController(uiStateObject.GetComponent<SettingsViewBindings>());
                     break;
 
-                case TmpGameState.START_DECK_SELECTION_MODE:
+                case GlobalControllerMode.START_DECK_SELECTION_MODE:
                     startdeckSelectionController.ActivateController(
                         uiStateObject.GetComponent<StartdeckSelectionViewBindings>());
                     break;

@@ -80,7 +80,7 @@ namespace Dorrefen
         /// Both flags may be set. The own-guild query is then sent second and switches the mode to
         /// OWN_GUILD before either response arrives.
         /// </summary>
-        public void ActivateController(GuildViewBindings guildViewBindings, bool showGuildList, bool showOwnGuild, object guildScreenServerEvent)
+        public void ActivateController(GuildViewBindings guildViewBindings, bool showGuildList, bool showOwnGuild, object guildScreenServerEvent = null)
         {
             radialMenuHelper.EnableMenu(MenuTopBars.NONE, MenuMiddleButton.NONE);
             UpdatePlayerDataAndMenuBars(playerDataStorageVo.playerServerVo, true);

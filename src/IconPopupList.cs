@@ -48,6 +48,20 @@ namespace Dorrefen
 			this.yOffsetEntries = yOffset;
 		}
 
+		/// <summary>
+		/// Replaces the entries and shows them as rows of the scrollable list beneath; the first
+		/// entry becomes the value.
+		/// </summary>
+		public void setEntries(List<ListEntry> entries)
+		{
+			items = entries;
+			ScrollableList scrollableList = GetComponentInChildren<ScrollableList>();
+			scrollableList.SetEntries(this);
+			scrollableList.ResetSelection();
+		}
+
+		public ListEntry selectedEntry { get { return selectedItem; } }
+
 	    /// <summary>
 	    /// Checks to see if the popup list is currently visible.
 	    /// </summary>

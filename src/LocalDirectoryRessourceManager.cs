@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TMatch3;
 using UnityEngine;
 using System.IO;
 

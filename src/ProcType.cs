@@ -77,6 +77,8 @@ public class ProcType
 	public const string CLONE = "CLONE";
 	public const string RESET_DARK_GIFT = "RESET_DARK_GIFT";
 	public const string CONSUME_DARK_GIFT = "CONSUME_DARK_GIFT";
+	public const string OWN_DARK_GIFT = "OWN_DARK_GIFT";
+	public const string OPPONENT_DARK_GIFT = "OPPONENT_DARK_GIFT";
 	public const string DISABLE = "DISABLE";
 	public const string DEACTIVATE_PROC = "DEACTIVATE_PROC";
 	public const string INCREASE_ABILITY = "INCREASE_ABILITY";

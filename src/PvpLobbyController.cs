@@ -829,7 +829,7 @@ namespace Dorrefen
 				// This timer fires every 5 seconds, so the lobby cache is polled every 30 seconds
 				// (6 x 5). While the chat socket is not ready, it is polled on every tick instead,
 				// because the websocket push is not delivering updates in that state.
-				if (this.timerRefreshCounter % 6 == 0 || playerDataStorageVo.chatCurrentState != ChatModel.STATE_CHAT_READY) {
+				if (this.timerRefreshCounter % 6 == 0 || playerDataStorageVo.chatCurrentState != ChatControllerBase.STATE_CHAT_READY) {
 					GetLobbyCacheData();
 				}
 			}

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using Holoville.HOTween;
-using DorvaRio;
 
 
 namespace Dorrefen {

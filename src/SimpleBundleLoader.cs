@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using UMX.Localization;
 using UnityEngine;
 
 namespace Dorrefen

@@ -100,7 +100,7 @@ namespace Dorrefen
 			this.musicVolume = musicVolume ;
 
 			// Volumes are percentages: a base volume of 0.8 at 50 gives 0.8 * 50 * 0.01 = 0.4.
-			if (playingMusicName != SoundName.INVALID)
+			if (playingMusicName != SoundName.NONE)
 			{
 				if (gameObjectPlayingMusic == null)    // passiert wenn die Soundlieste mit der Bundleverion ausgetauscht wird
 				{
@@ -123,14 +123,14 @@ namespace Dorrefen
 			// it.
 			playingMusicName = musicName ; // auch wenn keine Musik da ist verschich tun wir den Namen
 			
-			if (musicName == SoundName.INVALID && gameObjectPlayingMusic != null)
+			if (musicName == SoundName.NONE && gameObjectPlayingMusic != null)
 			{
 				GameObject.Destroy(gameObjectPlayingMusic) ;
 				gameObjectPlayingMusic = null ;
 			}
 			
 			// With music volume 0 nothing starts, but a track already playing is left running.
-			if (globalSoundListBindings != null && musicName != SoundName.INVALID && musicVolume > 0)
+			if (globalSoundListBindings != null && musicName != SoundName.NONE && musicVolume > 0)
 			{	
 				UnityEngine.AudioSource baseAudioSource = globalSoundListBindings.GetAudioSource(musicName) ;
 				
