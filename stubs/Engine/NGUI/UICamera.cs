@@ -1,7 +1,9 @@
 // Stand-in for NGUI's UICamera (NGUI 3.x): the pointer state the game reads (GetMouse, GetTouch,
 // currentCamera), onCustomInput called once a frame, and Notify, which delivers an event message
 // (OnClick, OnPress...) to an object as NGUI does when the pointer hits it. The pointer is set
-// through EngineRuntime.SetPointer; touch 0 follows it.
+// through EngineRuntime.SetPointer; touch 0 follows it. Each frame the object under the pointer
+// gets OnHover when the pointer enters or leaves it, OnPress on the left button's down and up, and
+// OnClick (then OnDoubleClick for a second click within 0.25 s) when it is released over it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -22,6 +24,8 @@ public class UICamera : MonoBehaviour
 
 	static MouseOrTouch[] mice = { new MouseOrTouch(), new MouseOrTouch(), new MouseOrTouch() };
 	static Dictionary<int, MouseOrTouch> touches = new Dictionary<int, MouseOrTouch>();
+	static GameObject hovered, pressed, clicked;
+	static float clickTime;
 
 	public static MouseOrTouch GetMouse(int button) { return mice[button]; }
 
@@ -63,6 +67,35 @@ public class UICamera : MonoBehaviour
 			m.pos = pos;
 			m.current = hoveredObject;
 		}
+		GameObject over = hoveredObject;
+		if (over != hovered)
+		{
+			if (hovered != null) Notify(hovered, "OnHover", false);
+			hovered = over;
+			if (over != null) Notify(over, "OnHover", true);
+		}
+		if (Input.GetMouseButtonDown(0) && over != null)
+		{
+			pressed = over;
+			Notify(over, "OnPress", true);
+		}
+		if (Input.GetMouseButtonUp(0) && pressed != null)
+		{
+			GameObject released = pressed;
+			pressed = null;
+			Notify(released, "OnPress", false);
+			if (released == over)
+			{
+				Notify(released, "OnClick", null);
+				if (released == clicked && Time.realtimeSinceStartup - clickTime < 0.25f)
+				{
+					Notify(released, "OnDoubleClick", null);
+					released = null;
+				}
+				clicked = released;
+				clickTime = Time.realtimeSinceStartup;
+			}
+		}
 		if (onCustomInput == null) return;
 		try
 		{
@@ -78,7 +111,7 @@ public class UICamera : MonoBehaviour
 	{
 		onCustomInput = null;
 		currentCamera = null;
-		hoveredObject = null;
+		hoveredObject = hovered = pressed = clicked = null;
 		mice = new[] { new MouseOrTouch(), new MouseOrTouch(), new MouseOrTouch() };
 		touches.Clear();
 	}

@@ -1,0 +1,338 @@
+// The start (plays Unity's part, no more): starts the stand-in servers on loopback, points the
+// game's hosts at them, builds the start scene, runs frames, finds objects, runs the typed
+// commands and prints the screen as text. The player program and the tests use it alike.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Dorrefen;
+using Servers;
+using UnityEngine;
+
+namespace Player
+{
+	public class Game : IDisposable
+	{
+		public const string StartScene = "loadingScreen";
+
+		public GameServer Server;
+		public ChatServer Chat;
+		public readonly string DataFolder, PrefsFolder;
+		public readonly bool Android;
+		public TextWriter Log;
+		readonly Stopwatch clock = new Stopwatch();
+		string lastUrl;
+
+		public static string DefaultDataFolder { get { return Path.Combine(AppContext.BaseDirectory, "data"); } }
+
+		public Game(string dataFolder = null, string prefsFolder = null, bool android = false, TextWriter log = null)
+		{
+			DataFolder = Path.GetFullPath(dataFolder ?? DefaultDataFolder);
+			PrefsFolder = Path.GetFullPath(prefsFolder ?? Path.Combine(Path.GetTempPath(), "dorrefen-prefs-" + Guid.NewGuid().ToString("N")));
+			Android = android;
+			Log = log ?? Console.Error;
+		}
+
+		// Resets the engine and the game's statics, starts the servers, sets the host maps and
+		// builds the start scene; GlobalControllerStarter.Start runs in the first frame.
+		public void Start()
+		{
+			EngineRuntime.Reset();
+			ResetStatics();
+			EngineRuntime.LogWriter = Log;
+			EngineRuntime.Platform = Android ? RuntimePlatform.Android : RuntimePlatform.WindowsPlayer;
+			EngineRuntime.PrefsFolder = PrefsFolder;
+			// The desktop bundles are read from "Content_Data" beside the data path.
+			EngineRuntime.DataPath = Path.Combine(DataFolder, "Dorrefen_Data");
+			Server = new GameServer(DataFolder, Log);
+			Server.Start();
+			Chat = new ChatServer(DataFolder, Log);
+			Chat.Start();
+			EngineRuntime.HostMap.Clear();
+			EngineRuntime.HostMap["*.example"] = Server.BaseAddress;
+			SocketIOClient.Client.HostMap.Clear();
+			SocketIOClient.Client.HostMap["chat.server.example"] = Chat.BaseAddress;
+			EngineRuntime.SceneBuilder = BuildScene;
+			Application.LoadLevel(StartScene);
+			EngineRuntime.Step(0f);
+			clock.Restart();
+		}
+
+		public void Dispose()
+		{
+			if (Server != null) Server.Stop();
+			if (Chat != null) Chat.Stop();
+			Server = null;
+			Chat = null;
+		}
+
+		static Dictionary<FieldInfo, object> firstValues;
+
+		// The game's own statics back to their values at the first start in this process, and the
+		// platform stand-ins' state: the game's subscriptions to their static events, unlocked
+		// achievements, the purchase inventory.
+		static void ResetStatics()
+		{
+			const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			if (firstValues == null)
+			{
+				firstValues = new Dictionary<FieldInfo, object>();
+				foreach (Type t in typeof(GlobalControllerBase).Assembly.GetTypes())
+					if (!t.ContainsGenericParameters)
+						foreach (FieldInfo f in t.GetFields(statics))
+							if (!f.IsLiteral && !f.IsInitOnly) firstValues[f] = f.GetValue(null);
+			}
+			else
+				foreach (KeyValuePair<FieldInfo, object> v in firstValues) v.Key.SetValue(null, v.Value);
+			foreach (Type t in typeof(AndroidInAppPurchaseManager).Assembly.GetTypes())
+			{
+				if (t.ContainsGenericParameters) continue;
+				foreach (FieldInfo f in t.GetFields(statics))
+				{
+					object v = f.GetValue(null);
+					if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly) f.SetValue(null, null);
+					else if (v is AndroidInventory) ((AndroidInventory)v).purchases.Clear();
+					else if (v != null && v.GetType().GetMethod("Clear", Type.EmptyTypes) != null) v.GetType().GetMethod("Clear", Type.EmptyTypes).Invoke(v, null);
+				}
+			}
+		}
+
+		// The start scene as the game's first scene holds it; a later load of it (server switch)
+		// builds it again, and the second starter removes itself.
+		void BuildScene(string scene)
+		{
+			if (scene != StartScene)
+			{
+				EngineRuntime.DefaultSceneBuilder(scene);
+				return;
+			}
+			GameObject global = EngineRuntime.CreatePlaceholder("GlobalController");
+			GlobalPrefabsBindings prefabs = global.AddComponent<GlobalPrefabsBindings>();
+			prefabs.prefabEmbbedMessagePropsEN = (TextAsset)Resources.Load("EmbeddedMessagesEN");
+			// Prefab content: what the start-up code finds by type in the copies.
+			GlobalMenuViewBindings menu = prefabs.prefabUIRootGlobalMenuAndChat.AddComponent<GlobalMenuViewBindings>();
+			menu.prefabChatDesktop.AddComponent<GlobalDesktopChatViewBindings>();
+			menu.prefabChatMobile.AddComponent<GlobalMobileChatViewBindings>();
+			CustomUIDesignSwitch design = menu.panelMenuNavigation.gameObject.AddComponent<CustomUIDesignSwitch>();
+			design.desktopPosition = new Vector3(0f, -300f, 0f);
+			design.mobilePosition = new Vector3(0f, -250f, 0f);
+			design.desktopScale = design.mobileScale = Vector3.one;
+			global.AddComponent<GlobalControllerStarter>();
+			global.AddComponent<AndroidBackButtonListener>();
+			EngineRuntime.CreatePlaceholder("ReferenceAtlasBindings").AddComponent<ReferenceAtlasBindings>();
+			EngineRuntime.CreatePlaceholder(scene + "ViewBindings").AddComponent<LoadingScreenViewBindings>();
+		}
+
+		// Runs one frame of the real time passed since the last one.
+		public void Frame()
+		{
+			float dt = (float)clock.Elapsed.TotalSeconds;
+			clock.Restart();
+			EngineRuntime.Step(dt);
+			if (EngineRuntime.LastOpenedUrl != lastUrl)
+			{
+				lastUrl = EngineRuntime.LastOpenedUrl;
+				if (lastUrl != null) Console.Out.WriteLine("(the game opens " + lastUrl + ")");
+			}
+		}
+
+		public bool Quit { get { return EngineRuntime.QuitRequested; } }
+
+		// Runs frames (~60/s, in real time) for that many seconds, or until the condition holds.
+		public bool Run(double seconds, Func<bool> until = null)
+		{
+			Stopwatch w = Stopwatch.StartNew();
+			while (true)
+			{
+				if (until != null && until()) return true;
+				if (w.Elapsed.TotalSeconds >= seconds || Quit) return false;
+				Thread.Sleep(15);
+				Frame();
+			}
+		}
+
+		// The active objects of the UI, depth first: the scene roots and the DontDestroyOnLoad roots.
+		public IEnumerable<GameObject> Objects()
+		{
+			foreach (GameObject root in EngineRuntime.SceneRoots())
+				foreach (GameObject g in Tree(root)) yield return g;
+		}
+
+		static IEnumerable<GameObject> Tree(GameObject g)
+		{
+			if (g == null || !g.activeInHierarchy) yield break;
+			yield return g;
+			for (int i = 0; i < g.transform.childCount; i++)
+				foreach (GameObject c in Tree(g.transform.GetChild(i).gameObject)) yield return c;
+		}
+
+		// The active object of that name, or of the path "a/b/c" (its last parts).
+		public GameObject Find(string path)
+		{
+			string[] parts = path.Trim('/').Split('/');
+			foreach (GameObject g in Objects())
+			{
+				Transform t = g.transform;
+				int i = parts.Length - 1;
+				while (i >= 0 && t != null && t.name == parts[i])
+				{
+					t = t.parent;
+					i--;
+				}
+				if (i < 0) return g;
+			}
+			return null;
+		}
+
+		public T Get<T>(string path) where T : Component
+		{
+			GameObject g = Find(path);
+			return g == null ? null : g.GetComponents<T>().FirstOrDefault();
+		}
+
+		// One typed command; returns what it prints (may be empty).
+		public string Command(string line)
+		{
+			string[] words = line.Trim().Split((char[])null, 3, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) return "";
+			string cmd = words[0].ToLowerInvariant();
+			string arg = words.Length > 1 ? words[1] : null;
+			string rest = words.Length > 2 ? words[2] : "";
+			if (cmd == "show") return Screen();
+			if (cmd == "quit") return "";
+			if (cmd == "wait")
+			{
+				double s;
+				if (arg == null || !double.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out s)) return "error: wait SECONDS";
+				Run(s);
+				return "";
+			}
+			if (cmd == "key")
+			{
+				KeyCode key;
+				if (arg == null || !Enum.TryParse(arg, true, out key)) return "error: unknown key " + arg;
+				EngineRuntime.PressKey(key);
+				Frame();
+				return "";
+			}
+			if (cmd != "click" && cmd != "doubleclick" && cmd != "hover" && cmd != "type" && cmd != "select") return "error: unknown command " + cmd;
+			if (arg == null) return "error: " + cmd + " NAME";
+			GameObject go = Find(arg);
+			if (go == null) return "error: no active object " + arg;
+			switch (cmd)
+			{
+				case "click": Click(go, 1); break;
+				case "doubleclick": Click(go, 2); break;
+				case "hover": Hover(go); break;
+				case "type": return TypeText(go, rest);
+				case "select": return Select(go, rest);
+			}
+			return "";
+		}
+
+		// The pointer over the object, inside its region on the screen, as NGUI's raycast would find it.
+		void Point(GameObject go)
+		{
+			Camera cam = UICamera.currentCamera;
+			Vector3 pos = cam != null ? cam.WorldToScreenPoint(go.transform.position) : Vector3.zero;
+			EngineRuntime.SetPointer(new Vector2(pos.x, pos.y), go);
+		}
+
+		void Hover(GameObject go)
+		{
+			Point(go);
+			Frame();
+		}
+
+		// A mouse click (twice for a double click): pressed in one frame, released in the next.
+		void Click(GameObject go, int times)
+		{
+			Point(go);
+			Frame();
+			for (int i = 0; i < times; i++)
+			{
+				EngineRuntime.PointerButton(0, true);
+				Frame();
+				EngineRuntime.PointerButton(0, false);
+				Frame();
+			}
+		}
+
+		string TypeText(GameObject go, string text)
+		{
+			UIInput input = go.GetComponents<UIInput>().FirstOrDefault();
+			if (input == null) return "error: " + go.name + " is no input";
+			input.value = text;
+			UICamera.Notify(go, "OnSubmit", null);
+			Frame();
+			return "";
+		}
+
+		string Select(GameObject go, string item)
+		{
+			UIPopupList list = go.GetComponents<UIPopupList>().FirstOrDefault();
+			if (list != null)
+			{
+				if (!list.items.Contains(item)) return "error: " + go.name + " has no item " + item;
+				list.value = item;
+				Frame();
+				return "";
+			}
+			IconPopupList icons = go.GetComponents<IconPopupList>().FirstOrDefault();
+			if (icons == null) return "error: " + go.name + " is no popup list";
+			ListEntry entry = icons.items.FirstOrDefault(e => e != null && e.text == item);
+			if (entry == null) return "error: " + go.name + " has no item " + item;
+			icons.value = entry;
+			Frame();
+			return "";
+		}
+
+		// The screen as text: each active object of the UI that shows something (or holds one that
+		// does, or can be clicked), indented by depth, with what it shows.
+		public string Screen()
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (GameObject root in EngineRuntime.SceneRoots()) Write(root, 0, sb);
+			return sb.ToString().TrimEnd('\n');
+		}
+
+		bool Write(GameObject g, int depth, StringBuilder sb)
+		{
+			if (g == null || !g.activeInHierarchy) return false;
+			string shown = Shows(g);
+			StringBuilder below = new StringBuilder();
+			bool any = false;
+			for (int i = 0; i < g.transform.childCount; i++) any |= Write(g.transform.GetChild(i).gameObject, depth + 1, below);
+			if (shown == null && !any) return false;
+			sb.Append(new string(' ', depth * 2)).Append(g.name);
+			if (!string.IsNullOrEmpty(shown)) sb.Append(' ').Append(shown);
+			sb.Append('\n').Append(below);
+			return true;
+		}
+
+		// What the object shows, "" for a clickable object that shows nothing itself, null for none.
+		static string Shows(GameObject g)
+		{
+			List<string> parts = new List<string>();
+			bool clickable = false;
+			foreach (Component c in g.GetComponents<Component>())
+			{
+				if (c is UILabel) { if (((UILabel)c).text.Length > 0) parts.Add("\"" + ((UILabel)c).text.Replace("\n", "\\n") + "\""); }
+				else if (c is UISprite) { if (!string.IsNullOrEmpty(((UISprite)c).spriteName)) parts.Add("[sprite " + ((UISprite)c).spriteName + "]"); }
+				else if (c is UIToggle) parts.Add(((UIToggle)c).value ? "[x]" : "[ ]");
+				else if (c is UIInput) parts.Add("[input \"" + ((UIInput)c).value + "\"]");
+				else if (c is UIPopupList) parts.Add("[list: " + ((UIPopupList)c).value + "]");
+				else if (c is IconPopupList) parts.Add("[list: " + (((IconPopupList)c).value == null ? "" : ((IconPopupList)c).value.text) + "]");
+				else if (c is UIButton) { clickable = true; if (!((UIButton)c).isEnabled) parts.Add("(disabled)"); }
+				else if (c is UIEventListener) clickable = true;
+			}
+			if (parts.Count > 0) return string.Join(" ", parts);
+			return clickable ? "" : null;
+		}
+	}
+}

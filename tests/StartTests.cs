@@ -1,0 +1,32 @@
+// The start (issue 5): the game starts through GlobalControllerStarter with the stand-ins and
+// reaches the home screen with the player that the login data gives.
+using System.IO;
+using Player;
+using UnityEngine;
+using Xunit;
+
+// The engine is static: one game at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class StartTests
+{
+	[Fact]
+	public void DesktopLoginReachesHomeWithThePlayersName()
+	{
+		using (Game game = new Game(log: TextWriter.Null))
+		{
+			game.Start();
+			// The first start plays the intro video for 7.5 s; a held mouse button skips it.
+			game.Run(0.5);
+			EngineRuntime.PointerButton(0, true);
+			game.Run(0.2);
+			EngineRuntime.PointerButton(0, false);
+			Assert.True(game.Run(15, () => game.Find("homeViewBindings/labelCurrentAccount") != null), game.Screen());
+			game.Run(1, () => game.Get<UILabel>("labelCurrentAccount").text.Contains("Tester"));
+
+			Assert.Contains("Tester", game.Get<UILabel>("labelCurrentAccount").text);
+			Assert.Equal("500", game.Get<UILabel>("UIRootGlobalMenuAndChat/labelPearls").text);
+			Assert.Contains(game.Server.Requests, r => r.Path == "/dorrefen/mobileAccount/login" && r.Form["loginType"] == "STEAM");
+		}
+	}
+}
