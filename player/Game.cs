@@ -24,6 +24,7 @@ namespace Player
 		public ChatServer Chat;
 		public readonly string DataFolder, PrefsFolder;
 		public readonly bool Android;
+		readonly bool ownPrefs;
 		public TextWriter Log;
 		readonly Stopwatch clock = new Stopwatch();
 		string lastUrl;
@@ -33,6 +34,8 @@ namespace Player
 		public Game(string dataFolder = null, string prefsFolder = null, bool android = false, TextWriter log = null)
 		{
 			DataFolder = Path.GetFullPath(dataFolder ?? DefaultDataFolder);
+			// Without a prefs folder the game starts as a new user, in a temporary folder.
+			ownPrefs = prefsFolder == null;
 			PrefsFolder = Path.GetFullPath(prefsFolder ?? Path.Combine(Path.GetTempPath(), "dorrefen-prefs-" + Guid.NewGuid().ToString("N")));
 			Android = android;
 			Log = log ?? Console.Error;
@@ -69,6 +72,7 @@ namespace Player
 			if (Chat != null) Chat.Stop();
 			Server = null;
 			Chat = null;
+			if (ownPrefs && Directory.Exists(PrefsFolder)) Directory.Delete(PrefsFolder, true);
 		}
 
 		static Dictionary<FieldInfo, object> firstValues;
