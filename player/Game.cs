@@ -244,8 +244,38 @@ namespace Player
 		{
 			Camera cam = UICamera.currentCamera;
 			Vector3 pos = cam != null ? cam.WorldToScreenPoint(go.transform.position) : Vector3.zero;
+			PlaceRegions(go);
 			EngineRuntime.SetPointer(new Vector2(pos.x, pos.y), go);
 		}
+
+		// Layout stand-in: the scenes are blank and lay nothing out, so the active region of a
+		// click-and-drag container is taken to be where its content is: it holds the pointer when
+		// the object under it lies in the container, or, for an object in no container, when the
+		// object lies beside it (a blank bindings object holds its widgets side by side, where the
+		// real prefab nests them in the container).
+		static void PlaceRegions(GameObject pointed)
+		{
+			ClickAndDragContainer[] containers = UnityEngine.Object.FindObjectsOfType<ClickAndDragContainer>();
+			bool inAny = containers.Any(c => pointed.transform.IsChildOf(c.transform));
+			foreach (ClickAndDragContainer container in containers)
+			{
+				Transform parent = container.transform.parent;
+				bool inside = inAny ? pointed.transform.IsChildOf(container.transform)
+					: parent != null && pointed.transform.IsChildOf(parent);
+				Vector3 at = container.transform.localPosition;
+				Vector3 corner = inside ? new Vector3(at.x - Half, at.y + Half, at.z) : new Vector3(at.x + 4 * Half, at.y + 4 * Half, at.z);
+				float size = inside ? 2 * Half : 0f;
+				container.activeRegionPosition = corner;
+				container.activeRegionWidth = container.activeRegionHeight = size;
+				foreach (ClickAndDragDesktopCoordinates desktop in container.GetComponentsInChildren<ClickAndDragDesktopCoordinates>(true))
+				{
+					desktop.activeRegionPositionDesktop = corner;
+					desktop.activeRegionWidthDesktop = desktop.activeRegionHeightDesktop = size;
+				}
+			}
+		}
+
+		const float Half = 50000f;
 
 		void Hover(GameObject go)
 		{

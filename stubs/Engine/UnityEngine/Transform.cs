@@ -64,6 +64,7 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild(int index) { return children[index]; }
+		public bool IsChildOf(Transform other) { for (Transform t = this; (object)t != null; t = t.parent) if (t == other) return true; return false; }
 
 		public Transform Find(string name)
 		{
