@@ -683,12 +683,12 @@ namespace Dorrefen{
 		}
 		
 		/// <summary>
-		/// This handler calls ForceApplicationUpdate and the next calls ForceReload; both then
+		/// This handler calls ForceReload and the next calls ForceApplicationUpdate; both then
 		/// restore the default OK listener.
 		/// </summary>
 		protected void OnClickOkInformationPopupForceReload(GameObject button){
 			if(activeController){
-				radialMenuHelper.ForceApplicationUpdate();
+				radialMenuHelper.ForceReload();
 				UIEventListener.Get(informationPopupViewBindings.buttonOk.gameObject).onClick -= OnClickOkInformationPopupForceApplicationUpdate;
 				UIEventListener.Get(informationPopupViewBindings.buttonOk.gameObject).onClick -= OnClickOkInformationPopupForceReload;
 				UIEventListener.Get(informationPopupViewBindings.buttonOk.gameObject).onClick += OnClickOkInformationPopup;
@@ -698,7 +698,7 @@ namespace Dorrefen{
 		
 		protected void OnClickOkInformationPopupForceApplicationUpdate(GameObject button){
 			if(activeController){
-				radialMenuHelper.ForceReload();
+				radialMenuHelper.ForceApplicationUpdate();
 				UIEventListener.Get(informationPopupViewBindings.buttonOk.gameObject).onClick -= OnClickOkInformationPopupForceApplicationUpdate;
 				UIEventListener.Get(informationPopupViewBindings.buttonOk.gameObject).onClick -= OnClickOkInformationPopupForceReload;
 				UIEventListener.Get(informationPopupViewBindings.buttonOk.gameObject).onClick += OnClickOkInformationPopup;
