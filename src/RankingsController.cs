@@ -150,9 +150,7 @@ namespace Dorrefen {
 		
 		protected void UpdateEntryControlsDesktop(int offSet) {
 			for (int i = 0; i < ENTRY_COUNT_PER_PAGE_DESKTOP; i++) {
-				if (i < this.currentRankingData.Length) {
-					UpdateSingleRankingControl (i, this.offset, true);
-				}
+				UpdateSingleRankingControl (i, this.offset, true);
 			}	
 		}
 		
@@ -161,11 +159,9 @@ namespace Dorrefen {
 			// 500 entries, (500-11)*60 = 29340.
 			this.clickAndDragContainerRankings.containerMaxY = (this.currentRankingData.Length-11)*60;
 			for (int i = 0; i < ENTRY_COUNT; i++) {
-				if (i < this.currentRankingData.Length) {					
-					// Rows are filled with visible=false. UpdateRankingEntryVisibility must run
-					// afterwards to activate the rows near the scroll position.
-					UpdateSingleRankingControl (i, 0, false);
-				} 
+				// Rows are filled with visible=false. UpdateRankingEntryVisibility must run
+				// afterwards to activate the rows near the scroll position.
+				UpdateSingleRankingControl (i, 0, false);
 			}					
 		}
 		
