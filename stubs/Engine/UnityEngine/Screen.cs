@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Screen, Resolution, QualitySettings, SystemInfo, Handheld and Network
-// (Unity 4.x): plain values that keep what the game sets.
+// (Unity 4.x): plain values that keep what the game sets; as a Unity player does, the resolution,
+// full screen and quality level are kept in PlayerPrefs for the next start.
 namespace UnityEngine
 {
 	public struct Resolution
@@ -10,12 +11,21 @@ namespace UnityEngine
 
 	public sealed class Screen
 	{
-		static int w = 1920, h = 1080;
-		static bool full = true;
+		static int w, h;
+		static bool full, loaded;
 
-		public static int width { get { return w; } }
-		public static int height { get { return h; } }
-		public static bool fullScreen { get { return full; } set { full = value; } }
+		static void Load()
+		{
+			if (loaded) return;
+			loaded = true;
+			w = PlayerPrefs.GetInt("Screenmanager Resolution Width", 1920);
+			h = PlayerPrefs.GetInt("Screenmanager Resolution Height", 1080);
+			full = PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode", 1) != 0;
+		}
+
+		public static int width { get { Load(); return w; } }
+		public static int height { get { Load(); return h; } }
+		public static bool fullScreen { get { Load(); return full; } set { SetResolution(width, height, value); } }
 
 		public static Resolution[] resolutions
 		{
@@ -30,28 +40,38 @@ namespace UnityEngine
 
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
+			loaded = true;
 			w = width;
 			h = height;
 			full = fullscreen;
+			PlayerPrefs.SetInt("Screenmanager Resolution Width", w);
+			PlayerPrefs.SetInt("Screenmanager Resolution Height", h);
+			PlayerPrefs.SetInt("Screenmanager Is Fullscreen mode", full ? 1 : 0);
 		}
 
-		internal static void Reset() { SetResolution(1920, 1080, true); }
+		internal static void Reset() { loaded = false; }
 	}
 
 	public sealed class QualitySettings : Object
 	{
-		static int level = 3;
+		static int level = -1;
 		static readonly string[] levelNames = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
 
 		public static string[] names { get { return (string[])levelNames.Clone(); } }
-		public static int GetQualityLevel() { return level; }
+		public static int GetQualityLevel()
+		{
+			if (level < 0) level = PlayerPrefs.GetInt("UnityGraphicsQuality", 3);
+			return level;
+		}
 		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges)
 		{
-			if (index >= 0 && index < levelNames.Length) level = index;
+			if (index < 0 || index >= levelNames.Length) return;
+			level = index;
+			PlayerPrefs.SetInt("UnityGraphicsQuality", index);
 		}
 
-		internal static void Reset() { level = 3; }
+		internal static void Reset() { level = -1; }
 	}
 
 	public sealed class SystemInfo

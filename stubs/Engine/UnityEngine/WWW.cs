@@ -52,9 +52,12 @@ namespace UnityEngine
 
 		public void Dispose() { }
 
-		// Maps "https://www.game.example/a/b" to "<base>/a/b" when a HostMap entry matches the host.
+		// Maps "https://www.game.example/a/b" to "<base>/a/b" when a HostMap entry matches the host
+		// (an entry of the very host before a "*.suffix" one).
 		internal static string Rewrite(Uri uri)
 		{
+			string exact;
+			if (EngineRuntime.HostMap.TryGetValue(uri.Host, out exact)) return exact.TrimEnd('/') + uri.PathAndQuery;
 			foreach (KeyValuePair<string, string> entry in EngineRuntime.HostMap)
 			{
 				string key = entry.Key;
