@@ -21,6 +21,9 @@ namespace Player
 		public const string StartScene = "loadingScreen";
 
 		public GameServer Server;
+		// The second game world (server 2, host world2.dorrefen.example), when the data folder has
+		// a "world2" folder: its own files there, the others from the data folder.
+		public GameServer World2;
 		public ChatServer Chat;
 		public readonly string DataFolder, PrefsFolder;
 		public readonly bool Android;
@@ -58,6 +61,12 @@ namespace Player
 			Chat.Start();
 			EngineRuntime.HostMap.Clear();
 			EngineRuntime.HostMap["*.example"] = Server.BaseAddress;
+			if (Directory.Exists(Path.Combine(DataFolder, "world2")))
+			{
+				World2 = new GameServer(Path.Combine(DataFolder, "world2"), DataFolder, Log);
+				World2.Start();
+				EngineRuntime.HostMap["world2.dorrefen.example"] = World2.BaseAddress;
+			}
 			SocketIOClient.Client.HostMap.Clear();
 			SocketIOClient.Client.HostMap["chat.server.example"] = Chat.BaseAddress;
 			EngineRuntime.SceneBuilder = BuildScene;
@@ -69,8 +78,10 @@ namespace Player
 		public void Dispose()
 		{
 			if (Server != null) Server.Stop();
+			if (World2 != null) World2.Stop();
 			if (Chat != null) Chat.Stop();
 			Server = null;
+			World2 = null;
 			Chat = null;
 			if (ownPrefs && Directory.Exists(PrefsFolder)) Directory.Delete(PrefsFolder, true);
 		}
@@ -224,7 +235,7 @@ namespace Player
 				Frame();
 				return "";
 			}
-			if (cmd != "click" && cmd != "doubleclick" && cmd != "hover" && cmd != "type" && cmd != "select") return "error: unknown command " + cmd;
+			if (cmd != "click" && cmd != "doubleclick" && cmd != "hover" && cmd != "type" && cmd != "select" && cmd != "slide") return "error: unknown command " + cmd;
 			if (arg == null) return "error: " + cmd + " NAME";
 			GameObject go = Find(arg);
 			if (go == null) return "error: no active object " + arg;
@@ -235,6 +246,7 @@ namespace Player
 				case "hover": Hover(go); break;
 				case "type": return TypeText(go, rest);
 				case "select": return Select(go, rest);
+				case "slide": return Slide(go, rest);
 			}
 			return "";
 		}
@@ -307,6 +319,24 @@ namespace Player
 			return "";
 		}
 
+		// A drag of the slider's thumb to the value (0 to 1): pressed, moved, released; NGUI's slider
+		// takes its value from the pointer.
+		string Slide(GameObject go, string text)
+		{
+			UISlider slider = go.GetComponents<UISlider>().FirstOrDefault();
+			float v;
+			if (slider == null) return "error: " + go.name + " is no slider";
+			if (!float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v)) return "error: slide NAME VALUE";
+			Point(go);
+			Frame();
+			EngineRuntime.PointerButton(0, true);
+			Frame();
+			slider.value = v;
+			EngineRuntime.PointerButton(0, false);
+			Frame();
+			return "";
+		}
+
 		string Select(GameObject go, string item)
 		{
 			UIPopupList list = go.GetComponents<UIPopupList>().FirstOrDefault();
@@ -360,6 +390,7 @@ namespace Player
 				else if (c is UISprite) { if (!string.IsNullOrEmpty(((UISprite)c).spriteName)) parts.Add("[sprite " + ((UISprite)c).spriteName + "]"); }
 				else if (c is UIToggle) parts.Add(((UIToggle)c).value ? "[x]" : "[ ]");
 				else if (c is UIInput) parts.Add("[input \"" + ((UIInput)c).value + "\"]");
+				else if (c is UIProgressBar) parts.Add("[slider " + ((UIProgressBar)c).value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "]");
 				else if (c is UIPopupList) parts.Add("[list: " + ((UIPopupList)c).value + "]");
 				else if (c is IconPopupList) parts.Add("[list: " + (((IconPopupList)c).value == null ? "" : ((IconPopupList)c).value.text) + "]");
 				else if (c is UIButton) { clickable = true; if (!((UIButton)c).isEnabled) parts.Add("(disabled)"); }

@@ -28,7 +28,7 @@ namespace Servers
         static readonly byte[] Blank = { (byte)'b', (byte)'l', (byte)'a', (byte)'n', (byte)'k' };
         static readonly string[] BlankEndings = { ".unity3d", ".png", ".jpg", ".jpeg" };
 
-        readonly string dataFolder;
+        readonly string dataFolder, sharedFolder;
         readonly TextWriter log;
         readonly List<Request> requests = new List<Request>();
         WebApplication app;
@@ -38,6 +38,12 @@ namespace Servers
         {
             this.dataFolder = dataFolder;
             this.log = log;
+        }
+
+        /// <summary>Another game world: its own files in dataFolder, the others from sharedFolder.</summary>
+        public GameServer(string dataFolder, string sharedFolder, TextWriter log) : this(dataFolder, log)
+        {
+            this.sharedFolder = sharedFolder;
         }
 
         /// <summary>"http://127.0.0.1:PORT" once started.</summary>
@@ -82,7 +88,7 @@ namespace Servers
                 await context.Response.Body.WriteAsync(Blank);
                 return;
             }
-            string file = FindFile(path.TrimStart('/'), form);
+            string file = FindFile(dataFolder, path.TrimStart('/'), form) ?? (sharedFolder == null ? null : FindFile(sharedFolder, path.TrimStart('/'), form));
             if (file == null)
             {
                 Log("404 no data file " + path.TrimStart('/') + ".json");
@@ -94,7 +100,7 @@ namespace Servers
         }
 
         /// <summary>A variant "path@field=value.json" whose field the form has with that value wins over "path.json".</summary>
-        string FindFile(string path, Dictionary<string, string> form)
+        static string FindFile(string dataFolder, string path, Dictionary<string, string> form)
         {
             string file = Path.Combine(dataFolder, path);
             string folder = Path.GetDirectoryName(file), name = Path.GetFileName(file);
@@ -119,7 +125,7 @@ namespace Servers
 
         void Log(string line)
         {
-            lock (log) log.WriteLine("[game] " + line);
+            lock (log) log.WriteLine((sharedFolder == null ? "[game] " : "[game " + Path.GetFileName(dataFolder) + "] ") + line);
         }
     }
 }
