@@ -1,5 +1,6 @@
-// Stand-in for NGUI's UIPopupList (NGUI 3.x): a click opens it; setting the value (as picking an
-// item does) runs the onChange delegates.
+// Stand-in for NGUI's UIPopupList (NGUI 3.x): a click opens it (as NGUI, the open list is an object
+// "Drop-down List" beside it, with a label "0", "1"... and a collider for each item; a click on an
+// item picks it); setting the value (as picking an item does) closes it and runs the onChange delegates.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,6 +9,7 @@ public class UIPopupList : UIWidgetContainer
 	static UIPopupList current;
 	string selected;
 	bool open;
+	GameObject child;
 
 	public List<string> items = new List<string>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
@@ -19,7 +21,7 @@ public class UIPopupList : UIWidgetContainer
 		set
 		{
 			selected = value;
-			open = false;
+			Close();
 			if (selected == null || current == this) return;
 			UIPopupList old = current;
 			current = this;
@@ -30,10 +32,32 @@ public class UIPopupList : UIWidgetContainer
 
 	public bool isOpen { get { return open; } }
 
-	public void Close() { open = false; }
+	public void Close()
+	{
+		open = false;
+		if (child != null) NGUITools.Destroy(child);
+		child = null;
+	}
 
 	void OnClick()
 	{
-		if (enabled && NGUITools.GetActive(gameObject) && items.Count > 0) open = !open;
+		if (!enabled || !NGUITools.GetActive(gameObject) || items.Count == 0) return;
+		if (open)
+		{
+			Close();
+			return;
+		}
+		open = true;
+		child = new GameObject("Drop-down List");
+		child.transform.parent = transform.parent;
+		for (int i = 0; i < items.Count; i++)
+		{
+			string item = items[i];
+			UILabel label = NGUITools.AddWidget<UILabel>(child);
+			label.gameObject.name = i.ToString();
+			label.text = item;
+			NGUITools.AddWidgetCollider(label.gameObject);
+			UIEventListener.Get(label.gameObject).onClick = g => value = item;
+		}
 	}
 }
