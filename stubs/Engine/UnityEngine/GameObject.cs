@@ -132,7 +132,17 @@ namespace UnityEngine
 			// A placeholder gives what it already holds, even when inactive, before adding.
 			List<Component> held = new List<Component>();
 			CollectInChildren(type, transform, true, held);
-			return held.Count > 0 ? held[0] : AddForPlaceholder(type);
+			return held.Count > 0 ? held[0] : PartOfCopy(type) ? null : AddForPlaceholder(type);
+		}
+
+		// Below the root of a prefab copy the placeholders are the prefab's parts: the game's
+		// scripts found in them are those the prefab gave them, so none is added there.
+		bool PartOfCopy(Type type)
+		{
+			if (instanceRoot || !typeof(MonoBehaviour).IsAssignableFrom(type) || type.Assembly == typeof(Object).Assembly) return false;
+			for (Transform p = ownTransform.parentTransform; p != null; p = p.parentTransform)
+				if (p.go.instanceRoot) return true;
+			return false;
 		}
 
 		static Component FindInChildren(Type type, Transform t)
@@ -161,7 +171,7 @@ namespace UnityEngine
 				// (so that the game's clean-up of found entries does not destroy the container).
 				Component added = null;
 				if (instanceRoot) added = AddForPlaceholder(type);
-				else if (CanAdd(type) && !Placeholders.CarriesGameData(type))
+				else if (CanAdd(type) && !Placeholders.CarriesGameData(type) && !PartOfCopy(type))
 				{
 					GameObject child = EngineRuntime.CreatePlaceholder(type.Name);
 					child.layer = layer;
