@@ -110,6 +110,16 @@ namespace Player
 		// builds it again, and the second starter removes itself.
 		void BuildScene(string scene)
 		{
+			if (scene == "raid")
+			{
+				RaidScene();
+				return;
+			}
+			if (scene == "guild")
+			{
+				GuildScene();
+				return;
+			}
 			if (scene != StartScene)
 			{
 				EngineRuntime.DefaultSceneBuilder(scene);
@@ -130,6 +140,53 @@ namespace Player
 			global.AddComponent<AndroidBackButtonListener>();
 			EngineRuntime.CreatePlaceholder("ReferenceAtlasBindings").AddComponent<ReferenceAtlasBindings>();
 			EngineRuntime.CreatePlaceholder(scene + "ViewBindings").AddComponent<LoadingScreenViewBindings>();
+		}
+
+		// The raid scene's prefab content: a location button is a widget with its bindings; a quest
+		// button's bindings sit on a child of the button, whose root is the container that the map
+		// shows; the member progress and the loot popup hold their widgets.
+		static void RaidScene()
+		{
+			RaidViewBindings raid = EngineRuntime.CreatePlaceholder("raidViewBindings").AddComponent<RaidViewBindings>();
+			raid.prefabLocationButton.AddComponent<UIWidget>();
+			raid.prefabLocationButton.AddComponent<LocationButtonBindings>();
+			GameObject quest = EngineRuntime.CreatePlaceholder("buttonQuest");
+			quest.transform.parent = raid.prefabQuestRoundButton.transform;
+			quest.AddComponent<QuestButtonBindings>().outerContainer = raid.prefabQuestRoundButton;
+			Nest(raid, "panelRaidMemberProgress", "panelMemberEntries");
+			Nest(raid, "panelCollectLoot", "labelGuildRewardRubies", "buttonCloseGuildLoot");
+		}
+
+		// The guild scene's prefab content: the screen's widgets lie in the panels that the code
+		// shows and hides (and searches: the achievements in the guild panel, the leader choice in
+		// its popup).
+		static void GuildScene()
+		{
+			GuildViewBindings guild = EngineRuntime.CreatePlaceholder("guildViewBindings").AddComponent<GuildViewBindings>();
+			Nest(guild, "panelGuildEntries", "clickAndDragGuildEntries");
+			Nest(guild, "panelGuildList", "panelGuildEntries", "panelMouseWheelEventsGuildList", "panelSubnaviGuildList", "popupListSortColumn");
+			Nest(guild, "panelGuildMembers", "clickAndDragGuildMembers");
+			Nest(guild, "panelGuildJoinRequests", "clickAndDragGuildJoinRequests");
+			Nest(guild, "panelGuildActions", "spriteGuildActionPopupBackground", "buttonDisbandGuild", "buttonEditNameStart", "buttonLeaveGuild",
+				"buttonShowLeaderReplacements", "buttonTransferLeaderStart", "buttonClaimGuildLeader");
+			Nest(guild, "panelGuild", "panelSubnaviMyGuild", "panelGuildAchievements", "labelOwnJoinEntries", "panelOwnJoinEntries", "buttonCreateGuild",
+				"labelGuildName", "labelGuildDescription", "labelGuildMemberCount", "labelGuildRaidPoints", "buttonCloseGuildPopup",
+				"buttonCancelOwnJoinRequest", "buttonRequestToJoinStart", "panelGuildMembers", "buttonShowGuildJoinRequests", "labelGuildMembers",
+				"panelGuildJoinRequests", "buttonShowGuildMembers", "labelGuildJoinRequests", "buttonShowGuildActions", "panelGuildActions");
+			Nest(guild, "panelRequestToJoin", "spriteRequestPopupBackground", "inputRequestToJoin", "buttonRequestToJoinFinish", "buttonRequestToJoinCancel");
+			Nest(guild, "panelRenameGuild", "spriteRenamePopupBackground", "buttonEditNameCancel", "buttonEditNameFinish", "inputGuildDescription",
+				"inputGuildName", "labelEditGuild");
+			Nest(guild, "panelScrollTransferLeader", "clickAndDragTransferLeader");
+			Nest(guild, "panelTransferGuildLeader", "spriteTransferLeaderPopupBackground", "labelTransferLeader", "buttonTransferLeaderCancel",
+				"buttonTransferLeaderStepTwo", "panelScrollTransferLeader");
+			Nest(guild, "panelConfirmPopup", "confirmPopupGuildActionViewBindings");
+		}
+
+		// Moves the objects of the bindings' fields into the object of the panel field.
+		static void Nest(MonoBehaviour bindings, string panel, params string[] fields)
+		{
+			Transform into = ((Component)bindings.GetType().GetField(panel).GetValue(bindings)).transform;
+			foreach (string field in fields) ((Component)bindings.GetType().GetField(field).GetValue(bindings)).transform.parent = into;
 		}
 
 		// Runs one frame of the real time passed since the last one.
@@ -175,9 +232,13 @@ namespace Player
 				foreach (GameObject c in Tree(g.transform.GetChild(i).gameObject)) yield return c;
 		}
 
-		// The active object of that name, or of the path "a/b/c" (its last parts).
+		// The active object of that name, or of the path "a/b/c" (its last parts); "NAME#2" is the
+		// second of the objects that match, in the order that show lists them.
 		public GameObject Find(string path)
 		{
+			int nth = 1, hash = path.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
+			else nth = 1;
 			string[] parts = path.Trim('/').Split('/');
 			foreach (GameObject g in Objects())
 			{
@@ -188,7 +249,7 @@ namespace Player
 					t = t.parent;
 					i--;
 				}
-				if (i < 0) return g;
+				if (i < 0 && --nth == 0) return g;
 			}
 			return null;
 		}
