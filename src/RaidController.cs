@@ -198,7 +198,7 @@ namespace Dorrefen {
 			InitQuests();		
 			
 			UpdateCurrentLocation();
-			radialMenuHelper.UpdateProgressBarModel(CalcRaidProgress(), false);
+			radialMenuHelper.UpdateProgressBarModel(CalcRaidProgress(), true);
 			radialMenuHelper.UpdateLocationData(raidQuestScreenData.data.currentRaidLocationVo);			
 		}
 		
@@ -223,7 +223,7 @@ namespace Dorrefen {
 				HideCreateGuildPanel();
 			}	
 			
-			radialMenuHelper.UpdateProgressBarModel(CalcRaidProgress(), false);
+			radialMenuHelper.UpdateProgressBarModel(CalcRaidProgress(), true);
 			InitViewAndLocationBackground();
 			InitLocations();
 			UpdateCurrentLocation();				
