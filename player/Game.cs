@@ -175,9 +175,13 @@ namespace Player
 				foreach (GameObject c in Tree(g.transform.GetChild(i).gameObject)) yield return c;
 		}
 
-		// The active object of that name, or of the path "a/b/c" (its last parts).
+		// The active object of that name, or of the path "a/b/c" (its last parts); "NAME#N" is the
+		// Nth of them (from 1) in the order show prints them.
 		public GameObject Find(string path)
 		{
+			int nth = 1, hash = path.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
+			else nth = 1;
 			string[] parts = path.Trim('/').Split('/');
 			foreach (GameObject g in Objects())
 			{
@@ -188,7 +192,7 @@ namespace Player
 					t = t.parent;
 					i--;
 				}
-				if (i < 0) return g;
+				if (i < 0 && --nth == 0) return g;
 			}
 			return null;
 		}
@@ -226,6 +230,8 @@ namespace Player
 			}
 			if (cmd != "click" && cmd != "doubleclick" && cmd != "hover" && cmd != "type" && cmd != "select") return "error: unknown command " + cmd;
 			if (arg == null) return "error: " + cmd + " NAME";
+			// A name may hold spaces ("Card with id 4"): click, doubleclick and hover take the whole rest of the line.
+			if (cmd != "type" && cmd != "select" && rest.Length > 0) arg += " " + rest;
 			GameObject go = Find(arg);
 			if (go == null) return "error: no active object " + arg;
 			switch (cmd)
