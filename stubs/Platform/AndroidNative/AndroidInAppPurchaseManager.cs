@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseManager>
 {
-	const int OK = 0, ITEM_NOT_OWNED = 8;
+	const int OK = 0, USER_CANCELED = 1, ITEM_NOT_OWNED = 8;
 
 	public static Action<BillingResult> ActionBillingSetupFinished;
 	public static Action<BillingResult> ActionRetrieveProducsFinished;
@@ -34,6 +34,16 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 		{
 			if (ActionRetrieveProducsFinished != null)
 				ActionRetrieveProducsFinished(new BillingResult(OK, "Inventory refreshed.", null));
+		});
+	}
+
+	// A purchase started on the device is not paid: the result says so and nothing is bought.
+	public void purchase(string SKU)
+	{
+		Later(() =>
+		{
+			if (ActionProductPurchased != null)
+				ActionProductPurchased(new BillingResult(USER_CANCELED, "Not paid: the billing stand-in takes no payment.", null));
 		});
 	}
 
