@@ -243,8 +243,8 @@ namespace Player
 				foreach (GameObject c in Tree(g.transform.GetChild(i).gameObject)) yield return c;
 		}
 
-		// The active object of that name, or of the path "a/b/c" (its last parts); "NAME#2" is the
-		// second of the objects that match, in the order that show lists them.
+		// The active object of that name, or of the path "a/b/c" (its last parts); "NAME#N" is the
+		// Nth of them (from 1) in the order show prints them.
 		public GameObject Find(string path)
 		{
 			int nth = 1, hash = path.LastIndexOf('#');
@@ -298,6 +298,8 @@ namespace Player
 			}
 			if (cmd != "click" && cmd != "doubleclick" && cmd != "hover" && cmd != "type" && cmd != "select" && cmd != "slide") return "error: unknown command " + cmd;
 			if (arg == null) return "error: " + cmd + " NAME";
+			// A name may hold spaces ("Card with id 4"): click, doubleclick and hover take the whole rest of the line.
+			if (cmd != "type" && cmd != "select" && cmd != "slide" && rest.Length > 0) arg += " " + rest;
 			GameObject go = Find(arg);
 			if (go == null) return "error: no active object " + arg;
 			switch (cmd)
