@@ -113,6 +113,7 @@ namespace Player
 			if (scene != StartScene)
 			{
 				EngineRuntime.DefaultSceneBuilder(scene);
+				CardFilterPrefab(scene);
 				return;
 			}
 			GameObject global = EngineRuntime.CreatePlaceholder("GlobalController");
@@ -130,6 +131,19 @@ namespace Player
 			global.AddComponent<AndroidBackButtonListener>();
 			EngineRuntime.CreatePlaceholder("ReferenceAtlasBindings").AddComponent<ReferenceAtlasBindings>();
 			EngineRuntime.CreatePlaceholder(scene + "ViewBindings").AddComponent<LoadingScreenViewBindings>();
+		}
+
+		// Prefab content of the deck editor, card overview and card destruction scenes: the card
+		// filter's type toggles start checked (no card type is filtered out).
+		static void CardFilterPrefab(string scene)
+		{
+			Type bindings = scene.StartsWith("deckEditor") ? typeof(DeckEditorViewBindings)
+				: scene.StartsWith("cardOverview") ? typeof(CardOverviewViewBindings)
+				: scene.StartsWith("cardDestruction") ? typeof(CardDestructionViewBindings) : null;
+			if (bindings == null) return;
+			DeckEditorViewBindings view = (DeckEditorViewBindings)GameObject.Find(scene + "ViewBindings").AddComponent(bindings);
+			foreach (UIToggle toggle in view.panelFilter.GetComponentsInChildren<DeckEditorFilterBindings>(true)[0].GetComponentsInChildren<UIToggle>(true))
+				toggle.value = true;
 		}
 
 		// Runs one frame of the real time passed since the last one.
@@ -175,9 +189,13 @@ namespace Player
 				foreach (GameObject c in Tree(g.transform.GetChild(i).gameObject)) yield return c;
 		}
 
-		// The active object of that name, or of the path "a/b/c" (its last parts).
+		// The active object of that name, or of the path "a/b/c" (its last parts); "NAME#2" is the
+		// second of that name, in the order that show prints.
 		public GameObject Find(string path)
 		{
+			int nth = 1, hash = path.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
+			else nth = 1;
 			string[] parts = path.Trim('/').Split('/');
 			foreach (GameObject g in Objects())
 			{
@@ -188,7 +206,7 @@ namespace Player
 					t = t.parent;
 					i--;
 				}
-				if (i < 0) return g;
+				if (i < 0 && --nth == 0) return g;
 			}
 			return null;
 		}
@@ -207,6 +225,13 @@ namespace Player
 			string cmd = words[0].ToLowerInvariant();
 			string arg = words.Length > 1 ? words[1] : null;
 			string rest = words.Length > 2 ? words[2] : "";
+			// A name with spaces is written in double quotes: click "panelOwnedCards/Card with id 1".
+			int open = line.IndexOf('"'), close = open < 0 ? -1 : line.IndexOf('"', open + 1);
+			if (arg != null && arg.StartsWith("\"") && close > open)
+			{
+				arg = line.Substring(open + 1, close - open - 1);
+				rest = line.Substring(close + 1).Trim();
+			}
 			if (cmd == "show") return Screen();
 			if (cmd == "quit") return "";
 			if (cmd == "wait")
@@ -224,7 +249,7 @@ namespace Player
 				Frame();
 				return "";
 			}
-			if (cmd != "click" && cmd != "doubleclick" && cmd != "hover" && cmd != "type" && cmd != "select") return "error: unknown command " + cmd;
+			if (cmd != "click" && cmd != "doubleclick" && cmd != "hover" && cmd != "type" && cmd != "select" && cmd != "drag") return "error: unknown command " + cmd;
 			if (arg == null) return "error: " + cmd + " NAME";
 			GameObject go = Find(arg);
 			if (go == null) return "error: no active object " + arg;
@@ -235,6 +260,7 @@ namespace Player
 				case "hover": Hover(go); break;
 				case "type": return TypeText(go, rest);
 				case "select": return Select(go, rest);
+				case "drag": return Drag(go, rest);
 			}
 			return "";
 		}
@@ -295,6 +321,30 @@ namespace Player
 				EngineRuntime.PointerButton(0, false);
 				Frame();
 			}
+		}
+
+		// A finger's drag: pressed on the object, moved by DX DY screen pixels over some frames (off
+		// the object), released there.
+		string Drag(GameObject go, string by)
+		{
+			string[] d = by.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			float dx, dy;
+			System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
+			if (d.Length != 2 || !float.TryParse(d[0], System.Globalization.NumberStyles.Float, inv, out dx) || !float.TryParse(d[1], System.Globalization.NumberStyles.Float, inv, out dy))
+				return "error: drag NAME DX DY";
+			Point(go);
+			Frame();
+			EngineRuntime.PointerButton(0, true);
+			Frame();
+			Vector2 from = Input.mousePosition;
+			for (int i = 1; i <= 10; i++)
+			{
+				EngineRuntime.SetPointer(from + new Vector2(dx, dy) * (i / 10f), null);
+				Frame();
+			}
+			EngineRuntime.PointerButton(0, false);
+			Frame();
+			return "";
 		}
 
 		string TypeText(GameObject go, string text)
