@@ -166,7 +166,7 @@ namespace Dorrefen {
 			if(!CheckResponseError(response, out this.deckManagerData, true)) {
 				// The destroy response carries the updated player data, so the premium currency
 				// balance in the menu bars is refreshed before the local card count changes.
-				this.UpdatePlayerDataAndMenuBars(deckManagerData.data.playerVo, true);
+				this.UpdatePlayerDataAndMenuBarsAndCurrencies(deckManagerData.data.playerVo);
 
 				//we are sure thate there is at least one of this type
 				this.selectedCardViewBindings.cardMeshVo.useableQuantity--;

@@ -193,7 +193,7 @@ namespace Dorrefen
 			if (!CheckResponseError<ShowDeckManagerVo> (response, out deckManagerData, true)) {						
 				// Player data is refreshed from the server response so the menu bars show the
 				// currency gained by destroying the card.
-				UpdatePlayerDataAndMenuBars (deckManagerData.data.playerVo , true);
+				UpdatePlayerDataAndMenuBarsAndCurrencies (deckManagerData.data.playerVo);
 				
 				// Decremented locally instead of reloading the overview; after destroying the last
 				// useable copy the count reaches zero and further clicks on this card are ignored.
