@@ -134,6 +134,7 @@ namespace Player
 			if (scene != StartScene)
 			{
 				EngineRuntime.DefaultSceneBuilder(scene);
+				CardFilterPrefab(scene);
 				return;
 			}
 			GameObject global = EngineRuntime.CreatePlaceholder("GlobalController");
@@ -198,6 +199,16 @@ namespace Player
 		{
 			Transform into = ((Component)bindings.GetType().GetField(panel).GetValue(bindings)).transform;
 			foreach (string field in fields) ((Component)bindings.GetType().GetField(field).GetValue(bindings)).transform.parent = into;
+		// Prefab content of the deck editor, card overview and card destruction scenes: the card
+		// filter's type toggles start checked (no card type is filtered out).
+		static void CardFilterPrefab(string scene)
+			Type bindings = scene.StartsWith("deckEditor") ? typeof(DeckEditorViewBindings)
+				: scene.StartsWith("cardOverview") ? typeof(CardOverviewViewBindings)
+				: scene.StartsWith("cardDestruction") ? typeof(CardDestructionViewBindings) : null;
+			if (bindings == null) return;
+			DeckEditorViewBindings view = (DeckEditorViewBindings)GameObject.Find(scene + "ViewBindings").AddComponent(bindings);
+			foreach (UIToggle toggle in view.panelFilter.GetComponentsInChildren<DeckEditorFilterBindings>(true)[0].GetComponentsInChildren<UIToggle>(true))
+				toggle.value = true;
 		}
 
 		// Runs one frame of the real time passed since the last one.
@@ -279,6 +290,13 @@ namespace Player
 			string cmd = words[0].ToLowerInvariant();
 			string arg = words.Length > 1 ? words[1] : null;
 			string rest = words.Length > 2 ? words[2] : "";
+			// A name with spaces is written in double quotes: click "panelOwnedCards/Card with id 1".
+			int open = line.IndexOf('"'), close = open < 0 ? -1 : line.IndexOf('"', open + 1);
+			if (arg != null && arg.StartsWith("\"") && close > open)
+			{
+				arg = line.Substring(open + 1, close - open - 1);
+				rest = line.Substring(close + 1).Trim();
+			}
 			if (cmd == "show") return Screen();
 			if (cmd == "quit") return "";
 			if (cmd == "wait")
@@ -296,10 +314,10 @@ namespace Player
 				Frame();
 				return "";
 			}
-			if (cmd != "click" && cmd != "doubleclick" && cmd != "hover" && cmd != "type" && cmd != "select" && cmd != "slide") return "error: unknown command " + cmd;
+			if (cmd != "click" && cmd != "doubleclick" && cmd != "hover" && cmd != "type" && cmd != "select" && cmd != "slide" && cmd != "drag") return "error: unknown command " + cmd;
 			if (arg == null) return "error: " + cmd + " NAME";
 			// A name may hold spaces ("Card with id 4"): click, doubleclick and hover take the whole rest of the line.
-			if (cmd != "type" && cmd != "select" && cmd != "slide" && rest.Length > 0) arg += " " + rest;
+			if ((cmd == "click" || cmd == "doubleclick" || cmd == "hover") && rest.Length > 0) arg += " " + rest;
 			GameObject go = Find(arg);
 			if (go == null) return "error: no active object " + arg;
 			switch (cmd)
@@ -310,6 +328,7 @@ namespace Player
 				case "type": return TypeText(go, rest);
 				case "select": return Select(go, rest);
 				case "slide": return Slide(go, rest);
+				case "drag": return Drag(go, rest);
 			}
 			return "";
 		}
@@ -370,6 +389,30 @@ namespace Player
 				EngineRuntime.PointerButton(0, false);
 				Frame();
 			}
+		}
+
+		// A finger's drag: pressed on the object, moved by DX DY screen pixels over some frames (off
+		// the object), released there.
+		string Drag(GameObject go, string by)
+		{
+			string[] d = by.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			float dx, dy;
+			System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
+			if (d.Length != 2 || !float.TryParse(d[0], System.Globalization.NumberStyles.Float, inv, out dx) || !float.TryParse(d[1], System.Globalization.NumberStyles.Float, inv, out dy))
+				return "error: drag NAME DX DY";
+			Point(go);
+			Frame();
+			EngineRuntime.PointerButton(0, true);
+			Frame();
+			Vector2 from = Input.mousePosition;
+			for (int i = 1; i <= 10; i++)
+			{
+				EngineRuntime.SetPointer(from + new Vector2(dx, dy) * (i / 10f), null);
+				Frame();
+			}
+			EngineRuntime.PointerButton(0, false);
+			Frame();
+			return "";
 		}
 
 		string TypeText(GameObject go, string text)
