@@ -199,9 +199,12 @@ namespace Player
 		{
 			Transform into = ((Component)bindings.GetType().GetField(panel).GetValue(bindings)).transform;
 			foreach (string field in fields) ((Component)bindings.GetType().GetField(field).GetValue(bindings)).transform.parent = into;
+		}
+
 		// Prefab content of the deck editor, card overview and card destruction scenes: the card
 		// filter's type toggles start checked (no card type is filtered out).
 		static void CardFilterPrefab(string scene)
+		{
 			Type bindings = scene.StartsWith("deckEditor") ? typeof(DeckEditorViewBindings)
 				: scene.StartsWith("cardOverview") ? typeof(CardOverviewViewBindings)
 				: scene.StartsWith("cardDestruction") ? typeof(CardDestructionViewBindings) : null;
