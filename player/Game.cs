@@ -120,8 +120,11 @@ namespace Player
 			prefabs.prefabEmbbedMessagePropsEN = (TextAsset)Resources.Load("EmbeddedMessagesEN");
 			// Prefab content: what the start-up code finds by type in the copies.
 			GlobalMenuViewBindings menu = prefabs.prefabUIRootGlobalMenuAndChat.AddComponent<GlobalMenuViewBindings>();
-			menu.prefabChatDesktop.AddComponent<GlobalDesktopChatViewBindings>();
-			menu.prefabChatMobile.AddComponent<GlobalMobileChatViewBindings>();
+			GlobalDesktopChatViewBindings chatDesktop = menu.prefabChatDesktop.AddComponent<GlobalDesktopChatViewBindings>();
+			GlobalMobileChatViewBindings chatMobile = menu.prefabChatMobile.AddComponent<GlobalMobileChatViewBindings>();
+			// The room is the chat's target when no other is chosen; the message list is a clipped scroll view.
+			chatDesktop.radioButtonToRoom.value = chatMobile.radioButtonToRoom.value = true;
+			chatDesktop.panelChatMessages.baseClipRegion = new Vector4(0f, 0f, 750f, 420f);
 			CustomUIDesignSwitch design = menu.panelMenuNavigation.gameObject.AddComponent<CustomUIDesignSwitch>();
 			design.desktopPosition = new Vector3(0f, -300f, 0f);
 			design.mobilePosition = new Vector3(0f, -250f, 0f);
