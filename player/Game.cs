@@ -125,6 +125,9 @@ namespace Player
 			// The room is the chat's target when no other is chosen; the message list is a clipped scroll view.
 			chatDesktop.radioButtonToRoom.value = chatMobile.radioButtonToRoom.value = true;
 			chatDesktop.panelChatMessages.baseClipRegion = new Vector4(0f, 0f, 750f, 420f);
+			// The exit popup holds its two buttons and is hidden until it is asked for.
+			menu.buttonExitGame.transform.parent = menu.buttonCancelExitGame.transform.parent = menu.panelExitGame.transform;
+			menu.panelExitGame.gameObject.SetActive(false);
 			CustomUIDesignSwitch design = menu.panelMenuNavigation.gameObject.AddComponent<CustomUIDesignSwitch>();
 			design.desktopPosition = new Vector3(0f, -300f, 0f);
 			design.mobilePosition = new Vector3(0f, -250f, 0f);
