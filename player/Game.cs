@@ -9,6 +9,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.Json;
 using System.Threading;
 using Dorrefen;
 using Servers;
@@ -28,6 +29,7 @@ namespace Player
 		public TextWriter Log;
 		readonly Stopwatch clock = new Stopwatch();
 		string lastUrl;
+		int achievementsUIShown;
 
 		public static string DefaultDataFolder { get { return Path.Combine(AppContext.BaseDirectory, "data"); } }
 
@@ -56,11 +58,17 @@ namespace Player
 			Server.Start();
 			Chat = new ChatServer(DataFolder, Log);
 			Chat.Start();
+			// Google Play holds for the game the achievements that its card data names.
+			string cards = Path.Combine(DataFolder, "dorrefen", "deckManager", "getDefinitionDataForAllCardsAsJson.json");
+			JsonElement achievements;
+			if (File.Exists(cards) && JsonDocument.Parse(File.ReadAllText(cards)).RootElement.GetProperty("data").TryGetProperty("steamAchievements", out achievements))
+				foreach (JsonElement achievement in achievements.EnumerateArray()) GooglePlayManager.AchievementIds.Add(achievement.GetProperty("googleAchievementId").GetString());
 			EngineRuntime.HostMap.Clear();
 			EngineRuntime.HostMap["*.example"] = Server.BaseAddress;
 			SocketIOClient.Client.HostMap.Clear();
 			SocketIOClient.Client.HostMap["chat.server.example"] = Chat.BaseAddress;
 			EngineRuntime.SceneBuilder = BuildScene;
+			achievementsUIShown = GooglePlayManager.AchievementsUIShown;
 			Application.LoadLevel(StartScene);
 			EngineRuntime.Step(0f);
 			clock.Restart();
@@ -148,6 +156,11 @@ namespace Player
 			{
 				lastUrl = EngineRuntime.LastOpenedUrl;
 				if (lastUrl != null) Console.Out.WriteLine("(the game opens " + lastUrl + ")");
+			}
+			if (GooglePlayManager.AchievementsUIShown != achievementsUIShown)
+			{
+				achievementsUIShown = GooglePlayManager.AchievementsUIShown;
+				Console.Out.WriteLine("(Google Play shows the achievements)");
 			}
 		}
 
