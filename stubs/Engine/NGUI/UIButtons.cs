@@ -31,11 +31,25 @@ public class UIToggle : UIWidgetContainer
 {
 	bool state;
 
-	public bool value { get { return state; } set { state = value; } }
+	// As in NGUI, the toggles of one group (not 0) are radio buttons: checking one clears the others,
+	// and a click does not clear the checked one.
+	public int group;
+
+	public bool value
+	{
+		get { return state; }
+		set
+		{
+			state = value;
+			if (value && group != 0)
+				foreach (UIToggle other in Object.FindObjectsOfType<UIToggle>())
+					if (other != this && other.group == group) other.state = false;
+		}
+	}
 
 	void OnClick()
 	{
-		if (enabled) value = !value;
+		if (enabled) value = group != 0 || !value;
 	}
 }
 
