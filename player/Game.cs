@@ -121,6 +121,7 @@ namespace Player
 			if (scene != StartScene)
 			{
 				EngineRuntime.DefaultSceneBuilder(scene);
+				if (scene == "animationTestBattleScreen") BuildAnimationTestScene(GameObject.Find(scene + "ViewBindings"));
 				return;
 			}
 			GameObject global = EngineRuntime.CreatePlaceholder("GlobalController");
@@ -144,6 +145,28 @@ namespace Player
 			global.AddComponent<AndroidBackButtonListener>();
 			EngineRuntime.CreatePlaceholder("ReferenceAtlasBindings").AddComponent<ReferenceAtlasBindings>();
 			EngineRuntime.CreatePlaceholder(scene + "ViewBindings").AddComponent<LoadingScreenViewBindings>();
+		}
+
+		// The animation test scene's own content, which its renderer finds by type and by name: the
+		// chosen animations, the two play buttons, the speed radio boxes (normal checked) and the
+		// repeat check box.
+		static void BuildAnimationTestScene(GameObject root)
+		{
+			root.AddComponent<AnimationTestBattleScreenViewBindings>();
+			foreach (string name in new[] { "buttonPlaySingleEffect", "buttonPlayMultipleEffects" })
+			{
+				GameObject button = NGUITools.AddChild(root);
+				button.name = name;
+				button.AddComponent<BoxCollider>();
+				button.AddComponent<UIButton>();
+			}
+			foreach (string name in new[] { "radioboxSpeedSlow", "radioboxSpeedNormal", "radioboxSpeedDouble", "radioboxSpeedQuad", "checkBoxRepeatEffect" })
+			{
+				UIToggle toggle = NGUITools.AddChild(root).AddComponent<UIToggle>();
+				toggle.name = name;
+				toggle.group = name.StartsWith("radiobox") ? 1 : 0;
+				toggle.value = name == "radioboxSpeedNormal";
+			}
 		}
 
 		// Runs one frame of the real time passed since the last one.
