@@ -141,6 +141,10 @@ namespace Player
 			design.desktopPosition = new Vector3(0f, -300f, 0f);
 			design.mobilePosition = new Vector3(0f, -250f, 0f);
 			design.desktopScale = design.mobileScale = Vector3.one;
+			// The card animation root holds the deck sleeper that each card made from it removes; the
+			// small card carries its bindings, which the game finds below the fight layer's holder.
+			NGUITools.AddChild(prefabs.prefabCardAnimationRootNode).name = "deckSleeper";
+			prefabs.prefabSmallCard.AddComponent<SmallCardViewBindings>();
 			global.AddComponent<GlobalControllerStarter>();
 			global.AddComponent<AndroidBackButtonListener>();
 			EngineRuntime.CreatePlaceholder("ReferenceAtlasBindings").AddComponent<ReferenceAtlasBindings>();
