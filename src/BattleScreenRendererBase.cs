@@ -845,7 +845,7 @@ namespace Dorrefen
 				this.ResortAttactedCardsOnBattleScreenCard(newCard);
 			}
 			
-			if (addWeapon)
+			if (addArmour)
 			{
 				CardMeshVo attachedMesh = CreateNewCardMeshVoIntern(53);
 				newCard.attachedCardMeshVos.Add(attachedMesh);
