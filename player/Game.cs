@@ -9,6 +9,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.Json;
 using System.Threading;
 using Dorrefen;
 using Servers;
@@ -31,6 +32,7 @@ namespace Player
 		public TextWriter Log;
 		readonly Stopwatch clock = new Stopwatch();
 		string lastUrl;
+		int achievementsUIShown;
 
 		public static string DefaultDataFolder { get { return Path.Combine(AppContext.BaseDirectory, "data"); } }
 
@@ -59,6 +61,11 @@ namespace Player
 			Server.Start();
 			Chat = new ChatServer(DataFolder, Log);
 			Chat.Start();
+			// Google Play holds for the game the achievements that its card data names.
+			string cards = Path.Combine(DataFolder, "dorrefen", "deckManager", "getDefinitionDataForAllCardsAsJson.json");
+			JsonElement achievements;
+			if (File.Exists(cards) && JsonDocument.Parse(File.ReadAllText(cards)).RootElement.GetProperty("data").TryGetProperty("steamAchievements", out achievements))
+				foreach (JsonElement achievement in achievements.EnumerateArray()) GooglePlayManager.AchievementIds.Add(achievement.GetProperty("googleAchievementId").GetString());
 			EngineRuntime.HostMap.Clear();
 			EngineRuntime.HostMap["*.example"] = Server.BaseAddress;
 			if (Directory.Exists(Path.Combine(DataFolder, "world2")))
@@ -70,6 +77,7 @@ namespace Player
 			SocketIOClient.Client.HostMap.Clear();
 			SocketIOClient.Client.HostMap["chat.server.example"] = Chat.BaseAddress;
 			EngineRuntime.SceneBuilder = BuildScene;
+			achievementsUIShown = GooglePlayManager.AchievementsUIShown;
 			Application.LoadLevel(StartScene);
 			EngineRuntime.Step(0f);
 			clock.Restart();
@@ -135,6 +143,7 @@ namespace Player
 			{
 				EngineRuntime.DefaultSceneBuilder(scene);
 				CardFilterPrefab(scene);
+				if (scene == "animationTestBattleScreen") BuildAnimationTestScene(GameObject.Find(scene + "ViewBindings"));
 				return;
 			}
 			GameObject global = EngineRuntime.CreatePlaceholder("GlobalController");
@@ -142,12 +151,22 @@ namespace Player
 			prefabs.prefabEmbbedMessagePropsEN = (TextAsset)Resources.Load("EmbeddedMessagesEN");
 			// Prefab content: what the start-up code finds by type in the copies.
 			GlobalMenuViewBindings menu = prefabs.prefabUIRootGlobalMenuAndChat.AddComponent<GlobalMenuViewBindings>();
-			menu.prefabChatDesktop.AddComponent<GlobalDesktopChatViewBindings>();
-			menu.prefabChatMobile.AddComponent<GlobalMobileChatViewBindings>();
+			GlobalDesktopChatViewBindings chatDesktop = menu.prefabChatDesktop.AddComponent<GlobalDesktopChatViewBindings>();
+			GlobalMobileChatViewBindings chatMobile = menu.prefabChatMobile.AddComponent<GlobalMobileChatViewBindings>();
+			// The room is the chat's target when no other is chosen; the message list is a clipped scroll view.
+			chatDesktop.radioButtonToRoom.value = chatMobile.radioButtonToRoom.value = true;
+			chatDesktop.panelChatMessages.baseClipRegion = new Vector4(0f, 0f, 750f, 420f);
+			// The exit popup holds its two buttons and is hidden until it is asked for.
+			menu.buttonExitGame.transform.parent = menu.buttonCancelExitGame.transform.parent = menu.panelExitGame.transform;
+			menu.panelExitGame.gameObject.SetActive(false);
 			CustomUIDesignSwitch design = menu.panelMenuNavigation.gameObject.AddComponent<CustomUIDesignSwitch>();
 			design.desktopPosition = new Vector3(0f, -300f, 0f);
 			design.mobilePosition = new Vector3(0f, -250f, 0f);
 			design.desktopScale = design.mobileScale = Vector3.one;
+			// The card animation root holds the deck sleeper that each card made from it removes; the
+			// small card carries its bindings, which the game finds below the fight layer's holder.
+			NGUITools.AddChild(prefabs.prefabCardAnimationRootNode).name = "deckSleeper";
+			prefabs.prefabSmallCard.AddComponent<SmallCardViewBindings>();
 			global.AddComponent<GlobalControllerStarter>();
 			global.AddComponent<AndroidBackButtonListener>();
 			EngineRuntime.CreatePlaceholder("ReferenceAtlasBindings").AddComponent<ReferenceAtlasBindings>();
@@ -214,6 +233,28 @@ namespace Player
 				toggle.value = true;
 		}
 
+		// The animation test scene's own content, which its renderer finds by type and by name: the
+		// chosen animations, the two play buttons, the speed radio boxes (normal checked) and the
+		// repeat check box.
+		static void BuildAnimationTestScene(GameObject root)
+		{
+			root.AddComponent<AnimationTestBattleScreenViewBindings>();
+			foreach (string name in new[] { "buttonPlaySingleEffect", "buttonPlayMultipleEffects" })
+			{
+				GameObject button = NGUITools.AddChild(root);
+				button.name = name;
+				button.AddComponent<BoxCollider>();
+				button.AddComponent<UIButton>();
+			}
+			foreach (string name in new[] { "radioboxSpeedSlow", "radioboxSpeedNormal", "radioboxSpeedDouble", "radioboxSpeedQuad", "checkBoxRepeatEffect" })
+			{
+				UIToggle toggle = NGUITools.AddChild(root).AddComponent<UIToggle>();
+				toggle.name = name;
+				toggle.group = name.StartsWith("radiobox") ? 1 : 0;
+				toggle.value = name == "radioboxSpeedNormal";
+			}
+		}
+
 		// Runs one frame of the real time passed since the last one.
 		public void Frame()
 		{
@@ -224,6 +265,11 @@ namespace Player
 			{
 				lastUrl = EngineRuntime.LastOpenedUrl;
 				if (lastUrl != null) Console.Out.WriteLine("(the game opens " + lastUrl + ")");
+			}
+			if (GooglePlayManager.AchievementsUIShown != achievementsUIShown)
+			{
+				achievementsUIShown = GooglePlayManager.AchievementsUIShown;
+				Console.Out.WriteLine("(Google Play shows the achievements)");
 			}
 		}
 
