@@ -224,8 +224,23 @@ namespace Player
 				Frame();
 				return "";
 			}
-			if (cmd != "click" && cmd != "doubleclick" && cmd != "hover" && cmd != "type" && cmd != "select") return "error: unknown command " + cmd;
+			if (cmd != "click" && cmd != "doubleclick" && cmd != "hover" && cmd != "drag" && cmd != "type" && cmd != "select") return "error: unknown command " + cmd;
 			if (arg == null) return "error: " + cmd + " NAME";
+			// A name to point at may hold spaces (a battle card "OWN_HAND 0"); a drag ends with DX DY.
+			Vector2 move = Vector2.zero;
+			if (cmd != "type" && cmd != "select")
+			{
+				arg = line.Trim().Substring(words[0].Length).Trim();
+				if (cmd == "drag")
+				{
+					string[] parts = arg.Split(' ');
+					float dx, dy;
+					if (parts.Length < 3 || !float.TryParse(parts[parts.Length - 2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dx)
+						|| !float.TryParse(parts[parts.Length - 1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dy)) return "error: drag NAME DX DY";
+					move = new Vector2(dx, dy);
+					arg = string.Join(" ", parts, 0, parts.Length - 2);
+				}
+			}
 			GameObject go = Find(arg);
 			if (go == null) return "error: no active object " + arg;
 			switch (cmd)
@@ -233,6 +248,7 @@ namespace Player
 				case "click": Click(go, 1); break;
 				case "doubleclick": Click(go, 2); break;
 				case "hover": Hover(go); break;
+				case "drag": Drag(go, move); break;
 				case "type": return TypeText(go, rest);
 				case "select": return Select(go, rest);
 			}
@@ -297,6 +313,24 @@ namespace Player
 			}
 		}
 
+		// A press on the object, the pointer (a finger on Android) moved by (dx, dy) screen pixels
+		// over some frames, and the release there.
+		void Drag(GameObject go, Vector2 move)
+		{
+			Point(go);
+			Frame();
+			EngineRuntime.PointerButton(0, true);
+			Frame();
+			Vector2 start = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+			for (int i = 1; i <= 5; i++)
+			{
+				EngineRuntime.SetPointer(start + move * (i / 5f), go);
+				Frame();
+			}
+			EngineRuntime.PointerButton(0, false);
+			Frame();
+		}
+
 		string TypeText(GameObject go, string text)
 		{
 			UIInput input = go.GetComponents<UIInput>().FirstOrDefault();
@@ -356,6 +390,8 @@ namespace Player
 			bool clickable = false;
 			foreach (Component c in g.GetComponents<Component>())
 			{
+				// A disabled widget is not drawn.
+				if (c is UIWidget && !((UIWidget)c).enabled) continue;
 				if (c is UILabel) { if (((UILabel)c).text.Length > 0) parts.Add("\"" + ((UILabel)c).text.Replace("\n", "\\n") + "\""); }
 				else if (c is UISprite) { if (!string.IsNullOrEmpty(((UISprite)c).spriteName)) parts.Add("[sprite " + ((UISprite)c).spriteName + "]"); }
 				else if (c is UIToggle) parts.Add(((UIToggle)c).value ? "[x]" : "[ ]");
