@@ -113,6 +113,7 @@ namespace Player
 			if (scene != StartScene)
 			{
 				EngineRuntime.DefaultSceneBuilder(scene);
+				SceneContent(scene, GameObject.Find(scene + "ViewBindings"));
 				return;
 			}
 			GameObject global = EngineRuntime.CreatePlaceholder("GlobalController");
@@ -126,10 +127,75 @@ namespace Player
 			design.desktopPosition = new Vector3(0f, -300f, 0f);
 			design.mobilePosition = new Vector3(0f, -250f, 0f);
 			design.desktopScale = design.mobileScale = Vector3.one;
+			// A battle card's animation root holds the deck sleeper as its first child; the small
+			// card carries its bindings (found by type below the battle card's layer node).
+			EngineRuntime.CreatePlaceholder("deckSleeper").transform.parent = prefabs.prefabCardAnimationRootNode.transform;
+			prefabs.prefabSmallCard.AddComponent<SmallCardViewBindings>();
 			global.AddComponent<GlobalControllerStarter>();
 			global.AddComponent<AndroidBackButtonListener>();
 			EngineRuntime.CreatePlaceholder("ReferenceAtlasBindings").AddComponent<ReferenceAtlasBindings>();
 			EngineRuntime.CreatePlaceholder(scene + "ViewBindings").AddComponent<LoadingScreenViewBindings>();
+		}
+
+		// Prefab content of the other scenes that the game's code finds or needs, where the blank
+		// bindings would differ from the real prefab.
+		static void SceneContent(string scene, GameObject root)
+		{
+			if (scene == "quests" || scene == "raid")
+			{
+				QuestsViewBindings map = scene == "quests" ? root.AddComponent<QuestsViewBindings>() : root.AddComponent<RaidViewBindings>();
+				QuestButton(map.prefabQuestRoundButton);
+			}
+			if (scene == "battleScreen")
+			{
+				BattleScreenViewBindings battle = root.AddComponent<BattleScreenViewBindings>();
+				// The cheat popup, the replay controls and the (hidden) tutorial hold their buttons.
+				Nest(battle.panelCheatPopup, battle.buttonManipulateOwnHands, battle.buttonManipulateEnemyHands, battle.buttonHideCheat, battle.popupListCheatCards);
+				Nest(battle.panelReplayControls, battle.buttonReplayNextRound, battle.checkBoxAutoReplay);
+				Nest(battle.panelTutorial, battle.buttonStartTutorial, battle.buttonContinueTutorial, battle.buttonContinueTutorialWithoutEvent, battle.buttonSkipTutorial);
+				// A card's death has no source card: its animation has no projectile and no effect
+				// at the source (a blank animation would have every optional part).
+				GameObject list = battle.prefabAnimationListReference.AddComponent<BattleScreenAnimationListReferenceBindings>().prefabBattleAnimationList;
+				TwoCardAnimationBinding death = list.AddComponent<BattleSpecialAnimationsViewBindings>().prefabDeathCard.AddComponent<TwoCardAnimationBinding>();
+				death.projectilePrefab = death.sourceGlobalTargetEffectPrefab = null;
+				NGUITools.SetActive(battle.panelTutorial.gameObject, false);
+			}
+			if (scene == "reward")
+			{
+				// Each step's panel holds its labels and buttons.
+				RewardViewBindings reward = root.AddComponent<RewardViewBindings>();
+				QuestButton(reward.prefabQuestRoundButton);
+				Nest(reward.panelDefeat, reward.labelBigDefat);
+				Nest(reward.panelPvpVictoryLastStep, reward.labelOpponentSurrendered);
+				Nest(reward.panelLootedCard, reward.labelCardLootedAmount, reward.labelCardLootedAndUnlocked, reward.labelCardOnlyLooted, reward.labelCardOnlyUnlocked,
+					reward.labelCardUnlockedShopText, reward.spriteCardOnlyUnlocked, reward.spriteCardUnlockedShopIcon, reward.objectCardContainer.transform);
+				Nest(reward.panelExperienceData, reward.labelExperienceValue);
+				Nest(reward.panelPearlsData, reward.labelPearlsValue);
+				Nest(reward.panelRubiesData, reward.labelRubiesValue);
+				Nest(reward.panelFactionData, reward.labelFactionValue, reward.labelFactionText, reward.textureSmallFactionIcon);
+				Nest(reward.panelFactionRankIncrease, reward.labelNewFactionRank, reward.textureBigFactionIcon);
+				Nest(reward.panelLevelUp, reward.labelNewLevelValue, reward.panelLevelUpRight);
+				Nest(reward.panelQuestCompleted, reward.containerQuestCompleted.transform);
+				Nest(reward.panelPveVictoryLastStep, reward.panelExperienceData, reward.panelPearlsData, reward.panelRubiesData, reward.panelFactionData,
+					reward.panelFactionRankIncrease, reward.panelLevelUp, reward.panelQuestCompleted, reward.panelYouWon);
+				Nest(reward.panelEloChangeData, reward.labelEloChangeValue);
+				Nest(reward.panelBadgesData, reward.labelBadgesValue);
+				Nest(reward.panelPveButtons, reward.buttonRedoQuest, reward.buttonBackToQuest, reward.labelQuestProgressValue);
+				Nest(reward.panelPvpButtons, reward.buttonFightAgain, reward.buttonBackToPvp, reward.panelEloChangeData, reward.panelBadgesData);
+			}
+		}
+
+		// A quest button's bindings lie on a child of its outer container, the prefab's root.
+		static void QuestButton(GameObject prefab)
+		{
+			GameObject button = EngineRuntime.CreatePlaceholder("questButton");
+			button.transform.parent = prefab.transform;
+			button.AddComponent<QuestButtonBindings>().outerContainer = prefab;
+		}
+
+		static void Nest(Component parent, params Component[] children)
+		{
+			foreach (Component child in children) child.transform.parent = parent.transform;
 		}
 
 		// Runs one frame of the real time passed since the last one.
