@@ -1,0 +1,61 @@
+// Issue 12: a quest from the quest map is fought round by round on the battle screen (desktop:
+// click a hand card) and won; the reward screen steps to the rewards and goes back to the quests.
+using System.IO;
+using Player;
+using UnityEngine;
+using Xunit;
+
+public class BattleJobTests
+{
+	const string HandCard = "OWN_HAND 0/prefabCardAnimationRootNode(Clone)/smallCard ";
+
+	[Fact]
+	public void QuestBattleIsWonRoundByRoundAndTheRewardScreenLeadsBackToTheQuests()
+	{
+		using (Game game = new Game(log: TextWriter.Null))
+		{
+			game.Start();
+			game.Run(0.5);
+			EngineRuntime.PointerButton(0, true);
+			game.Run(0.2);
+			EngineRuntime.PointerButton(0, false);
+			Assert.True(game.Run(15, () => game.Find("homeViewBindings/labelCurrentAccount") != null), game.Screen());
+			game.Command("click buttonOpenMenu");
+			game.Command("click buttonMenuQuests");
+			Assert.True(game.Run(10, () => game.Find("questButton") != null), game.Screen());
+			game.Command("click questButton");
+			game.Command("click QuestPopupViewBindings");
+			Assert.True(game.Run(10, () => game.Find("buttonSurrender") != null), game.Screen());
+
+			Assert.Equal("The Gravedigger", game.Get<UILabel>("labelOpponentName3d").text);
+			Assert.Equal("25", game.Get<UILabel>("OPPONENT_VAMPIRE_LORD 0/prefabCardAnimationRootNode(Clone)/smallCard 19/labelHealth").text);
+			for (int i = 0; i < 3; i++) game.Command("click buttonChangeSpeed");
+			Assert.Equal("4x", game.Get<UILabel>("buttonChangeSpeed/UILabel").text);
+			foreach (int card in new[] { 1, 6, 2 })
+			{
+				Assert.True(game.Run(10, () => game.Find("buttonSurrender") != null && game.Find(HandCard + card) != null), game.Screen());
+				game.Command("click " + HandCard + card);
+				game.Run(10, () => game.Find("buttonSurrender") != null || game.Find("rewardViewBindings") != null);
+				if (card == 1) Assert.Equal("5", game.Get<UILabel>("OPPONENT_CREATURE 0/prefabCardAnimationRootNode(Clone)/smallCard 3/labelHealth").text);
+			}
+
+			Assert.True(game.Run(10, () => game.Find("labelCardName") != null), game.Screen());
+			Assert.Equal("ASH WRAITH", game.Get<UILabel>("labelCardName").text);
+			game.Command("click spriteBackground");
+			Assert.True(game.Run(5, () => game.Find("labelExperienceValue") != null), game.Screen());
+			Assert.Equal("+40", game.Get<UILabel>("labelExperienceValue").text);
+			Assert.Equal("+15", game.Get<UILabel>("labelPearlsValue").text);
+			Assert.Equal("+1", game.Get<UILabel>("labelRubiesValue").text);
+			Assert.Equal("+10", game.Get<UILabel>("labelFactionValue").text);
+			Assert.Equal("515", game.Get<UILabel>("UIRootGlobalMenuAndChat/labelPearls").text);
+			game.Command("click buttonBackToQuest");
+			Assert.True(game.Run(10, () => game.Find("questsViewBindings/panelQuests/prefabQuestRoundButton(Clone)") != null), game.Screen());
+
+			var rounds = game.Server.Requests.FindAll(r => r.Path == "/dorrefen/quests/nextRound");
+			Assert.Equal(new[] { "0", "2", "4" }, rounds.ConvertAll(r => r.Form["turn"]));
+			Assert.All(rounds, r => Assert.Equal("0", r.Form["selectedCardSlot"]));
+			Assert.Contains(game.Server.Requests, r => r.Path == "/dorrefen/quests/doQuest" && r.Form["questId"] == "101");
+			Assert.Contains(game.Server.Requests, r => r.Path == "/dorrefen/mobileAccount/changeMobileSettings" && r.Form["gameSpeed"] == "4");
+		}
+	}
+}
