@@ -144,6 +144,7 @@ namespace Player
 				EngineRuntime.DefaultSceneBuilder(scene);
 				CardFilterPrefab(scene);
 				if (scene == "animationTestBattleScreen") BuildAnimationTestScene(GameObject.Find(scene + "ViewBindings"));
+				SceneContent(scene, GameObject.Find(scene + "ViewBindings"));
 				return;
 			}
 			GameObject global = EngineRuntime.CreatePlaceholder("GlobalController");
@@ -255,6 +256,67 @@ namespace Player
 			}
 		}
 
+		// Prefab content of the other scenes that the game's code finds or needs, where the blank
+		// bindings would differ from the real prefab.
+		static void SceneContent(string scene, GameObject root)
+		{
+			if (scene == "quests" || scene == "raid")
+			{
+				QuestsViewBindings map = scene == "quests" ? root.AddComponent<QuestsViewBindings>() : root.AddComponent<RaidViewBindings>();
+				QuestButton(map.prefabQuestRoundButton);
+			}
+			if (scene == "battleScreen")
+			{
+				BattleScreenViewBindings battle = root.AddComponent<BattleScreenViewBindings>();
+				// The cheat popup, the replay controls and the (hidden) tutorial hold their buttons.
+				Nest(battle.panelCheatPopup, battle.buttonManipulateOwnHands, battle.buttonManipulateEnemyHands, battle.buttonHideCheat, battle.popupListCheatCards);
+				Nest(battle.panelReplayControls, battle.buttonReplayNextRound, battle.checkBoxAutoReplay);
+				Nest(battle.panelTutorial, battle.buttonStartTutorial, battle.buttonContinueTutorial, battle.buttonContinueTutorialWithoutEvent, battle.buttonSkipTutorial);
+				// A card's death has no source card: its animation has no projectile and no effect
+				// at the source (a blank animation would have every optional part).
+				GameObject list = battle.prefabAnimationListReference.AddComponent<BattleScreenAnimationListReferenceBindings>().prefabBattleAnimationList;
+				TwoCardAnimationBinding death = list.AddComponent<BattleSpecialAnimationsViewBindings>().prefabDeathCard.AddComponent<TwoCardAnimationBinding>();
+				death.projectilePrefab = death.sourceGlobalTargetEffectPrefab = null;
+				NGUITools.SetActive(battle.panelTutorial.gameObject, false);
+			}
+			if (scene == "reward")
+			{
+				// Each step's panel holds its labels and buttons.
+				RewardViewBindings reward = root.AddComponent<RewardViewBindings>();
+				QuestButton(reward.prefabQuestRoundButton);
+				Nest(reward.panelDefeat, reward.labelBigDefat);
+				Nest(reward.panelPvpVictoryLastStep, reward.labelOpponentSurrendered);
+				Nest(reward.panelLootedCard, reward.labelCardLootedAmount, reward.labelCardLootedAndUnlocked, reward.labelCardOnlyLooted, reward.labelCardOnlyUnlocked,
+					reward.labelCardUnlockedShopText, reward.spriteCardOnlyUnlocked, reward.spriteCardUnlockedShopIcon, reward.objectCardContainer.transform);
+				Nest(reward.panelExperienceData, reward.labelExperienceValue);
+				Nest(reward.panelPearlsData, reward.labelPearlsValue);
+				Nest(reward.panelRubiesData, reward.labelRubiesValue);
+				Nest(reward.panelFactionData, reward.labelFactionValue, reward.labelFactionText, reward.textureSmallFactionIcon);
+				Nest(reward.panelFactionRankIncrease, reward.labelNewFactionRank, reward.textureBigFactionIcon);
+				Nest(reward.panelLevelUp, reward.labelNewLevelValue, reward.panelLevelUpRight);
+				Nest(reward.panelQuestCompleted, reward.containerQuestCompleted.transform);
+				Nest(reward.panelPveVictoryLastStep, reward.panelExperienceData, reward.panelPearlsData, reward.panelRubiesData, reward.panelFactionData,
+					reward.panelFactionRankIncrease, reward.panelLevelUp, reward.panelQuestCompleted, reward.panelYouWon);
+				Nest(reward.panelEloChangeData, reward.labelEloChangeValue);
+				Nest(reward.panelBadgesData, reward.labelBadgesValue);
+				Nest(reward.panelPveButtons, reward.buttonRedoQuest, reward.buttonBackToQuest, reward.labelQuestProgressValue);
+				Nest(reward.panelPvpButtons, reward.buttonFightAgain, reward.buttonBackToPvp, reward.panelEloChangeData, reward.panelBadgesData);
+			}
+		}
+
+		// A quest button's bindings lie on a child of its outer container, the prefab's root.
+		static void QuestButton(GameObject prefab)
+		{
+			GameObject button = EngineRuntime.CreatePlaceholder("questButton");
+			button.transform.parent = prefab.transform;
+			button.AddComponent<QuestButtonBindings>().outerContainer = prefab;
+		}
+
+		static void Nest(Component parent, params Component[] children)
+		{
+			foreach (Component child in children) child.transform.parent = parent.transform;
+		}
+
 		// Runs one frame of the real time passed since the last one.
 		public void Frame()
 		{
@@ -341,7 +403,8 @@ namespace Player
 			string rest = words.Length > 2 ? words[2] : "";
 			// A name with spaces is written in double quotes: click "panelOwnedCards/Card with id 1".
 			int open = line.IndexOf('"'), close = open < 0 ? -1 : line.IndexOf('"', open + 1);
-			if (arg != null && arg.StartsWith("\"") && close > open)
+			bool quoted = arg != null && arg.StartsWith("\"") && close > open;
+			if (quoted)
 			{
 				arg = line.Substring(open + 1, close - open - 1);
 				rest = line.Substring(close + 1).Trim();
@@ -365,8 +428,15 @@ namespace Player
 			}
 			if (cmd != "click" && cmd != "doubleclick" && cmd != "hover" && cmd != "type" && cmd != "select" && cmd != "slide" && cmd != "drag") return "error: unknown command " + cmd;
 			if (arg == null) return "error: " + cmd + " NAME";
-			// A name may hold spaces ("Card with id 4"): click, doubleclick and hover take the whole rest of the line.
+			// A name may hold spaces ("Card with id 4", a battle card "OWN_HAND 0"): click, doubleclick and
+			// hover take the whole rest of the line, a drag all but its last two words (DX DY).
 			if ((cmd == "click" || cmd == "doubleclick" || cmd == "hover") && rest.Length > 0) arg += " " + rest;
+			if (cmd == "drag" && !quoted)
+			{
+				string[] parts = (arg + " " + rest).Trim().Split(' ');
+				arg = string.Join(" ", parts, 0, Math.Max(parts.Length - 2, 1));
+				rest = parts.Length > 2 ? parts[parts.Length - 2] + " " + parts[parts.Length - 1] : "";
+			}
 			GameObject go = Find(arg);
 			if (go == null) return "error: no active object " + arg;
 			switch (cmd)
@@ -541,6 +611,8 @@ namespace Player
 			bool clickable = false;
 			foreach (Component c in g.GetComponents<Component>())
 			{
+				// A disabled widget is not drawn.
+				if (c is UIWidget && !((UIWidget)c).enabled) continue;
 				if (c is UILabel) { if (((UILabel)c).text.Length > 0) parts.Add("\"" + ((UILabel)c).text.Replace("\n", "\\n") + "\""); }
 				else if (c is UISprite) { if (!string.IsNullOrEmpty(((UISprite)c).spriteName)) parts.Add("[sprite " + ((UISprite)c).spriteName + "]"); }
 				else if (c is UIToggle) parts.Add(((UIToggle)c).value ? "[x]" : "[ ]");
