@@ -126,6 +126,10 @@ namespace Player
 			design.desktopPosition = new Vector3(0f, -300f, 0f);
 			design.mobilePosition = new Vector3(0f, -250f, 0f);
 			design.desktopScale = design.mobileScale = Vector3.one;
+			// The card prefabs: the animation root holds the deck sleeper as its first child (CardMeshVo
+			// removes it), the small card carries its bindings (found from the card's outer object).
+			EngineRuntime.CreatePlaceholder("deckSleeper").transform.parent = prefabs.prefabCardAnimationRootNode.transform;
+			prefabs.prefabSmallCard.AddComponent<SmallCardViewBindings>();
 			global.AddComponent<GlobalControllerStarter>();
 			global.AddComponent<AndroidBackButtonListener>();
 			EngineRuntime.CreatePlaceholder("ReferenceAtlasBindings").AddComponent<ReferenceAtlasBindings>();
