@@ -179,9 +179,13 @@ namespace Player
 				foreach (GameObject c in Tree(g.transform.GetChild(i).gameObject)) yield return c;
 		}
 
-		// The active object of that name, or of the path "a/b/c" (its last parts).
+		// The active object of that name, or of the path "a/b/c" (its last parts); "NAME#2" is the
+		// second of the objects that match (copies of one prefab share their name).
 		public GameObject Find(string path)
 		{
+			int n, hash = path.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n)) path = path.Substring(0, hash);
+			else n = 1;
 			string[] parts = path.Trim('/').Split('/');
 			foreach (GameObject g in Objects())
 			{
@@ -192,7 +196,7 @@ namespace Player
 					t = t.parent;
 					i--;
 				}
-				if (i < 0) return g;
+				if (i < 0 && --n == 0) return g;
 			}
 			return null;
 		}
@@ -228,8 +232,23 @@ namespace Player
 				Frame();
 				return "";
 			}
+			if (cmd == "drag")
+			{
+				// drag NAME DX DY: the name may hold spaces; the offset is in screen pixels.
+				string[] all = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+				float dx, dy;
+				System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
+				if (all.Length < 4 || !float.TryParse(all[all.Length - 2], System.Globalization.NumberStyles.Float, inv, out dx) || !float.TryParse(all[all.Length - 1], System.Globalization.NumberStyles.Float, inv, out dy)) return "error: drag NAME DX DY";
+				string name = string.Join(" ", all, 1, all.Length - 3);
+				GameObject dragged = Find(name);
+				if (dragged == null) return "error: no active object " + name;
+				Drag(dragged, dx, dy);
+				return "";
+			}
 			if (cmd != "click" && cmd != "doubleclick" && cmd != "hover" && cmd != "type" && cmd != "select") return "error: unknown command " + cmd;
 			if (arg == null) return "error: " + cmd + " NAME";
+			// A name to click may hold spaces (the battle's "smallCard 12").
+			if (cmd != "type" && cmd != "select" && rest.Length > 0) arg += " " + rest;
 			GameObject go = Find(arg);
 			if (go == null) return "error: no active object " + arg;
 			switch (cmd)
@@ -284,6 +303,24 @@ namespace Player
 		void Hover(GameObject go)
 		{
 			Point(go);
+			Frame();
+		}
+
+		// A finger (or the mouse) pressed on the object, moved by the offset over ten frames and
+		// lifted; the object under it stays the one it pressed, as a dragged card follows the finger.
+		void Drag(GameObject go, float dx, float dy)
+		{
+			Point(go);
+			Frame();
+			Vector3 start = Input.mousePosition;
+			EngineRuntime.PointerButton(0, true);
+			Frame();
+			for (int i = 1; i <= 10; i++)
+			{
+				EngineRuntime.SetPointer(new Vector2(start.x + dx * i / 10f, start.y + dy * i / 10f), go);
+				Frame();
+			}
+			EngineRuntime.PointerButton(0, false);
 			Frame();
 		}
 

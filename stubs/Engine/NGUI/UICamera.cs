@@ -3,7 +3,8 @@
 // (OnClick, OnPress...) to an object as NGUI does when the pointer hits it. The pointer is set
 // through EngineRuntime.SetPointer; touch 0 follows it. Each frame the object under the pointer
 // gets OnHover when the pointer enters or leaves it, OnPress on the left button's down and up, and
-// OnClick (then OnDoubleClick for a second click within 0.25 s) when it is released over it.
+// OnClick (then OnDoubleClick for a second click within 0.25 s) when it is released over it without
+// having been dragged.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -26,6 +27,9 @@ public class UICamera : MonoBehaviour
 	static Dictionary<int, MouseOrTouch> touches = new Dictionary<int, MouseOrTouch>();
 	static GameObject hovered, pressed, clicked;
 	static float clickTime;
+	static Vector2 pressPos;
+	// NGUI's mouse drag threshold: a press that moved further before its release is a drag, no click.
+	const float DragThreshold = 4f;
 
 	public static MouseOrTouch GetMouse(int button) { return mice[button]; }
 
@@ -77,6 +81,7 @@ public class UICamera : MonoBehaviour
 		if (Input.GetMouseButtonDown(0) && over != null)
 		{
 			pressed = over;
+			pressPos = pos;
 			Notify(over, "OnPress", true);
 		}
 		if (Input.GetMouseButtonUp(0) && pressed != null)
@@ -84,7 +89,7 @@ public class UICamera : MonoBehaviour
 			GameObject released = pressed;
 			pressed = null;
 			Notify(released, "OnPress", false);
-			if (released == over)
+			if (released == over && (pos - pressPos).magnitude <= DragThreshold)
 			{
 				Notify(released, "OnClick", null);
 				if (released == clicked && Time.realtimeSinceStartup - clickTime < 0.25f)
