@@ -100,11 +100,16 @@ namespace UnityEngine
 
 		// A placeholder asked for a component it lacks gets one, except that a placeholder of the
 		// scene is not given an item the game fills with its own data (a card entry): a container
-		// holds none of those until the game adds them. A copy of a prefab gets any component.
+		// holds none of those until the game adds them. A copy of a prefab gets any component. A
+		// part of an object that carries one of the game's scripts does not carry that script again
+		// (a location button's texture holds no second button bindings).
 		Component AddForPlaceholder(Type type)
 		{
 			if (!placeholder || destroyed || !CanAdd(type)) return null;
 			if (!instanceRoot && Placeholders.CarriesGameData(type)) return null;
+			if (type.Assembly != typeof(Object).Assembly)
+				for (Transform p = transform.parentTransform; p != null; p = p.parentTransform)
+					if (p.go.components.Exists(c => !c.destroyed && type.IsInstanceOfType(c))) return null;
 			return AddComponent(type == typeof(Collider) ? typeof(BoxCollider) : type);
 		}
 
