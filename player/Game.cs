@@ -110,6 +110,21 @@ namespace Player
 		// builds it again, and the second starter removes itself.
 		void BuildScene(string scene)
 		{
+			if (scene == "quests")
+			{
+				// Prefab content: a location button is a widget holding its bindings; a quest
+				// button holds its bindings on a child, the prefab's root being its outer container.
+				QuestsViewBindings quests = EngineRuntime.CreatePlaceholder(scene + "ViewBindings").AddComponent<QuestsViewBindings>();
+				quests.prefabLocationButton.AddComponent<UIWidget>();
+				QuestButtonBindings quest = EngineRuntime.CreatePlaceholder("questButton").AddComponent<QuestButtonBindings>();
+				quest.transform.parent = quests.prefabQuestRoundButton.transform;
+				quest.outerContainer = quests.prefabQuestRoundButton;
+				// The bot check's panel holds its question, answer and keys.
+				BotCheckViewBindingsVo botCheck = quests.botCheckViewBindings;
+				foreach (Transform part in Enumerable.Range(0, botCheck.transform.childCount).Select(botCheck.transform.GetChild).ToList())
+					if (part != botCheck.panelBotCheck.transform) part.parent = botCheck.panelBotCheck.transform;
+				return;
+			}
 			if (scene != StartScene)
 			{
 				EngineRuntime.DefaultSceneBuilder(scene);
