@@ -1,0 +1,72 @@
+// The first run (issue 6): a new user plays the recorded tutorial battle, comes back to the start
+// deck screen, picks a deck and a name and reaches the quest map.
+using System;
+using System.IO;
+using System.Linq;
+using Player;
+using UnityEngine;
+using Xunit;
+
+public class FirstRunJobTests
+{
+	[Fact]
+	public void NewUserPlaysTheTutorialThenPicksDeckAndNameAndReachesTheQuestMap()
+	{
+		string data = Path.Combine(Path.GetTempPath(), "dorrefen-newuser-" + Guid.NewGuid().ToString("N"));
+		foreach (string file in Directory.GetFiles(Game.DefaultDataFolder, "*", SearchOption.AllDirectories))
+		{
+			string copy = Path.Combine(data, Path.GetRelativePath(Game.DefaultDataFolder, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		string login = Path.Combine(data, "dorrefen", "mobileAccount", "login.json");
+		File.WriteAllText(login, File.ReadAllText(login).Replace("\"tutorialCompleted\": true", "\"tutorialCompleted\": false"));
+		try
+		{
+			using (Game game = new Game(data, log: TextWriter.Null))
+			{
+				game.Start();
+				// A held mouse button skips the intro video.
+				game.Run(0.5);
+				EngineRuntime.PointerButton(0, true);
+				game.Run(0.2);
+				EngineRuntime.PointerButton(0, false);
+				Assert.True(game.Run(15, () => game.Find("startdeckSelectionViewBindings/buttonDeck1") != null), game.Screen());
+
+				game.Command("click buttonStartTutorial");
+				Assert.True(game.Run(10, () => game.Find("battleScreenViewBindings/buttonStartTutorial") != null), game.Screen());
+				game.Run(2);
+				game.Command("click buttonStartTutorial");
+				// The first recorded round stops at its first event for the tutorial's text.
+				Assert.True(game.Run(5, () => game.Find("OPPONENT_VAMPIRE_LORD 0") != null), game.Screen());
+				game.Command("click buttonContinueTutorial");
+				Assert.True(game.Run(5, () => game.Find("OWN_HAND 0/prefabCardAnimationRootNode(Clone)/smallCard 1") != null), game.Screen());
+				game.Run(2);
+				game.Command("click smallCard 1");
+				Assert.True(game.Run(5, () => game.Get<UILabel>("OPPONENT_VAMPIRE_LORD 0/prefabCardAnimationRootNode(Clone)/smallCard 18/labelHealth").text == "16"), game.Screen());
+				game.Command("click buttonContinueTutorial");
+				Assert.True(game.Run(5, () => game.Find("OWN_HAND 0/prefabCardAnimationRootNode(Clone)/smallCard 12") != null), game.Screen());
+				game.Run(2);
+				game.Command("click smallCard 12");
+				Assert.True(game.Run(10, () => game.Find("startdeckSelectionViewBindings/buttonDeck2") != null), game.Screen());
+
+				game.Command("click buttonDeck2");
+				Assert.Equal("Ashen Host", game.Get<UILabel>("labelSelectedDeckName").text);
+				game.Command("type playerName Nightwalker");
+				game.Command("click buttonSelectDeck");
+				Assert.True(game.Run(10, () => game.Find("questsViewBindings/labelCurrentDeckName") != null), game.Screen());
+
+				var requests = game.Server.Requests;
+				int name = requests.FindIndex(r => r.Path == "/dorrefen/account/selectName" && r.Form["userName"] == "Nightwalker");
+				Assert.True(name >= 0);
+				Assert.Contains(requests.Skip(name), r => r.Path == "/dorrefen/tutorial/selectStartdeck" && r.Form["selectedDeckId"] == "2");
+				// The chat, told of the new name, fetches a new access token.
+				Assert.True(game.Run(5, () => game.Server.Requests.Skip(name).Any(r => r.Path == "/dorrefen/home/createNewChatAccessToken")));
+			}
+		}
+		finally
+		{
+			Directory.Delete(data, true);
+		}
+	}
+}
