@@ -31,10 +31,11 @@ public class FirstRunJobTests
 				EngineRuntime.PointerButton(0, true);
 				game.Run(0.2);
 				EngineRuntime.PointerButton(0, false);
-				Assert.True(game.Run(15, () => game.Find("startdeckSelectionViewBindings/buttonDeck1") != null), game.Screen());
+				Assert.True(game.Run(15, () => game.Find("startdeckSelectionViewBindings/playerName") != null && game.Get<UIInput>("playerName").value == "Tester"), game.Screen());
 
 				game.Command("click buttonStartTutorial");
 				Assert.True(game.Run(10, () => game.Find("battleScreenViewBindings/buttonStartTutorial") != null), game.Screen());
+				// The battle screen takes the recorded rounds once it is activated.
 				game.Run(2);
 				game.Command("click buttonStartTutorial");
 				// The first recorded round stops at its first event for the tutorial's text.
@@ -48,7 +49,8 @@ public class FirstRunJobTests
 				Assert.True(game.Run(5, () => game.Find("OWN_HAND 0/prefabCardAnimationRootNode(Clone)/smallCard 12") != null), game.Screen());
 				game.Run(2);
 				game.Command("click smallCard 12");
-				Assert.True(game.Run(10, () => game.Find("startdeckSelectionViewBindings/buttonDeck2") != null), game.Screen());
+				// Back on the start deck screen once its reply has filled in the player's name.
+				Assert.True(game.Run(10, () => game.Find("startdeckSelectionViewBindings/playerName") != null && game.Get<UIInput>("playerName").value == "Tester"), game.Screen());
 
 				game.Command("click buttonDeck2");
 				Assert.Equal("Ashen Host", game.Get<UILabel>("labelSelectedDeckName").text);
