@@ -139,6 +139,21 @@ namespace Player
 				GuildScene();
 				return;
 			}
+			if (scene == "quests")
+			{
+				// Prefab content: a location button is a widget holding its bindings; a quest
+				// button holds its bindings on a child, the prefab's root being its outer container.
+				QuestsViewBindings quests = EngineRuntime.CreatePlaceholder(scene + "ViewBindings").AddComponent<QuestsViewBindings>();
+				quests.prefabLocationButton.AddComponent<UIWidget>();
+				QuestButtonBindings quest = EngineRuntime.CreatePlaceholder("questButton").AddComponent<QuestButtonBindings>();
+				quest.transform.parent = quests.prefabQuestRoundButton.transform;
+				quest.outerContainer = quests.prefabQuestRoundButton;
+				// The bot check's panel holds its question, answer and keys.
+				BotCheckViewBindingsVo botCheck = quests.botCheckViewBindings;
+				foreach (Transform part in Enumerable.Range(0, botCheck.transform.childCount).Select(botCheck.transform.GetChild).ToList())
+					if (part != botCheck.panelBotCheck.transform) part.parent = botCheck.panelBotCheck.transform;
+				return;
+			}
 			if (scene != StartScene)
 			{
 				EngineRuntime.DefaultSceneBuilder(scene);
@@ -260,11 +275,6 @@ namespace Player
 		// bindings would differ from the real prefab.
 		static void SceneContent(string scene, GameObject root)
 		{
-			if (scene == "quests" || scene == "raid")
-			{
-				QuestsViewBindings map = scene == "quests" ? root.AddComponent<QuestsViewBindings>() : root.AddComponent<RaidViewBindings>();
-				QuestButton(map.prefabQuestRoundButton);
-			}
 			if (scene == "battleScreen")
 			{
 				BattleScreenViewBindings battle = root.AddComponent<BattleScreenViewBindings>();
@@ -496,6 +506,24 @@ namespace Player
 			Frame();
 		}
 
+		// A finger (or the mouse) pressed on the object, moved by the offset over ten frames and
+		// lifted; the object under it stays the one it pressed, as a dragged card follows the finger.
+		void Drag(GameObject go, float dx, float dy)
+		{
+			Point(go);
+			Frame();
+			Vector3 start = Input.mousePosition;
+			EngineRuntime.PointerButton(0, true);
+			Frame();
+			for (int i = 1; i <= 10; i++)
+			{
+				EngineRuntime.SetPointer(new Vector2(start.x + dx * i / 10f, start.y + dy * i / 10f), go);
+				Frame();
+			}
+			EngineRuntime.PointerButton(0, false);
+			Frame();
+		}
+
 		// A mouse click (twice for a double click): pressed in one frame, released in the next.
 		void Click(GameObject go, int times)
 		{
@@ -510,8 +538,6 @@ namespace Player
 			}
 		}
 
-		// A finger's drag: pressed on the object, moved by DX DY screen pixels over some frames (off
-		// the object), released there.
 		string Drag(GameObject go, string by)
 		{
 			string[] d = by.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -519,18 +545,7 @@ namespace Player
 			System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
 			if (d.Length != 2 || !float.TryParse(d[0], System.Globalization.NumberStyles.Float, inv, out dx) || !float.TryParse(d[1], System.Globalization.NumberStyles.Float, inv, out dy))
 				return "error: drag NAME DX DY";
-			Point(go);
-			Frame();
-			EngineRuntime.PointerButton(0, true);
-			Frame();
-			Vector2 from = Input.mousePosition;
-			for (int i = 1; i <= 10; i++)
-			{
-				EngineRuntime.SetPointer(from + new Vector2(dx, dy) * (i / 10f), null);
-				Frame();
-			}
-			EngineRuntime.PointerButton(0, false);
-			Frame();
+			Drag(go, dx, dy);
 			return "";
 		}
 

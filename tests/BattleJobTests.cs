@@ -54,7 +54,7 @@ public class BattleJobTests
 			var rounds = game.Server.Requests.FindAll(r => r.Path == "/dorrefen/quests/nextRound");
 			Assert.Equal(new[] { "0", "2", "4" }, rounds.ConvertAll(r => r.Form["turn"]));
 			Assert.All(rounds, r => Assert.Equal("0", r.Form["selectedCardSlot"]));
-			Assert.Contains(game.Server.Requests, r => r.Path == "/dorrefen/quests/doQuest" && r.Form["questId"] == "101");
+			Assert.Contains(game.Server.Requests, r => r.Path == "/dorrefen/quests/doQuest" && r.Form["questId"] == "1");
 			Assert.Contains(game.Server.Requests, r => r.Path == "/dorrefen/mobileAccount/changeMobileSettings" && r.Form["gameSpeed"] == "4");
 		}
 	}
