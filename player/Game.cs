@@ -289,6 +289,20 @@ namespace Player
 				death.projectilePrefab = death.sourceGlobalTargetEffectPrefab = null;
 				NGUITools.SetActive(battle.panelTutorial.gameObject, false);
 			}
+			if (scene == "pvp")
+			{
+				// The status popup holds its labels, waiting image and cancel button, and is hidden
+				// until the queue is joined.
+				PvpViewBindings pvp = root.AddComponent<PvpViewBindings>();
+				pvp.panelStatusPopup.gameObject.AddComponent<StatusPopupViewBindings>();
+				NGUITools.SetActive(pvp.panelStatusPopup.gameObject, false);
+			}
+			if (scene == "pvpLobby")
+			{
+				// The own challenge's popup holds its text, timer and cancel button.
+				PvpLobbyViewBindings lobby = root.AddComponent<PvpLobbyViewBindings>();
+				Nest(lobby.panelOwnChallenge, lobby.labelOwnChallengeText, lobby.labelOwnChallengeTimer, lobby.buttonCancelChallenge);
+			}
 			if (scene == "reward")
 			{
 				// Each step's panel holds its labels and buttons.
@@ -589,7 +603,8 @@ namespace Player
 			}
 			IconPopupList icons = go.GetComponents<IconPopupList>().FirstOrDefault();
 			if (icons == null) return "error: " + go.name + " is no popup list";
-			ListEntry entry = icons.items.FirstOrDefault(e => e != null && e.text == item);
+			// An entry without text (an icon only) is named by its icon.
+			ListEntry entry = icons.items.FirstOrDefault(e => e != null && (e.text ?? e.iconName) == item);
 			if (entry == null) return "error: " + go.name + " has no item " + item;
 			icons.value = entry;
 			Frame();
