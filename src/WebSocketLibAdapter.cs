@@ -56,11 +56,14 @@ namespace Dorrefen
 		}
 
 		/// <summary>
-		/// Connect must be called only once per adapter. Each call starts a new event loop
-		/// coroutine.
+		/// A Connect while the adapter is active does nothing: a lost connection is taken up by
+		/// the socket's own retries and then by the event loop's reconnect.
 		/// </summary>
 		public void Connect ()
 		{
+			if (active) {
+				return;
+			}
 			active = true;
 			CreateAndConnectSocket ();
 			parent.StartCoroutine (CoroutinueEventLoopMainThread ());
