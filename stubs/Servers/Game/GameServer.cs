@@ -17,11 +17,12 @@ namespace Servers
 {
     public class GameServer
     {
-        /// <summary>One request as the server got it: the path without ";jsessionid=..." and the form fields.</summary>
+        /// <summary>One request as the server got it: the path without ";jsessionid=...", that session id (or null) and the form fields.</summary>
         public class Request
         {
             public string Method;
             public string Path;
+            public string Session;
             public Dictionary<string, string> Form;
         }
 
@@ -74,12 +75,13 @@ namespace Servers
         {
             string path = context.Request.Path.Value;
             int cut = path.IndexOf(';');
+            string session = cut >= 0 && path.Substring(cut).StartsWith(";jsessionid=") ? path.Substring(cut + 12) : null;
             if (cut >= 0) path = path.Substring(0, cut);
             var form = new Dictionary<string, string>();
             if (context.Request.HasFormContentType)
                 foreach (var field in await context.Request.ReadFormAsync())
                     form[field.Key] = field.Value.ToString();
-            lock (requests) requests.Add(new Request { Method = context.Request.Method, Path = path, Form = form });
+            lock (requests) requests.Add(new Request { Method = context.Request.Method, Path = path, Session = session, Form = form });
             Log(context.Request.Method + " " + path + string.Concat(form.Select(f => " " + f.Key + "=" + Cut(f.Value))));
 
             if (BlankEndings.Any(e => path.EndsWith(e, StringComparison.OrdinalIgnoreCase)))
