@@ -14,11 +14,7 @@ public class DeckEditorJobTests
 	{
 		using (Game game = new Game(log: TextWriter.Null))
 		{
-			game.Start();
-			game.Run(0.5);
-			EngineRuntime.PointerButton(0, true);
-			game.Run(0.2);
-			EngineRuntime.PointerButton(0, false);
+			DataCopy.StartDesktop(game);
 			Assert.True(game.Run(15, () => game.Find("homeViewBindings") != null), game.Screen());
 			game.Command("click buttonOpenMenu");
 			game.Command("click buttonMenuDeckEditor");

@@ -12,25 +12,15 @@ public class FirstRunJobTests
 	[Fact]
 	public void NewUserPlaysTheTutorialThenPicksDeckAndNameAndReachesTheQuestMap()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "dorrefen-newuser-" + Guid.NewGuid().ToString("N"));
-		foreach (string file in Directory.GetFiles(Game.DefaultDataFolder, "*", SearchOption.AllDirectories))
-		{
-			string copy = Path.Combine(data, Path.GetRelativePath(Game.DefaultDataFolder, file));
-			Directory.CreateDirectory(Path.GetDirectoryName(copy));
-			File.Copy(file, copy);
-		}
+		DataCopy copy = new DataCopy();
+		string data = copy.Folder;
 		string login = Path.Combine(data, "dorrefen", "mobileAccount", "login.json");
 		File.WriteAllText(login, File.ReadAllText(login).Replace("\"tutorialCompleted\": true", "\"tutorialCompleted\": false"));
 		try
 		{
 			using (Game game = new Game(data, log: TextWriter.Null))
 			{
-				game.Start();
-				// A held mouse button skips the intro video.
-				game.Run(0.5);
-				EngineRuntime.PointerButton(0, true);
-				game.Run(0.2);
-				EngineRuntime.PointerButton(0, false);
+				DataCopy.StartDesktop(game);
 				Assert.True(game.Run(15, () => game.Find("startdeckSelectionViewBindings/playerName") != null && game.Get<UIInput>("playerName").value == "Tester"), game.Screen());
 
 				game.Command("click buttonStartTutorial");
@@ -68,7 +58,7 @@ public class FirstRunJobTests
 		}
 		finally
 		{
-			Directory.Delete(data, true);
+			copy.Dispose();
 		}
 	}
 }

@@ -14,12 +14,7 @@ public class GuildRaidJobTests
 	{
 		using (Game game = new Game(log: TextWriter.Null))
 		{
-			game.Start();
-			// A held mouse button skips the intro video.
-			game.Run(0.5);
-			EngineRuntime.PointerButton(0, true);
-			game.Run(0.2);
-			EngineRuntime.PointerButton(0, false);
+			DataCopy.StartDesktop(game);
 			Assert.True(game.Run(15, () => game.Find("homeViewBindings/labelCurrentAccount") != null), game.Screen());
 
 			game.Command("click buttonOpenMenu");

@@ -12,13 +12,8 @@ public class HomeJobTests
 	[Fact]
 	public void DailyRewardThenBuyACardAndOpenABooster()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "dorrefen-home-" + System.Guid.NewGuid().ToString("N"));
-		foreach (string file in Directory.GetFiles(Game.DefaultDataFolder, "*", SearchOption.AllDirectories))
-		{
-			string copy = Path.Combine(data, Path.GetRelativePath(Game.DefaultDataFolder, file));
-			Directory.CreateDirectory(Path.GetDirectoryName(copy));
-			File.Copy(file, copy);
-		}
+		DataCopy copy = new DataCopy();
+		string data = copy.Folder;
 		string home = Path.Combine(data, "dorrefen", "home", "showHome.json");
 		JsonNode reply = JsonNode.Parse(File.ReadAllText(home));
 		JsonArray days = new JsonArray();
@@ -31,12 +26,7 @@ public class HomeJobTests
 		{
 			using (Game game = new Game(data, log: TextWriter.Null))
 			{
-				game.Start();
-				// The first start plays the intro video; a held mouse button skips it.
-				game.Run(0.5);
-				EngineRuntime.PointerButton(0, true);
-				game.Run(0.2);
-				EngineRuntime.PointerButton(0, false);
+				DataCopy.StartDesktop(game);
 				Assert.True(game.Run(15, () => game.Find("rewardDay7/labelCurrencyReward") != null), game.Screen());
 
 				Assert.Equal("70", game.Get<UILabel>("rewardDay7/labelCurrencyReward").text);
@@ -65,7 +55,7 @@ public class HomeJobTests
 		}
 		finally
 		{
-			Directory.Delete(data, true);
+			copy.Dispose();
 		}
 	}
 }

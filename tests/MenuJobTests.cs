@@ -15,13 +15,8 @@ public class MenuJobTests
 	public void DesktopMenuDeckEditorAchievementAnimationTestAndExit()
 	{
 		// A data copy in which the player owns card 5, which the achievement ACH_PALE_SERAPH needs.
-		string data = Path.Combine(Path.GetTempPath(), "dorrefen-menu-" + Path.GetRandomFileName());
-		foreach (string file in Directory.GetFiles(Game.DefaultDataFolder, "*", SearchOption.AllDirectories))
-		{
-			string copy = Path.Combine(data, Path.GetRelativePath(Game.DefaultDataFolder, file));
-			Directory.CreateDirectory(Path.GetDirectoryName(copy));
-			File.Copy(file, copy);
-		}
+		DataCopy copy = new DataCopy();
+		string data = copy.Folder;
 		File.WriteAllText(Path.Combine(data, "dorrefen", "deckManager", "showDeckManager.json"), "{\"success\": true, \"data\": {\"forceReload\": false, " +
 			"\"ownedCards\": [{\"itemId\": 5, \"useableQuantity\": 1, \"ownedQuantity\": 1, \"locked\": false}], " +
 			"\"currentDeck\": {\"playerDeckId\": 1, \"deckCards\": [5], \"slot\": 1, \"name\": \"Deck 1\", \"isAttackDeck\": true, \"isDefensiveDeck\": true}}}");
@@ -29,12 +24,7 @@ public class MenuJobTests
 		{
 			using (Game game = new Game(data, log: TextWriter.Null))
 			{
-				game.Start();
-				// The first start plays the intro video for 7.5 s; a held mouse button skips it.
-				game.Run(0.5);
-				EngineRuntime.PointerButton(0, true);
-				game.Run(0.2);
-				EngineRuntime.PointerButton(0, false);
+				DataCopy.StartDesktop(game);
 				Assert.True(game.Run(15, () => game.Find("homeViewBindings/buttonAnimationTest") != null), game.Screen());
 
 				game.Command("click buttonOpenMenu");
@@ -62,7 +52,7 @@ public class MenuJobTests
 		}
 		finally
 		{
-			Directory.Delete(data, true);
+			copy.Dispose();
 		}
 	}
 }

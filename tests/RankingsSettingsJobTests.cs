@@ -13,11 +13,7 @@ public class RankingsSettingsJobTests
 	{
 		using (Game game = new Game(log: TextWriter.Null))
 		{
-			game.Start();
-			game.Run(0.5);
-			EngineRuntime.PointerButton(0, true);
-			game.Run(0.2);
-			EngineRuntime.PointerButton(0, false);
+			DataCopy.StartDesktop(game);
 			Assert.True(game.Run(15, () => game.Find("homeViewBindings/labelCurrentAccount") != null), game.Screen());
 
 			game.Command("click buttonOpenMenu");

@@ -15,12 +15,7 @@ public class StartTests
 	{
 		using (Game game = new Game(log: TextWriter.Null))
 		{
-			game.Start();
-			// The first start plays the intro video for 7.5 s; a held mouse button skips it.
-			game.Run(0.5);
-			EngineRuntime.PointerButton(0, true);
-			game.Run(0.2);
-			EngineRuntime.PointerButton(0, false);
+			DataCopy.StartDesktop(game);
 			Assert.True(game.Run(15, () => game.Find("homeViewBindings/labelCurrentAccount") != null), game.Screen());
 			game.Run(1, () => game.Get<UILabel>("labelCurrentAccount").text.Contains("Tester"));
 

@@ -1,4 +1,4 @@
-// Shared by the rule tests: a test's own copy of the stand-in servers' data, and the desktop start
+// Shared by the tests: a test's own copy of the stand-in servers' data, and the desktop start
 // past the intro video.
 using System;
 using System.IO;
