@@ -460,82 +460,72 @@ namespace Dorrefen
 		}
 
 		/// <summary>
+		/// A purchase's reply: the not-enough-diamonds popup, or the new currencies and the card
+		/// achievements. Returns the reply of a purchase made, else null.
+		/// </summary>
+		protected BuyItemVo ProcessBuyResponse(Response response)
+		{
+			BuyItemVo buyInfo = null;
+
+			if (CheckResponseError<BuyItemVo>(response, out buyInfo)) 
+			{
+				return null;
+			}
+			if (buyInfo.data.buyInfo.result.name == "NOT_ENOUGH_DIAMONDS") 
+			{
+				this.ShowInformationPopupNotEnoughDiamonds(buyInfo.data.message);
+				return null;
+			}
+			this.UpdatePlayerDataAndMenuBarsAndCurrencies (buyInfo.data.playerVo);
+			this.achievementManager.CheckCardReceivedAchievements(buyInfo.data.buyInfo.cardIds);
+			return buyInfo;
+		}
+
+		/// <summary>
 		/// A bought card comes in the result popup once the page is loaded again; an item without
 		/// cards gets the result popup at once.
 		/// </summary>
 		protected void ProcessBuyCardOrItemResponse(Response response)
 		{
-			BuyItemVo buyInfo = null;
+			BuyItemVo buyInfo = ProcessBuyResponse(response);
 
-			if (!CheckResponseError<BuyItemVo>(response, out buyInfo)) 
+			if (buyInfo != null) 
 			{
-				if (buyInfo.data.buyInfo.result.name == "NOT_ENOUGH_DIAMONDS") 
+				if (buyInfo.data.buyInfo.cardIds.Count > 0)
 				{
-					this.ShowInformationPopupNotEnoughDiamonds(buyInfo.data.message);
+					this.craftedCardId = buyInfo.data.buyInfo.cardIds [0];
 				}
 				else
 				{
-					this.UpdatePlayerDataAndMenuBarsAndCurrencies (buyInfo.data.playerVo);
-
-					this.achievementManager.CheckCardReceivedAchievements(buyInfo.data.buyInfo.cardIds);
-
-					if (buyInfo.data.buyInfo.cardIds.Count > 0)
-					{
-						this.craftedCardId = buyInfo.data.buyInfo.cardIds [0];
-					}
-					else
-					{
-						this.AddCardsToResultPopup(buyInfo.data.buyInfo.cardIds, 500, false);
-						this.ShowBuyResult();
-					}
-
-					this.ShowShop(currentShopType);
+					this.AddCardsToResultPopup(buyInfo.data.buyInfo.cardIds, 500, false);
+					this.ShowBuyResult();
 				}
+
+				this.ShowShop(currentShopType);
 			}
 		}
 
 		protected void ProcessBuyDeckResponse(Response response)
 		{
-			BuyItemVo buyInfo = null;
+			BuyItemVo buyInfo = ProcessBuyResponse(response);
 
-			if (!CheckResponseError<BuyItemVo>(response, out buyInfo)) 
+			if (buyInfo != null) 
 			{
-				if (buyInfo.data.buyInfo.result.name == "NOT_ENOUGH_DIAMONDS") 
-				{
-					this.ShowInformationPopupNotEnoughDiamonds(buyInfo.data.message);
-				}
-				else
-				{
-					this.UpdatePlayerDataAndMenuBarsAndCurrencies (buyInfo.data.playerVo);
+				// the deck's cards can be dragged sideways when they are more than seven
+				this.AddCardsToResultPopup(buyInfo.data.buyInfo.cardIds, 350, true);
+				this.ShowBuyResult();
 
-					this.achievementManager.CheckCardReceivedAchievements(buyInfo.data.buyInfo.cardIds);
-
-					// the deck's cards can be dragged sideways when they are more than seven
-					this.AddCardsToResultPopup(buyInfo.data.buyInfo.cardIds, 350, true);
-					this.ShowBuyResult();
-
-					this.ShowShop(currentShopType);
-				}
+				this.ShowShop(currentShopType);
 			}
 		}
 
 		protected void ProcessBuyBoosterResponse(Response response)
 		{
-			BuyItemVo buyInfo = null;
+			BuyItemVo buyInfo = ProcessBuyResponse(response);
 
-			if (!CheckResponseError<BuyItemVo>(response, out buyInfo)) 
+			if (buyInfo != null) 
 			{
-				if (buyInfo.data.buyInfo.result.name == "NOT_ENOUGH_DIAMONDS") 
-				{
-					this.ShowInformationPopupNotEnoughDiamonds(buyInfo.data.message);
-				}
-				else
-				{
-					this.UpdatePlayerDataAndMenuBarsAndCurrencies (buyInfo.data.playerVo);
-					this.achievementManager.CheckCardReceivedAchievements(buyInfo.data.buyInfo.cardIds);
-
-					this.ShowOpenBoosterPanel(buyInfo);
-				}
+				this.ShowOpenBoosterPanel(buyInfo);
 			}
 		}
 
