@@ -129,36 +129,9 @@ namespace Player
 		// builds it again, and the second starter removes itself.
 		void BuildScene(string scene)
 		{
-			if (scene == "raid")
-			{
-				RaidScene();
-				return;
-			}
-			if (scene == "guild")
-			{
-				GuildScene();
-				return;
-			}
-			if (scene == "quests")
-			{
-				// Prefab content: a location button is a widget holding its bindings; a quest
-				// button holds its bindings on a child, the prefab's root being its outer container.
-				QuestsViewBindings quests = EngineRuntime.CreatePlaceholder(scene + "ViewBindings").AddComponent<QuestsViewBindings>();
-				quests.prefabLocationButton.AddComponent<UIWidget>();
-				QuestButtonBindings quest = EngineRuntime.CreatePlaceholder("questButton").AddComponent<QuestButtonBindings>();
-				quest.transform.parent = quests.prefabQuestRoundButton.transform;
-				quest.outerContainer = quests.prefabQuestRoundButton;
-				// The bot check's panel holds its question, answer and keys.
-				BotCheckViewBindingsVo botCheck = quests.botCheckViewBindings;
-				foreach (Transform part in Enumerable.Range(0, botCheck.transform.childCount).Select(botCheck.transform.GetChild).ToList())
-					if (part != botCheck.panelBotCheck.transform) part.parent = botCheck.panelBotCheck.transform;
-				return;
-			}
 			if (scene != StartScene)
 			{
 				EngineRuntime.DefaultSceneBuilder(scene);
-				CardFilterPrefab(scene);
-				if (scene == "animationTestBattleScreen") BuildAnimationTestScene(GameObject.Find(scene + "ViewBindings"));
 				SceneContent(scene, GameObject.Find(scene + "ViewBindings"));
 				return;
 			}
@@ -189,62 +162,64 @@ namespace Player
 			EngineRuntime.CreatePlaceholder(scene + "ViewBindings").AddComponent<LoadingScreenViewBindings>();
 		}
 
-		// The raid scene's prefab content: a location button is a widget with its bindings; a quest
-		// button's bindings sit on a child of the button, whose root is the container that the map
-		// shows; the member progress and the loot popup hold their widgets.
-		static void RaidScene()
+		// The raid scene's prefab content: a location button is a widget with its bindings, a quest
+		// button as the quest map's; the member progress and the loot popup hold their widgets.
+		static void RaidScene(GameObject root)
 		{
-			RaidViewBindings raid = EngineRuntime.CreatePlaceholder("raidViewBindings").AddComponent<RaidViewBindings>();
+			RaidViewBindings raid = root.AddComponent<RaidViewBindings>();
 			raid.prefabLocationButton.AddComponent<UIWidget>();
 			raid.prefabLocationButton.AddComponent<LocationButtonBindings>();
-			GameObject quest = EngineRuntime.CreatePlaceholder("buttonQuest");
-			quest.transform.parent = raid.prefabQuestRoundButton.transform;
-			quest.AddComponent<QuestButtonBindings>().outerContainer = raid.prefabQuestRoundButton;
-			Nest(raid, "panelRaidMemberProgress", "panelMemberEntries");
-			Nest(raid, "panelCollectLoot", "labelGuildRewardRubies", "buttonCloseGuildLoot");
+			QuestButton(raid.prefabQuestRoundButton);
+			Nest(raid.panelRaidMemberProgress, raid.panelMemberEntries);
+			Nest(raid.panelCollectLoot, raid.labelGuildRewardRubies, raid.buttonCloseGuildLoot);
 		}
 
 		// The guild scene's prefab content: the screen's widgets lie in the panels that the code
 		// shows and hides (and searches: the achievements in the guild panel, the leader choice in
 		// its popup).
-		static void GuildScene()
+		static void GuildScene(GameObject root)
 		{
-			GuildViewBindings guild = EngineRuntime.CreatePlaceholder("guildViewBindings").AddComponent<GuildViewBindings>();
-			Nest(guild, "panelGuildEntries", "clickAndDragGuildEntries");
-			Nest(guild, "panelGuildList", "panelGuildEntries", "panelMouseWheelEventsGuildList", "panelSubnaviGuildList", "popupListSortColumn");
-			Nest(guild, "panelGuildMembers", "clickAndDragGuildMembers");
-			Nest(guild, "panelGuildJoinRequests", "clickAndDragGuildJoinRequests");
-			Nest(guild, "panelGuildActions", "spriteGuildActionPopupBackground", "buttonDisbandGuild", "buttonEditNameStart", "buttonLeaveGuild",
-				"buttonShowLeaderReplacements", "buttonTransferLeaderStart", "buttonClaimGuildLeader");
-			Nest(guild, "panelGuild", "panelSubnaviMyGuild", "panelGuildAchievements", "labelOwnJoinEntries", "panelOwnJoinEntries", "buttonCreateGuild",
-				"labelGuildName", "labelGuildDescription", "labelGuildMemberCount", "labelGuildRaidPoints", "buttonCloseGuildPopup",
-				"buttonCancelOwnJoinRequest", "buttonRequestToJoinStart", "panelGuildMembers", "buttonShowGuildJoinRequests", "labelGuildMembers",
-				"panelGuildJoinRequests", "buttonShowGuildMembers", "labelGuildJoinRequests", "buttonShowGuildActions", "panelGuildActions");
-			Nest(guild, "panelRequestToJoin", "spriteRequestPopupBackground", "inputRequestToJoin", "buttonRequestToJoinFinish", "buttonRequestToJoinCancel");
-			Nest(guild, "panelRenameGuild", "spriteRenamePopupBackground", "buttonEditNameCancel", "buttonEditNameFinish", "inputGuildDescription",
-				"inputGuildName", "labelEditGuild");
-			Nest(guild, "panelScrollTransferLeader", "clickAndDragTransferLeader");
-			Nest(guild, "panelTransferGuildLeader", "spriteTransferLeaderPopupBackground", "labelTransferLeader", "buttonTransferLeaderCancel",
-				"buttonTransferLeaderStepTwo", "panelScrollTransferLeader");
-			Nest(guild, "panelConfirmPopup", "confirmPopupGuildActionViewBindings");
+			GuildViewBindings g = root.AddComponent<GuildViewBindings>();
+			Nest(g.panelGuildEntries, g.clickAndDragGuildEntries);
+			Nest(g.panelGuildList, g.panelGuildEntries, g.panelMouseWheelEventsGuildList, g.panelSubnaviGuildList, g.popupListSortColumn);
+			Nest(g.panelGuildMembers, g.clickAndDragGuildMembers);
+			Nest(g.panelGuildJoinRequests, g.clickAndDragGuildJoinRequests);
+			Nest(g.panelGuildActions, g.spriteGuildActionPopupBackground, g.buttonDisbandGuild, g.buttonEditNameStart, g.buttonLeaveGuild,
+				g.buttonShowLeaderReplacements, g.buttonTransferLeaderStart, g.buttonClaimGuildLeader);
+			Nest(g.panelGuild, g.panelSubnaviMyGuild, g.panelGuildAchievements, g.labelOwnJoinEntries, g.panelOwnJoinEntries, g.buttonCreateGuild,
+				g.labelGuildName, g.labelGuildDescription, g.labelGuildMemberCount, g.labelGuildRaidPoints, g.buttonCloseGuildPopup,
+				g.buttonCancelOwnJoinRequest, g.buttonRequestToJoinStart, g.panelGuildMembers, g.buttonShowGuildJoinRequests, g.labelGuildMembers,
+				g.panelGuildJoinRequests, g.buttonShowGuildMembers, g.labelGuildJoinRequests, g.buttonShowGuildActions, g.panelGuildActions);
+			Nest(g.panelRequestToJoin, g.spriteRequestPopupBackground, g.inputRequestToJoin, g.buttonRequestToJoinFinish, g.buttonRequestToJoinCancel);
+			Nest(g.panelRenameGuild, g.spriteRenamePopupBackground, g.buttonEditNameCancel, g.buttonEditNameFinish, g.inputGuildDescription,
+				g.inputGuildName, g.labelEditGuild);
+			Nest(g.panelScrollTransferLeader, g.clickAndDragTransferLeader);
+			Nest(g.panelTransferGuildLeader, g.spriteTransferLeaderPopupBackground, g.labelTransferLeader, g.buttonTransferLeaderCancel,
+				g.buttonTransferLeaderStepTwo, g.panelScrollTransferLeader);
+			Nest(g.panelConfirmPopup, g.confirmPopupGuildActionViewBindings);
 		}
 
-		// Moves the objects of the bindings' fields into the object of the panel field.
-		static void Nest(MonoBehaviour bindings, string panel, params string[] fields)
+		// The quest map's prefab content: a location button is a widget holding its bindings, a
+		// quest button as the others'; the bot check's panel holds its question, answer and keys.
+		static void QuestsScene(GameObject root)
 		{
-			Transform into = ((Component)bindings.GetType().GetField(panel).GetValue(bindings)).transform;
-			foreach (string field in fields) ((Component)bindings.GetType().GetField(field).GetValue(bindings)).transform.parent = into;
+			QuestsViewBindings quests = root.AddComponent<QuestsViewBindings>();
+			quests.prefabLocationButton.AddComponent<UIWidget>();
+			QuestButton(quests.prefabQuestRoundButton);
+			BotCheckViewBindingsVo botCheck = quests.botCheckViewBindings;
+			foreach (Transform part in Enumerable.Range(0, botCheck.transform.childCount).Select(botCheck.transform.GetChild).ToList())
+				if (part != botCheck.panelBotCheck.transform) part.parent = botCheck.panelBotCheck.transform;
 		}
 
 		// Prefab content of the deck editor, card overview and card destruction scenes: the card
 		// filter's type toggles start checked (no card type is filtered out).
-		static void CardFilterPrefab(string scene)
+		static void CardFilterPrefab(string scene, GameObject root)
 		{
 			Type bindings = scene.StartsWith("deckEditor") ? typeof(DeckEditorViewBindings)
 				: scene.StartsWith("cardOverview") ? typeof(CardOverviewViewBindings)
 				: scene.StartsWith("cardDestruction") ? typeof(CardDestructionViewBindings) : null;
 			if (bindings == null) return;
-			DeckEditorViewBindings view = (DeckEditorViewBindings)GameObject.Find(scene + "ViewBindings").AddComponent(bindings);
+			DeckEditorViewBindings view = (DeckEditorViewBindings)root.AddComponent(bindings);
 			foreach (UIToggle toggle in view.panelFilter.GetComponentsInChildren<DeckEditorFilterBindings>(true)[0].GetComponentsInChildren<UIToggle>(true))
 				toggle.value = true;
 		}
@@ -275,6 +250,11 @@ namespace Player
 		// bindings would differ from the real prefab.
 		static void SceneContent(string scene, GameObject root)
 		{
+			if (scene == "quests") QuestsScene(root);
+			if (scene == "raid") RaidScene(root);
+			if (scene == "guild") GuildScene(root);
+			if (scene == "animationTestBattleScreen") BuildAnimationTestScene(root);
+			CardFilterPrefab(scene, root);
 			if (scene == "battleScreen")
 			{
 				BattleScreenViewBindings battle = root.AddComponent<BattleScreenViewBindings>();
@@ -336,6 +316,7 @@ namespace Player
 			button.AddComponent<QuestButtonBindings>().outerContainer = prefab;
 		}
 
+		// Moves the children's objects into the parent's object, as the real prefab nests them.
 		static void Nest(Component parent, params Component[] children)
 		{
 			foreach (Component child in children) child.transform.parent = parent.transform;
