@@ -14,8 +14,7 @@ public class CardCollectionJobTests
 	{
 		using (Game game = new Game(log: TextWriter.Null))
 		{
-			DataCopy.StartDesktop(game);
-			Assert.True(game.Run(15, () => game.Find("homeViewBindings") != null), game.Screen());
+			Assert.True(DataCopy.StartDesktopHome(game), game.Screen());
 			game.Command("click buttonOpenMenu");
 			game.Command("click buttonMenuCardOverview");
 			Assert.True(game.Run(10, () => game.Find("cardOverviewDesktopViewBindings/panelOwnedCards/Card with id 19") != null), game.Screen());

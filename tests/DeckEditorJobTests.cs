@@ -14,8 +14,7 @@ public class DeckEditorJobTests
 	{
 		using (Game game = new Game(log: TextWriter.Null))
 		{
-			DataCopy.StartDesktop(game);
-			Assert.True(game.Run(15, () => game.Find("homeViewBindings") != null), game.Screen());
+			Assert.True(DataCopy.StartDesktopHome(game), game.Screen());
 			game.Command("click buttonOpenMenu");
 			game.Command("click buttonMenuDeckEditor");
 			Assert.True(game.Run(10, () => game.Find("panelDeckCards/Card with id 12") != null), game.Screen());

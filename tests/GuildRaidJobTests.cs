@@ -14,8 +14,7 @@ public class GuildRaidJobTests
 	{
 		using (Game game = new Game(log: TextWriter.Null))
 		{
-			DataCopy.StartDesktop(game);
-			Assert.True(game.Run(15, () => game.Find("homeViewBindings/labelCurrentAccount") != null), game.Screen());
+			Assert.True(DataCopy.StartDesktopHome(game), game.Screen());
 
 			game.Command("click buttonOpenMenu");
 			game.Command("click buttonMenuRaid");

@@ -15,8 +15,7 @@ public class PvpJobTests
 	{
 		using (Game game = new Game(log: TextWriter.Null))
 		{
-			DataCopy.StartDesktop(game);
-			Assert.True(game.Run(15, () => game.Find("homeViewBindings/labelCurrentAccount") != null), game.Screen());
+			Assert.True(DataCopy.StartDesktopHome(game), game.Screen());
 			game.Command("click buttonOpenMenu");
 			game.Command("click buttonMenuPvp");
 			Assert.True(game.Run(10, () => game.Find("pvpViewBindings/labelRank") != null && game.Get<UILabel>("labelRank").text == "Bronze"), game.Screen());

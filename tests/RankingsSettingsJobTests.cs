@@ -13,8 +13,7 @@ public class RankingsSettingsJobTests
 	{
 		using (Game game = new Game(log: TextWriter.Null))
 		{
-			DataCopy.StartDesktop(game);
-			Assert.True(game.Run(15, () => game.Find("homeViewBindings/labelCurrentAccount") != null), game.Screen());
+			Assert.True(DataCopy.StartDesktopHome(game), game.Screen());
 
 			game.Command("click buttonOpenMenu");
 			game.Command("click buttonRankings");

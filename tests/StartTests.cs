@@ -15,8 +15,7 @@ public class StartTests
 	{
 		using (Game game = new Game(log: TextWriter.Null))
 		{
-			DataCopy.StartDesktop(game);
-			Assert.True(game.Run(15, () => game.Find("homeViewBindings/labelCurrentAccount") != null), game.Screen());
+			Assert.True(DataCopy.StartDesktopHome(game), game.Screen());
 			game.Run(1, () => game.Get<UILabel>("labelCurrentAccount").text.Contains("Tester"));
 
 			Assert.Contains("Tester", game.Get<UILabel>("labelCurrentAccount").text);

@@ -41,7 +41,7 @@ sealed class DataCopy : IDisposable
 		EngineRuntime.PointerButton(0, false);
 	}
 
-	// The same; true once home shows.
+	// The same; true once the home screen shows.
 	public static bool StartDesktopHome(Game game)
 	{
 		StartDesktop(game);
