@@ -15,7 +15,6 @@ namespace Dorrefen
 
 		//Datastorage model
 		protected ShowShopVo shopDataVo;
-		protected ShowPaymentItemsVo paymentItemsDataVo;
 
 		// The ShopType of the page shown; a reply for another page comes too late and is dropped.
 		protected string currentShopType;
@@ -351,19 +350,17 @@ namespace Dorrefen
 				{
 					return;
 				}
-				this.paymentItemsDataVo = paymentData;
-
 				for (int k = shopViewBindings.panelPaymentItems.transform.childCount - 1; k >= 0; k--)
 				{
 					NGUITools.Destroy(shopViewBindings.panelPaymentItems.transform.GetChild(k).gameObject);
 				}
 
 				int i = 0;
-				foreach (List<PaymentOfferDataVo> offers in paymentItemsDataVo.data.providerIdPaymentOfferMap.Values)
+				foreach (List<PaymentOfferDataVo> offers in paymentData.data.providerIdPaymentOfferMap.Values)
 				{
 					foreach (PaymentOfferDataVo offer in offers)
 					{
-						if (offer.isStarterPackage && paymentItemsDataVo.data.starterPackBought)
+						if (offer.isStarterPackage && paymentData.data.starterPackBought)
 						{
 							continue;
 						}
