@@ -100,26 +100,18 @@ namespace UnityEngine
 			List<GameObject> all = new List<GameObject>();
 			Subtree(g, all);
 			foreach (GameObject x in all.ToArray())
-			{
-				if (!x.activeInHierarchy) continue;
 				foreach (Component c in x.components.ToArray())
 				{
 					MonoBehaviour mb = c as MonoBehaviour;
-					if ((object)mb != null && mb.awoken && mb.isEnabled && !mb.destroyed) Messages.Send(mb, "OnDisable");
+					if ((object)mb != null && IsRunning(mb)) Messages.Send(mb, "OnDisable");
 				}
-			}
 			foreach (GameObject x in all)
 			{
 				foreach (Component c in x.components.ToArray())
 				{
 					if (c.destroyed) continue;
 					MonoBehaviour mb = c as MonoBehaviour;
-					if ((object)mb != null)
-					{
-						Coroutine.StopAll(mb);
-						Messages.CancelInvokes(mb);
-						if (mb.awoken) Messages.Send(mb, "OnDestroy");
-					}
+					if ((object)mb != null) TearDown(mb);
 					c.destroyed = true;
 				}
 				x.destroyed = true;
@@ -133,13 +125,19 @@ namespace UnityEngine
 			MonoBehaviour mb = c as MonoBehaviour;
 			if ((object)mb != null)
 			{
-				if (mb.awoken && mb.isEnabled && mb.go.activeInHierarchy) Messages.Send(mb, "OnDisable");
-				Coroutine.StopAll(mb);
-				Messages.CancelInvokes(mb);
-				if (mb.awoken) Messages.Send(mb, "OnDestroy");
+				if (IsRunning(mb)) Messages.Send(mb, "OnDisable");
+				TearDown(mb);
 			}
 			c.destroyed = true;
 			c.go.components.Remove(c);
+		}
+
+		// A destroyed behaviour's coroutines and Invokes stop, then it gets OnDestroy if it woke.
+		static void TearDown(MonoBehaviour mb)
+		{
+			Coroutine.StopAll(mb);
+			Messages.CancelInvokes(mb);
+			if (mb.awoken) Messages.Send(mb, "OnDestroy");
 		}
 
 		static void ProcessDestroys(bool all)
