@@ -33,6 +33,7 @@ namespace Player
 		readonly Stopwatch clock = new Stopwatch();
 		string lastUrl;
 		int achievementsUIShown;
+		HashSet<string> steamAchievements = new HashSet<string>();
 
 		public static string DefaultDataFolder { get { return Path.Combine(AppContext.BaseDirectory, "data"); } }
 
@@ -145,6 +146,9 @@ namespace Player
 			// The room is the chat's target when no other is chosen; the message list is a clipped scroll view.
 			chatDesktop.radioButtonToRoom.value = chatMobile.radioButtonToRoom.value = true;
 			chatDesktop.panelChatMessages.baseClipRegion = new Vector4(0f, 0f, 750f, 420f);
+			// The player-action popup holds the picked player's name and the actions on that player.
+			foreach (GlobalBaseChatViewBindings chat in new GlobalBaseChatViewBindings[] { chatDesktop, chatMobile })
+				Nest(chat.panelPopupPlayerActions, chat.labelActionPlayerName, chat.buttonWhisperToPlayer, chat.buttonBlockPlayer);
 			// The exit popup holds its two buttons and is hidden until it is asked for.
 			menu.buttonExitGame.transform.parent = menu.buttonCancelExitGame.transform.parent = menu.panelExitGame.transform;
 			menu.panelExitGame.gameObject.SetActive(false);
@@ -156,7 +160,7 @@ namespace Player
 			// small card carries its bindings, which the game finds below the fight layer's holder.
 			NGUITools.AddChild(prefabs.prefabCardAnimationRootNode).name = "deckSleeper";
 			prefabs.prefabSmallCard.AddComponent<SmallCardViewBindings>();
-			global.AddComponent<GlobalControllerStarter>();
+			global.AddComponent<GlobalControllerStarter>().initialState = "LOADING_SCREEN";
 			global.AddComponent<AndroidBackButtonListener>();
 			EngineRuntime.CreatePlaceholder("ReferenceAtlasBindings").AddComponent<ReferenceAtlasBindings>();
 			EngineRuntime.CreatePlaceholder(scene + "ViewBindings").AddComponent<LoadingScreenViewBindings>();
@@ -170,6 +174,9 @@ namespace Player
 			raid.prefabLocationButton.AddComponent<UIWidget>();
 			raid.prefabLocationButton.AddComponent<LocationButtonBindings>();
 			QuestButton(raid.prefabQuestRoundButton);
+			// The raid's code never hides the bot check, which starts hidden.
+			BotCheck(raid.botCheckViewBindings);
+			NGUITools.SetActive(raid.botCheckViewBindings.panelBotCheck.gameObject, false);
 			Nest(raid.panelRaidMemberProgress, raid.panelMemberEntries);
 			Nest(raid.panelCollectLoot, raid.labelGuildRewardRubies, raid.buttonCloseGuildLoot);
 		}
@@ -197,6 +204,7 @@ namespace Player
 			Nest(g.panelTransferGuildLeader, g.spriteTransferLeaderPopupBackground, g.labelTransferLeader, g.buttonTransferLeaderCancel,
 				g.buttonTransferLeaderStepTwo, g.panelScrollTransferLeader);
 			Nest(g.panelConfirmPopup, g.confirmPopupGuildActionViewBindings);
+			Pager(g.panelGuildList);
 		}
 
 		// The quest map's prefab content: a location button is a widget holding its bindings, a
@@ -206,9 +214,54 @@ namespace Player
 			QuestsViewBindings quests = root.AddComponent<QuestsViewBindings>();
 			quests.prefabLocationButton.AddComponent<UIWidget>();
 			QuestButton(quests.prefabQuestRoundButton);
-			BotCheckViewBindingsVo botCheck = quests.botCheckViewBindings;
+			BotCheck(quests.botCheckViewBindings);
+		}
+
+		// The quest and raid maps' bot check: its panel holds its parts.
+		static void BotCheck(BotCheckViewBindingsVo botCheck)
+		{
 			foreach (Transform part in Enumerable.Range(0, botCheck.transform.childCount).Select(botCheck.transform.GetChild).ToList())
 				if (part != botCheck.panelBotCheck.transform) part.parent = botCheck.panelBotCheck.transform;
+		}
+
+		// The settings scene's prefab content: each row of radio buttons is one toggle group, as are
+		// the debug console's login types, and the debug console's panel holds its widgets.
+		static void SettingsScene(GameObject root)
+		{
+			SettingsViewBindings s = root.AddComponent<SettingsViewBindings>();
+			Group(1, s.radioButtonLowQuality, s.radioButtonMiddleQuality, s.radioButtonHighQuality);
+			Group(2, s.radioButtonBrightModel, s.radioButtonDarkModel);
+			Group(3, s.radioButtonGamespeedOne, s.radioButtonGamespeedTwo, s.radioButtonGamespeedThree, s.radioButtonGamespeedFour);
+			Group(4, s.checkBoxPasswordLogin, s.checkBoxAndroidAccountLogin, s.checkBoxSteamAccountLogin);
+			Nest(s.panelDebugConsole, s.buttonDebugChangeLoginData, s.buttonHideDebugConsole, s.buttonDebugClearCache, s.checkBoxPasswordLogin,
+				s.checkBoxAndroidAccountLogin, s.checkBoxSteamAccountLogin, s.inputLocaleParameter, s.inputPassword, s.inputServerUrl, s.inputUserName,
+				s.labelQualitySettingsDebug, s.labelDebugPreloading);
+		}
+
+		// The home and shop scenes' prefab content: the price that a result popup fills lies in its
+		// buy-again button, which reads it; the booster's result lies in its buy-again popup. The
+		// booster popup starts hidden, and on the home screen (whose code hides none) the others.
+		static void ShopScene(ShopBaseViewBindings shop)
+		{
+			Nest(shop.panelBuyBoosterAgain, shop.panelBoosterResult);
+			foreach (UIPanel result in new[] { shop.panelBuyAgainPopup, shop.panelBoosterResult })
+				result.GetComponentsInChildren<BuyResultBindings>(true)[0].buttonBuyAgain.gameObject.AddComponent<ItemPriceBindings>();
+			NGUITools.SetActive(shop.panelBuyBoosterAgain.gameObject, false);
+			if (shop is HomeViewBindings)
+				foreach (UIPanel popup in new[] { shop.panelBuyPopup, shop.panelBuyAgainPopup, shop.panelNotEnoughDiamonds })
+					NGUITools.SetActive(popup.gameObject, false);
+		}
+
+		// A pager's five toggles are one group.
+		static void Pager(UIPanel panel)
+		{
+			PagerViewBindings p = panel.GetComponentsInChildren<PagerViewBindings>(true)[0];
+			Group(5, p.buttonPager1, p.buttonPager2, p.buttonPager3, p.buttonPager4, p.buttonPager5);
+		}
+
+		static void Group(int group, params UIToggle[] toggles)
+		{
+			foreach (UIToggle toggle in toggles) toggle.group = group;
 		}
 
 		// Prefab content of the deck editor, card overview and card destruction scenes: the card
@@ -222,6 +275,8 @@ namespace Player
 			DeckEditorViewBindings view = (DeckEditorViewBindings)root.AddComponent(bindings);
 			foreach (UIToggle toggle in view.panelFilter.GetComponentsInChildren<DeckEditorFilterBindings>(true)[0].GetComponentsInChildren<UIToggle>(true))
 				toggle.value = true;
+			// The destroy popup is hidden until a card is picked.
+			if (view is CardDestructionViewBindings) NGUITools.SetActive(((CardDestructionViewBindings)view).destroyCardPopup.gameObject, false);
 		}
 
 		// The animation test scene's own content, which its renderer finds by type and by name: the
@@ -253,6 +308,10 @@ namespace Player
 			if (scene == "quests") QuestsScene(root);
 			if (scene == "raid") RaidScene(root);
 			if (scene == "guild") GuildScene(root);
+			if (scene == "settings") SettingsScene(root);
+			if (scene == "rankings") Pager(root.AddComponent<RankingsViewBindings>().panelPager);
+			if (scene == "home") ShopScene(root.AddComponent<HomeViewBindings>());
+			if (scene.StartsWith("shop")) ShopScene(root.AddComponent<ShopViewBindings>());
 			if (scene == "animationTestBattleScreen") BuildAnimationTestScene(root);
 			CardFilterPrefab(scene, root);
 			if (scene == "battleScreen")
@@ -337,6 +396,12 @@ namespace Player
 			{
 				achievementsUIShown = GooglePlayManager.AchievementsUIShown;
 				Console.Out.WriteLine("(Google Play shows the achievements)");
+			}
+			if (!steamAchievements.SetEquals(Steamworks.SteamUserStats.Achieved))
+			{
+				foreach (string achievement in Steamworks.SteamUserStats.Achieved.Except(steamAchievements))
+					Console.Out.WriteLine("(Steam unlocks the achievement " + achievement + ")");
+				steamAchievements = new HashSet<string>(Steamworks.SteamUserStats.Achieved);
 			}
 		}
 

@@ -1,5 +1,6 @@
-// The home screen (issue 7): the daily reward popup, buying a featured card and opening a bought
-// booster, on desktop, with a copy of the data whose home/showHome answer has login rewards.
+// The home screen (issue 7): the daily reward popup, buying a featured card and buying it again,
+// opening a bought booster and buying it again, on desktop, with a copy of the data whose
+// home/showHome answer has login rewards.
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -38,7 +39,9 @@ public class HomeJobTests
 				game.Command("click Card with id 4");
 				game.Command("click buyButton1");
 				Assert.True(game.Run(5, () => game.Find("panelBuyAgainPopup/BuyResultBindings/panelCards/prefabSmallCard(Clone)") != null), game.Screen());
-				Assert.Contains(game.Server.Requests, r => r.Path == "/dorrefen/shop/buyItem" && r.Form["merchantItemId"] == "101" && r.Form["itemId"] == "4");
+				game.Command("click panelBuyAgainPopup/BuyResultBindings/buttonBuyAgain");
+				Assert.True(game.Run(5, () => game.Server.Requests.Count(r => r.Path == "/dorrefen/shop/buyItem" && r.Form["merchantItemId"] == "101" && r.Form["itemId"] == "4") == 2), game.Screen());
+				Assert.True(game.Run(5, () => game.Find("panelBuyAgainPopup/BuyResultBindings/buttonClose") != null), game.Screen());
 
 				game.Command("click panelBuyAgainPopup/BuyResultBindings/buttonClose");
 				game.Command("click panelShopContent/prefabShopItemTexture(Clone)");
@@ -50,7 +53,10 @@ public class HomeJobTests
 				// Six cards; all but the owned Grave Hound are marked new.
 				Assert.Equal(6, game.Objects().Count(g => g.name == "prefabSmallCard(Clone)" && g.transform.IsChildOf(game.Find("panelBoosterResult").transform)));
 				Assert.Equal(5, game.Objects().Count(g => g.GetComponents<UILabel>().Any(l => l.text == "New!")));
-				Assert.Contains(game.Server.Requests, r => r.Path == "/dorrefen/shop/buyBooster" && r.Form["merchantBoosterId"] == "201");
+				// The same request again within 1.5 s would be dropped as a double click.
+				game.Run(1.5);
+				game.Command("click panelBoosterResult/BuyResultBindings/buttonBuyAgain");
+				Assert.True(game.Run(5, () => game.Server.Requests.Count(r => r.Path == "/dorrefen/shop/buyBooster" && r.Form["merchantBoosterId"] == "201") == 2), game.Screen());
 			}
 		}
 		finally

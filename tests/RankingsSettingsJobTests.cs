@@ -1,6 +1,6 @@
 // Rankings and settings (issue 15): from the menu, the rankings fill their rows for each ranking
-// type; in Settings a volume change goes to the server, and connecting to the account on server 2
-// (confirmed when asked) logs in there and returns home.
+// type; in Settings the battle look and speed picked in their radio rows go to the server, and
+// connecting to the account on server 2 (confirmed when asked) logs in there and returns home.
 using System.IO;
 using Player;
 using UnityEngine;
@@ -26,7 +26,10 @@ public class RankingsSettingsJobTests
 			game.Command("click buttonOpenMenu");
 			game.Command("click buttonMenuSettings");
 			Assert.True(game.Run(5, () => game.Find("settingsViewBindings/sliderSound") != null), game.Screen());
-			game.Command("slide sliderSound 0.5");
+			// Dark after Bright, and Four after the stored One: each row keeps only the last pick.
+			game.Command("click radioButtonBrightModel");
+			game.Command("click radioButtonDarkModel");
+			game.Command("click radioButtonGamespeedFour");
 			game.Command("click buttonAccounts");
 			Assert.True(game.Run(5, () => game.Get<UIPopupList>("popupListAllServers").items.Count == 2), game.Screen());
 			game.Command("select popupListAllServers Server 2");
@@ -39,7 +42,8 @@ public class RankingsSettingsJobTests
 				&& game.Get<UILabel>("labelCurrentAccount").text.Contains("server 2")), game.Screen());
 
 			Assert.Contains(game.Server.Requests, r => r.Path == "/dorrefen/rankings/pvpElo");
-			Assert.Contains(game.Server.Requests, r => r.Path == "/dorrefen/mobileAccount/changeMobileSettings" && r.Form["soundVolume"] == "50");
+			Assert.Contains(game.Server.Requests, r => r.Path == "/dorrefen/mobileAccount/changeMobileSettings"
+				&& r.Form["battleScreenColor"] == "DARK_BATTLE_SCREEN" && r.Form["gameSpeed"] == "4");
 			Assert.Contains(game.World2.Requests, r => r.Path == "/dorrefen/mobileAccount/addOtherPlatformLoginToAccount" && r.Form["overrideAccountWithSameLogin"] == "True");
 			Assert.Contains(game.World2.Requests, r => r.Path == "/dorrefen/mobileAccount/login");
 			Assert.Equal("https://world2.dorrefen.example", PlayerPrefs.GetString("serverUrl"));

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Rect, Bounds, Ray, Plane, RaycastHit and Physics (Unity 4.x). There is no
-// physics scene here: Physics.RaycastAll hits nothing.
+// physics scene here: Physics.RaycastAll hits what lies under the pointer.
 using System;
 
 namespace UnityEngine
@@ -70,6 +70,13 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layermask) { return new RaycastHit[0]; }
+		// The blank scenes lay nothing out: the pointer's ray hits the enabled colliders of the
+		// object under the pointer (UICamera.hoveredObject), as NGUI's camera finds it.
+		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layermask)
+		{
+			GameObject over = UICamera.hoveredObject;
+			if (over == null || !over.activeInHierarchy) return new RaycastHit[0];
+			return Array.ConvertAll(Array.FindAll(over.GetComponents<Collider>(), c => c.enabled), c => new RaycastHit { collider = c, point = ray.origin });
+		}
 	}
 }
