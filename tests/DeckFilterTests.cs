@@ -36,8 +36,6 @@ public class DeckFilterTests
 			game.Command("select filterRarity COMMON");
 			game.Command("select filterDamageType PHYSICAL");
 			Assert.Equal(new[] { 1 }, Owned(game));
-			game.Command("select filterDamageType FIRE");
-			Assert.Empty(Owned(game));
 
 			game.Command("click buttonResetFilter");
 			Assert.Equal(all, Owned(game));

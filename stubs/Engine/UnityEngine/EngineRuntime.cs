@@ -56,9 +56,6 @@ namespace UnityEngine
 
 		public static void PressKey(KeyCode key) { Input.QueueKey(key); }
 
-		// Sends OnApplicationPause(paused) to the live behaviours, as a device does.
-		public static void Pause(bool paused) { Scene.SendToAll("OnApplicationPause", paused); }
-
 		public static GameObject CreatePlaceholder(string name)
 		{
 			GameObject go = new GameObject(name);

@@ -49,7 +49,6 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, (double)value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
 		public static int GetInt(string key) { return GetInt(key, 0); }
@@ -58,13 +57,6 @@ namespace UnityEngine
 			JsonElement e;
 			int v;
 			return TryGet(key, JsonValueKind.Number, out e) && e.TryGetInt32(out v) ? v : defaultValue;
-		}
-
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue)
-		{
-			JsonElement e;
-			return TryGet(key, JsonValueKind.Number, out e) ? (float)e.GetDouble() : defaultValue;
 		}
 
 		public static string GetString(string key) { return GetString(key, ""); }

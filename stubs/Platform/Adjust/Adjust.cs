@@ -1,17 +1,12 @@
-// Stand-in for the Adjust SDK (com.adjust.sdk): tracked events are only recorded.
-using System.Collections.Generic;
+// Stand-in for the Adjust SDK (com.adjust.sdk): tracked events go nowhere.
 using UnityEngine;
 
 namespace com.adjust.sdk
 {
 	public class Adjust : MonoBehaviour
 	{
-		/// <summary>Every event tracked so far (stand-in state a test may read).</summary>
-		public static readonly List<AdjustEvent> Tracked = new List<AdjustEvent>();
-
 		public static void trackEvent(AdjustEvent adjustEvent)
 		{
-			Tracked.Add(adjustEvent);
 		}
 	}
 

@@ -1,6 +1,6 @@
 // Stand-in for the Android Native plugin's billing (AndroidInAppPurchaseManager and its results):
 // it answers unpaid. The store sets up and lists its products, but no purchase is made on the
-// device; only a test's own call (TestCompletePurchase) leaves a paid purchase in the inventory.
+// device, and nothing leaves a paid purchase in the inventory.
 using System;
 using System.Collections.Generic;
 
@@ -15,7 +15,6 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 
 	/// <summary>The account's paid purchases that are not consumed yet.</summary>
 	static readonly AndroidInventory store = new AndroidInventory();
-	static int orders;
 
 	public AndroidInventory inventory { get { return store; } }
 
@@ -56,26 +55,6 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 			if (ActionProductConsumed != null)
 				ActionProductConsumed(purchase != null ? new BillingResult(OK, "Consumed.", purchase) : new BillingResult(ITEM_NOT_OWNED, "Item not owned.", null));
 		});
-	}
-
-	/// <summary>
-	/// Test-only: puts a paid, not yet consumed purchase of SKU into the account's inventory, as a
-	/// purchase finished on a device would leave it; the game picks it up at its next store load.
-	/// Nothing else makes a purchase succeed.
-	/// </summary>
-	public static GooglePurchaseTemplate TestCompletePurchase(string SKU)
-	{
-		orders++;
-		var purchase = new GooglePurchaseTemplate
-		{
-			SKU = SKU,
-			orderId = "TEST-ORDER-" + orders,
-			packageName = "com.example.game",
-			token = "test-purchase-token-" + orders,
-			state = GooglePurchaseTemplate.InAppPurchaseState.Purchased
-		};
-		store.purchases.Add(purchase);
-		return purchase;
 	}
 }
 

@@ -74,18 +74,14 @@ namespace Servers
         RoomsFile data;
         WebApplication app;
 
-        public ChatServer(string dataFolder, TextWriter log = null, int port = 0)
+        public ChatServer(string dataFolder, TextWriter log = null)
         {
             this.dataFolder = dataFolder;
             this.log = log ?? Console.Error;
-            this.port = port;
         }
 
         /// <summary>Access tokens that loginSocket refuses (the client then fetches a new token); every other token is accepted.</summary>
         public readonly HashSet<string> RejectedTokens = new HashSet<string>();
-
-        /// <summary>How often the server sends a socket.io heartbeat ("2::").</summary>
-        public TimeSpan HeartbeatInterval = TimeSpan.FromSeconds(25);
 
         /// <summary>"http://127.0.0.1:PORT" once started; a restart after Stop keeps the port.</summary>
         public string BaseAddress { get { return "http://127.0.0.1:" + port; } }
@@ -172,13 +168,14 @@ namespace Servers
             await Deliver(outbox);
         }
 
+        // A socket.io heartbeat ("2::") every 25 s.
         async Task Heartbeat(Session session, CancellationToken token)
         {
             try
             {
                 while (!token.IsCancellationRequested)
                 {
-                    await Task.Delay(HeartbeatInterval, token);
+                    await Task.Delay(TimeSpan.FromSeconds(25), token);
                     await Send(session, "2::");
                 }
             }
