@@ -328,6 +328,7 @@ namespace Dorrefen
 			foreach (string currentBundle in requiredBundles) {
 				if (assetBundleStatesDict.ContainsKey(currentBundle) == false) {
 					Debug.LogError("Error: Bundle not in assetBundleStatesDict : " + currentBundle) ;
+					continue ;
 				}
 				switch (assetBundleStatesDict[currentBundle]) {
 				// A load still in flight is taken back as required instead of being started again.
