@@ -646,7 +646,14 @@ namespace Dorrefen
                 return;
             }
             GetDefinitionDataForAllCardsAsJsonVo getDefinitionDataForAllCardsAsJsonVo;
-            if (!CheckResponseError(response, out getDefinitionDataForAllCardsAsJsonVo))
+            if (CheckResponseError(response, out getDefinitionDataForAllCardsAsJsonVo))
+            {
+                if (!menuActivatedBecauseOfError) {
+                    menuActivatedBecauseOfError = true;
+                    radialMenuHelper.EnableMenu(MenuTopBars.NONE, MenuMiddleButton.NONE);
+                }
+            }
+            else
             {
                 DebugIntoStartConsole("Load "+splittedIndex+"/10   Card Data Done   cards=" + getDefinitionDataForAllCardsAsJsonVo.data.cards.Length);
 
@@ -700,7 +707,14 @@ namespace Dorrefen
                 return;
             }
             GetDefinitionDataForAllCardsAsJsonVo getDefinitionDataForAllCardsAsJsonVo;
-            if (!CheckResponseError(response, out getDefinitionDataForAllCardsAsJsonVo))
+            if (CheckResponseError(response, out getDefinitionDataForAllCardsAsJsonVo))
+            {
+                if (!menuActivatedBecauseOfError) {
+                    menuActivatedBecauseOfError = true;
+                    radialMenuHelper.EnableMenu(MenuTopBars.NONE, MenuMiddleButton.NONE);
+                }
+            }
+            else
             {
                 DebugIntoStartConsole("Load Card Data Done   cards=" + getDefinitionDataForAllCardsAsJsonVo.data.cards.Length);
 
