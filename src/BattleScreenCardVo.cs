@@ -38,6 +38,9 @@ namespace Dorrefen {
 				UnityEngine.Object.Destroy(this.drawStackOnlyGameObject);
 			}
 			if (this.attachedCardMeshVos!=null) {
+				foreach (CardMeshVo attachedCardMeshVo in this.attachedCardMeshVos) {
+					attachedCardMeshVo.DisposeMeshes();
+				}
 			}
 			this.attachedCardMeshVos = null;
 			this.DisposeFlyingMeshes();
