@@ -969,9 +969,9 @@ namespace Dorrefen
 			// is already disposed - otherwise later operations on the mesh will
 			// fail with access errors
 			if(loadedTexture!=null){
-				if (requestIdString == "SMALL_CARD_2D_GUI_LAYER" && smallCardViewBindings.textureContent!=null)
+				if (requestIdString == "SMALL_CARD_2D_GUI_LAYER" && smallCardViewBindings!=null && smallCardViewBindings.textureContent!=null)
 					UpdateContentTextureIntern(smallCardViewBindings.textureContent, loadedTexture);
-				if (requestIdString == "BIG_CARD_2D_GUI_LAYER" && bigCardViewBindings.textureContent!=null)
+				if (requestIdString == "BIG_CARD_2D_GUI_LAYER" && bigCardViewBindings!=null && bigCardViewBindings.textureContent!=null)
 					UpdateContentTextureIntern(bigCardViewBindings.textureContent, loadedTexture);
 			}
 		}
