@@ -932,6 +932,7 @@ namespace Dorrefen
 			baseViewBindings.radioButtonToPlayer.value = true;
 			baseViewBindings.radioButtonToRoom.value = false;
 			baseViewBindings.radioButtonToBattleOpponent.value = false;
+			baseViewBindings.radioButtonToGuild.value = false;
 			ChangeTextColorToPrivateMessage();
 			HideChatPopups();
 		}

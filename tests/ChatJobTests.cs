@@ -36,4 +36,27 @@ public class ChatJobTests
 			Assert.DoesNotContain(game.Objects(), g => g.name == "labelPlayer" && g.GetComponent<UILabel>().text == "Aldo");
 		}
 	}
+
+	[Fact]
+	public void AWhisperTargetPickedWhileTheGuildIsSelectedGetsAPrivateMessage()
+	{
+		using (DataCopy data = new DataCopy())
+		{
+			data["dorrefen/mobileAccount/login.json"] = data["dorrefen/mobileAccount/login.json"].Replace("\"chatGuildId\": null", "\"chatGuildId\": \"guild-1\"");
+			using (Game game = new Game(data.Folder, android: true, log: TextWriter.Null))
+			{
+				game.Start();
+				Assert.True(game.Run(20, () => game.Find("popupListRooms") != null && game.Get<UIPopupList>("popupListRooms").value == "Room: English 1"), game.Screen());
+				game.Command("click buttonOpenChat");
+				game.Command("click radioButtonToGuild");
+				game.Command("click buttonOpenWhisperDropdown");
+				game.Command("click clickAndDragWhisperTargets/ChatPlayerEntry1/labelPlayer");
+				game.Command("type inputNewMessages Hi Brina");
+				Assert.True(game.Run(3, () => game.Chat.Events.Any(e => e.Name.StartsWith("send"))), game.Screen());
+
+				Assert.Equal(new[] { "sendPrivateMessage {\"targetUserId\":\"2002\",\"text\":\"Hi Brina\"}" },
+					game.Chat.Events.Where(e => e.Name.StartsWith("send")).Select(e => e.Name + " " + e.Data));
+			}
+		}
+	}
 }
