@@ -255,10 +255,10 @@ namespace Dorrefen
 				(int) coordHelper.BACKGROUND_SIZE.y);
 			desktopViewBinding.spriteGlassPaneChatBackground.SetDimensions((int) coordHelper.BACKGROUND_SIZE.x,
 				(int) coordHelper.BACKGROUND_SIZE.y);
-			// Panel, scrollbar and clip region are repositioned only when the clip width differs
+			// Panel, scrollbar and clip region are repositioned only when the clip region differs
 			// from the current helper's. This happens after a layout switch, when a new
 			// coordHelper is set.
-			if (desktopViewBinding.panelChatMessages.baseClipRegion.w != coordHelper.PANEL_MESSAGE_CLIP_SIZE.x)
+			if (desktopViewBinding.panelChatMessages.baseClipRegion != coordHelper.PANEL_MESSAGE_CLIP_SIZE)
 			{
 				desktopViewBinding.scrollbarChatMessage.transform.localPosition = coordHelper.SCROLLBAR_MESSAGE_POS;
 				var scrollbarSprite = desktopViewBinding.scrollbarChatMessage.GetComponent<UISprite>();
