@@ -100,8 +100,8 @@ namespace Dorrefen
 			NGUITools.SetActive(baseViewBindings.radioButtonToRoom.gameObject, isChatReady);
 			bool hasGuild = isChatReady && playerDataStorageVo.chatGuildId != null;
 			NGUITools.SetActive(baseViewBindings.radioButtonToGuild.gameObject, isChatReady && hasGuild);
-			// The toggle button moves to match the layout, and the player list refreshes only in
-			// the compact view where it is visible.
+			// The toggle button moves to match the layout, and the user lists refresh in both
+			// views, since the whisper dropdown is available in each.
 			if (showPlayers)
 			{
 				mobileViewBindings.buttonToggleHorizontalChatView.transform.localPosition = new Vector3(552f, 687f, 0);
@@ -117,6 +117,7 @@ namespace Dorrefen
 				if (isChatReady)
 				{
 					UpdateChatOverlayMessageEntries();
+					UpdateUserList();
 				}
 			}
 		}
