@@ -32,6 +32,7 @@ namespace Dorrefen
 		public void UpdateText(string newText)
 		{
 			labelText.text = newText;
+			labelText.CalculateBounds();
 
 			// Width is fixed by layout; height follows the label, e.g. a 40 pixel label gives 846
 			// x 40.
