@@ -338,7 +338,7 @@ namespace Dorrefen
 
             // On desktop players and in the editor, mouse 0 is read. On other platforms touch 0 is
             // read.
-            if (Application.platform == RuntimePlatform.WindowsPlayer || Application.isEditor)
+            if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.LinuxPlayer || Application.isEditor)
             {
                 
                 mouseOrTouch = UICamera.GetMouse(0);
