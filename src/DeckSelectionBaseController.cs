@@ -268,9 +268,11 @@ namespace Dorrefen
 					NGUITools.SetActive (deckBinding.activeDeckImage.gameObject, true);
 					deckBinding.deckImage.spriteName = "deck_full";
 					deckBinding.labelActiveDeck.text = G.GetMessageText("deckManager.setAsAttackDeck");
+					NGUITools.SetActive (deckBinding.labelActiveDeck.gameObject, true);
 				}
 				else {
 					NGUITools.SetActive (deckBinding.activeDeckImage.gameObject, false);
+					NGUITools.SetActive (deckBinding.labelActiveDeck.gameObject, false);
 					deckBinding.deckImage.spriteName = "deck_empty";
 				}
 			}
