@@ -168,14 +168,13 @@ public class GameServerCommunicator
 		
 	    float elapsedTime = 0.0f;
 	    bool timeout = false;
-	    // Both the timeout and the marker delay are multiplied by Time.timeScale because deltaTime
-	    // is scaled; at timeScale 2, 12 becomes 24 scaled seconds, which is still about 12 real
-	    // seconds. The int cast truncates, so 12 at 0.5 gives 6.
-	    timeOutInterval = (int) (timeOutInterval * Time.timeScale);
-        float requestMarkerDelay = Time.timeScale;
+	    // Both the timeout and the marker delay are measured in real seconds, so pausing or
+	    // slowing the game does not change them.
+	    float requestStartTime = Time.realtimeSinceStartup;
+        float requestMarkerDelay = 1.0f;
 	    while (!www.isDone) 
 	    {
-	    	elapsedTime += Time.deltaTime;
+	    	elapsedTime = Time.realtimeSinceStartup - requestStartTime;
             if (useWebRequestMarker && !requestMarkerIsVisible && elapsedTime > requestMarkerDelay) {
                 ShowRequestMarker();
             }

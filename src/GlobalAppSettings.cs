@@ -23,8 +23,7 @@ public class GlobalAppSettings
     // TimeScale
     protected static float _animationSpeedScale = 1.0f;
     /// <summary>
-    /// Writing this also sets Unity's Time.timeScale, which stretches request timeouts in
-    /// GameServerCommunicator.
+    /// Writing this also sets Unity's Time.timeScale.
     /// </summary>
     public static float animationSpeedScale
     {
