@@ -36,6 +36,7 @@ namespace Dorrefen
 			// twice and playback is not restarted.
 			if ( translatedMovie == movieAlreadyLoadedLocationBackground )
 			{
+				movieToLoadLocationBackground = null;
 				return;
 			}
 			
