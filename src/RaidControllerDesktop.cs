@@ -21,6 +21,7 @@ namespace Dorrefen
 			// The video already showing is kept, and no second use reference is taken.
 			if (movieToLoadLocationBackgroundTemp == movieAlreadyLoadedLocationBackground)
 			{
+				movieToLoadLocationBackground = null;
 				return;
 			}
 			movieToLoadLocationBackground = movieToLoadLocationBackgroundTemp;
