@@ -319,9 +319,9 @@ namespace Dorrefen
 					// split into different rewardVos. card unlocked, success, card loot
 					if (fightRewardWinnerDataVo.unlockedFactionRewardCardId != 0 )
 						rewardStateVos.Add (new RewardStateVo ("VICTORY_CARD_UNLOCKED", fightRewardWinnerDataVo.unlockedFactionRewardCardId, 1));
-					// Unlike rewardItemIdQuantityMap, this map is read without a null check on the
+					// Like rewardItemIdQuantityMap, this map is read with a null check on the
 					// PvE path.
-					if(fightRewardWinnerDataVo.lootItemIdQuantityMap.Count > 0)
+					if(fightRewardWinnerDataVo.lootItemIdQuantityMap != null && fightRewardWinnerDataVo.lootItemIdQuantityMap.Count > 0)
 					{
 						foreach(string itemIdString in fightRewardWinnerDataVo.lootItemIdQuantityMap.Keys)
 						{

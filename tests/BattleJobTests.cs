@@ -14,12 +14,7 @@ public class BattleJobTests
 	{
 		using (Game game = new Game(log: TextWriter.Null))
 		{
-			Assert.True(DataCopy.StartDesktopHome(game), game.Screen());
-			game.Command("click buttonOpenMenu");
-			game.Command("click buttonMenuQuests");
-			Assert.True(game.Run(10, () => game.Find("questButton") != null), game.Screen());
-			game.Command("click questButton");
-			game.Command("click QuestPopupViewBindings");
+			StartTheFirstQuest(game);
 			Assert.True(game.Run(10, () => game.Find("buttonSurrender") != null), game.Screen());
 
 			Assert.Equal("The Gravedigger", game.Get<UILabel>("labelOpponentName3d").text);
@@ -52,5 +47,38 @@ public class BattleJobTests
 			Assert.Contains(game.Server.Requests, r => r.Path == "/dorrefen/quests/doQuest" && r.Form["questId"] == "1");
 			Assert.Contains(game.Server.Requests, r => r.Path == "/dorrefen/mobileAccount/changeMobileSettings" && r.Form["gameSpeed"] == "4");
 		}
+	}
+
+	[Fact]
+	public void AQuestWonWithoutLootShowsTheRewardSummary()
+	{
+		using (DataCopy data = new DataCopy())
+		{
+			data["dorrefen/quests/nextRound@turn=4.json"] = data["dorrefen/quests/nextRound@turn=4.json"].Replace(", \"lootItemIdQuantityMap\": {\"2\": 1}", "");
+			using (Game game = new Game(data.Folder, log: TextWriter.Null))
+			{
+				StartTheFirstQuest(game);
+				foreach (int card in new[] { 1, 6, 2 })
+				{
+					Assert.True(game.Run(10, () => game.Find("buttonSurrender") != null && game.Find(HandCard + card) != null), game.Screen());
+					game.Command("click " + HandCard + card);
+					game.Run(10, () => game.Find("buttonSurrender") != null || game.Find("rewardViewBindings") != null);
+				}
+
+				Assert.True(game.Run(10, () => game.Find("labelExperienceValue") != null), game.Screen());
+				Assert.Equal("+40", game.Get<UILabel>("labelExperienceValue").text);
+			}
+		}
+	}
+
+	// Starts on the desktop and opens the first quest of the quest map.
+	static void StartTheFirstQuest(Game game)
+	{
+		Assert.True(DataCopy.StartDesktopHome(game), game.Screen());
+		game.Command("click buttonOpenMenu");
+		game.Command("click buttonMenuQuests");
+		Assert.True(game.Run(10, () => game.Find("questButton") != null), game.Screen());
+		game.Command("click questButton");
+		game.Command("click QuestPopupViewBindings");
 	}
 }
