@@ -135,6 +135,7 @@ public class SimpleTextureAndSoundLoader
 			}
 			
 			Texture resultTexture = null ;
+			AudioClip resultSoundClip = null ;
 			
 			// If the earlier load is still running, the callback still fires, with a null texture.
 			if (pendingLoadersDict.ContainsKey(imageName))
@@ -167,6 +168,11 @@ public class SimpleTextureAndSoundLoader
 							{
 								resultTexture = loadedTextures[0] as Texture ;
 							}
+							
+							if (loadedTextures.Length > 0 && loadedTextures[0] is AudioClip)
+							{
+								resultSoundClip = loadedTextures[0] as AudioClip ;
+							}
 						}
 						
 						// Unload(false) frees the bundle but keeps loaded assets, so the returned
@@ -184,11 +190,15 @@ public class SimpleTextureAndSoundLoader
 				pendingLoadersDict.Remove(imageName) ;
 			}
 			
-			// The sound callback is never called on the server path, so sound requests in download
-			// mode get no answer.
+			// Callbacks fire even on failure, with null results.
 			if (callbackTextureFunction != null)
 			{
 				callbackTextureFunction(resultTexture , imageName , requestIdString , reqestIdObject) ; 
+			}
+			
+			if (callbackSoundFunction != null)
+			{
+				callbackSoundFunction(resultSoundClip , imageName , requestIdString , reqestIdObject) ; 
 			}
 			
 			if (callBackOnlyPreloadFunction  != null)
