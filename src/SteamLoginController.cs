@@ -183,6 +183,7 @@ namespace Dorrefen
                 // ProcessSteamGetAuthSessionTicketResponse.
                 steamTokenByteArray = new Byte[1024];
                 SteamUser.GetAuthSessionTicket(steamTokenByteArray, 1024, out steamTokenLength);
+                Array.Resize(ref steamTokenByteArray, (int)steamTokenLength);
             }
             else
             {
@@ -199,7 +200,7 @@ namespace Dorrefen
                 CSteamID id = SteamUser.GetSteamID();
                 string userName = SteamFriends.GetPersonaName();
                 string steamToken = Encoding.UTF8.GetString(steamTokenByteArray);
-                // Hex-encodes the whole 1024-byte buffer, giving a 2048-character string such as
+                // Hex-encodes the ticket bytes, giving a string of two characters per byte such as
                 // "0A1B..." once the dashes are removed below.
                 steamToken = BitConverter.ToString(steamTokenByteArray);
                 steamToken = steamToken.Replace("-", string.Empty);
