@@ -1,4 +1,4 @@
-// Issue 12: a quest from the quest map is fought round by round on the battle screen (desktop:
+// A quest from the quest map is fought round by round on the battle screen (desktop:
 // click a hand card) and won; the reward screen steps to the rewards and goes back to the quests.
 using System.IO;
 using Player;

@@ -1,4 +1,4 @@
-// Card overview and card destruction (issue 10): on desktop the user browses the collection, then
+// Card overview and card destruction: on desktop the user browses the collection, then
 // goes from the deck editor's sell button to card destruction and destroys a common card for its
 // pearls.
 using System.IO;

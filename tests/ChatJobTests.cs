@@ -1,4 +1,4 @@
-// The chat (issue 16): on Android the chat server refuses the login's chat token, the game fetches a
+// The chat: on Android the chat server refuses the login's chat token, the game fetches a
 // new one and logs in; in the opened chat a message goes to the room and comes back, and a player
 // blocked from the player list leaves it.
 using System.IO;

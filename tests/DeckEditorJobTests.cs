@@ -1,4 +1,4 @@
-// The deck editor (issue 9): on desktop a new user opens it from the menu, double-clicks an owned
+// The deck editor: on desktop a new user opens it from the menu, double-clicks an owned
 // card into the deck and a deck card out of it, and saves the deck under a new name as attack deck.
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// The first run (issue 6): a new user plays the recorded tutorial battle, comes back to the start
+// The first run: a new user plays the recorded tutorial battle, comes back to the start
 // deck screen, picks a deck and a name and reaches the quest map.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Guilds and raids (issue 14): from the menu to the raid map, the loot of a finished raid quest,
+// Guilds and raids: from the menu to the raid map, the loot of a finished raid quest,
 // then through the raid sub-menu to the guild list and the own guild, where a join request is
 // accepted.
 using System.IO;

@@ -1,4 +1,4 @@
-// The home screen (issue 7): the daily reward popup, buying a featured card and buying it again,
+// The home screen: the daily reward popup, buying a featured card and buying it again,
 // opening a bought booster and buying it again, on desktop, with a copy of the data whose
 // home/showHome answer has login rewards.
 using System.IO;

@@ -1,4 +1,4 @@
-// The global menu, achievements, the animation test screen and exit (issue 17): on the desktop the
+// The global menu, achievements, the animation test screen and exit: on the desktop the
 // menu opens the deck editor, whose owned cards unlock a Steam achievement from the card data; the
 // menu leads home, the home screen's button to the animation test screen, which plays an effect;
 // the exit button asks and quits.

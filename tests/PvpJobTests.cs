@@ -1,4 +1,4 @@
-// Issue 13: the ranked PvP screen joins the queue, an opponent is found and the live battle is
+// The ranked PvP screen joins the queue, an opponent is found and the live battle is
 // played turn by turn (nextTurn, updateGameState) to the reward screen; back on the PvP screen the
 // lobby shows its players and an incoming challenge, which the player declines.
 using System.IO;

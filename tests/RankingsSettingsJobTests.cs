@@ -1,4 +1,4 @@
-// Rankings and settings (issue 15): from the menu, the rankings fill their rows for each ranking
+// Rankings and settings: from the menu, the rankings fill their rows for each ranking
 // type; in Settings the battle look and speed picked in their radio rows go to the server, and
 // connecting to the account on server 2 (confirmed when asked) logs in there and returns home.
 using System.IO;

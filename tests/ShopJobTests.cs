@@ -1,4 +1,4 @@
-// The shop (issue 8), on Android: opened from the menu on the cards page, a card bought with its
+// The shop, on Android: opened from the menu on the cards page, a card bought with its
 // second price, a deck answered NOT_ENOUGH_DIAMONDS whose popup leads to the payment page, and a
 // Blood Diamonds offer bought through the billing stand-in, which leaves it unpaid.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The start (issue 5): the game starts through GlobalControllerStarter with the stand-ins and
+// The start: the game starts through GlobalControllerStarter with the stand-ins and
 // reaches the home screen with the player that the login data gives.
 using System;
 using System.IO;
