@@ -388,7 +388,7 @@ namespace Dorrefen{
 						// A session id is only taken when the data object has a non-null
 						// "playerVo" property.
 						if(dataPropInfo != null) {
-							object dataProp = (object) dataPropInfo.GetValue(jsonObject, null);
+							object dataProp = dataPropInfo.GetValue(jsonObject, null);
 							PropertyInfo propDataPlayerVo = dataProp.GetType().GetProperty("playerVo");
 							if (propDataPlayerVo != null) {
 								PlayerDataVo playerDataVo = (PlayerDataVo) propDataPlayerVo.GetValue(dataProp, null);
@@ -400,7 +400,7 @@ namespace Dorrefen{
 					}else{
 						//only success false for message object
 						PropertyInfo dataPropInfo = jsonObject.GetType().GetProperty("data");
-						object dataProp = (object) dataPropInfo.GetValue(jsonObject, null);
+						object dataProp = dataPropInfo.GetValue(jsonObject, null);
 						
 						PropertyInfo propMessage = dataProp.GetType().GetProperty("message");
 						errorOutputMessage = (string) propMessage.GetValue (dataProp, null);

@@ -180,7 +180,7 @@ namespace Dorrefen {
 			if (positionType==CardPositionType.MAXIMIZED_CARD) {
 				// Every branch returns a clone so callers can change the result without moving the
 				// shared template.
-				PositionAndRotationVo maxPos = (PositionAndRotationVo) MAXIMIZED_CARD_POSITION.Clone();
+				PositionAndRotationVo maxPos = MAXIMIZED_CARD_POSITION.Clone();
 				maxPos.x = maxPos.x - this.clickAndDragContainerFieldCards.transform.localPosition.x;
 				if (GlobalAppSettings.Is4To3ScreenRatio()) {
 					// 4:3 screens push the maximized card further back.
@@ -188,9 +188,9 @@ namespace Dorrefen {
 				}
 				return maxPos;
 			} else if (positionType==CardPositionType.OPPENENT_NEW_CARD_SOURCE) {
-				return (PositionAndRotationVo) OPPONENT_NEW_CARD_SOURCE.Clone();
+				return OPPONENT_NEW_CARD_SOURCE.Clone();
 			} else if (positionType==CardPositionType.OPPONENT_DRAW_CARD_OUTSIDE_TARGET) {
-				return (PositionAndRotationVo) OPPONENT_DRAW_CARD_OUTSIDE_TARGET.Clone();
+				return OPPONENT_DRAW_CARD_OUTSIDE_TARGET.Clone();
 			} else if (positionType==CardPositionType.OWN_HAND || positionType==CardPositionType.OWN_HAND_MINIMIZED) {
 				PositionAndRotationVo posSrc = null;
 				if (slot==0) {
@@ -214,26 +214,26 @@ namespace Dorrefen {
 					// send problem-info to server
 					this.DebugProblemMessageToServer(positionType, slot, flyingCard, attachedCardIndex);
 				}
-				PositionAndRotationVo posToReturn = (PositionAndRotationVo) posSrc.Clone();
+				PositionAndRotationVo posToReturn = posSrc.Clone();
 				posToReturn.x = posToReturn.x - this.clickAndDragContainerFieldCards.transform.localPosition.x;
 				return posToReturn;
 			} else if (positionType==CardPositionType.OWN_VAMPIRE_LORD || positionType==CardPositionType.OWN_DARK_GIFT) {
 				// Attached cards on the lord all share one fixed offset, whatever their index.
-				positionAndRotationVo = (PositionAndRotationVo) this.OWN_VAMPIRE_LORD_POSITION.Clone();
+				positionAndRotationVo = this.OWN_VAMPIRE_LORD_POSITION.Clone();
 				if (attachedCardIndex>-1) {
-					positionAndRotationVo = (PositionAndRotationVo) this.OWN_VAMPIRE_LORD_POSITION.Clone();
+					positionAndRotationVo = this.OWN_VAMPIRE_LORD_POSITION.Clone();
 					positionAndRotationVo.y += this.ATTACHED_CARD_INDEX_LORD_Y_OFFSET;
 					positionAndRotationVo.z += this.ATTACHED_CARD_INDEX_Z_DEPTH_OFFSET;
 				}
 				return positionAndRotationVo;
 			} else if (positionType==CardPositionType.OWN_LOCATION) {
-				return (PositionAndRotationVo) this.OWN_LOCATION_POSITION.Clone();
+				return this.OWN_LOCATION_POSITION.Clone();
 			} else if (positionType==CardPositionType.OWN_ARTIFACT || positionType==CardPositionType.OWN_PLAYED_CARD) {
-				positionAndRotationVo = (PositionAndRotationVo) this.OWN_ARTIFACTS_START_POSITION.Clone();
+				positionAndRotationVo = this.OWN_ARTIFACTS_START_POSITION.Clone();
 				positionAndRotationVo.x += slot*this.FIELD_CARD_INDEX_X_OFFSET;
 				return positionAndRotationVo;
 			} else if (positionType==CardPositionType.OWN_CREATURE) {
-				positionAndRotationVo = (PositionAndRotationVo) this.OWN_CREATURES_START_POSITION.Clone();
+				positionAndRotationVo = this.OWN_CREATURES_START_POSITION.Clone();
 				positionAndRotationVo.x += slot*this.FIELD_CARD_INDEX_X_OFFSET;
 				if (flyingCard) {
 					positionAndRotationVo.y += this.FLY_CREATURE_Z_OFFSET;
@@ -248,29 +248,29 @@ namespace Dorrefen {
 					return positionAndRotationVo;
 				}
 			} else if (positionType==CardPositionType.OWN_DRAW_STACK) {
-				positionAndRotationVo = (PositionAndRotationVo) this.OWN_DRAW_STACK_POSITION.Clone();
+				positionAndRotationVo = this.OWN_DRAW_STACK_POSITION.Clone();
 				// Draw stack cards shift 2 units per slot, giving the deck visible thickness.
 				positionAndRotationVo.x += slot*2;
 				return positionAndRotationVo;
 			} else if (positionType==CardPositionType.OWN_ITEMS) {
-				return (PositionAndRotationVo) this.OWN_UNUSED_ITEM_STACK_POSITION.Clone();
+				return this.OWN_UNUSED_ITEM_STACK_POSITION.Clone();
 			} else if (positionType==CardPositionType.OPPONENT_VAMPIRE_LORD || positionType==CardPositionType.OPPONENT_DARK_GIFT) {
 				if (attachedCardIndex>-1) {
-					positionAndRotationVo = (PositionAndRotationVo) this.OPPONENT_VAMPIRE_LORD_POSITION.Clone();
+					positionAndRotationVo = this.OPPONENT_VAMPIRE_LORD_POSITION.Clone();
 					positionAndRotationVo.y += this.ATTACHED_CARD_INDEX_LORD_Y_OFFSET;
 					positionAndRotationVo.z += this.ATTACHED_CARD_INDEX_Z_DEPTH_OFFSET;
 					return positionAndRotationVo;
 				} else {
-					return (PositionAndRotationVo) this.OPPONENT_VAMPIRE_LORD_POSITION.Clone();
+					return this.OPPONENT_VAMPIRE_LORD_POSITION.Clone();
 				}
 			} else if (positionType==CardPositionType.OPPONENT_LOCATION) {
-				return (PositionAndRotationVo) this.OPPONENT_LOCATION_POSITION.Clone();
+				return this.OPPONENT_LOCATION_POSITION.Clone();
 			} else if (positionType==CardPositionType.OPPONENT_ARTIFACT || positionType==CardPositionType.OPPONENT_PLAYED_CARD) {
-				positionAndRotationVo = (PositionAndRotationVo) this.OPPONENT_ARTIFACTS_START_POSITION.Clone();
+				positionAndRotationVo = this.OPPONENT_ARTIFACTS_START_POSITION.Clone();
 				positionAndRotationVo.x += slot*this.FIELD_CARD_INDEX_X_OFFSET;
 				return positionAndRotationVo;
 			} else if (positionType==CardPositionType.OPPONENT_CREATURE) {
-				positionAndRotationVo = (PositionAndRotationVo) this.OPPONENT_CREATURES_START_POSITION.Clone();
+				positionAndRotationVo = this.OPPONENT_CREATURES_START_POSITION.Clone();
 				positionAndRotationVo.x += slot*this.FIELD_CARD_INDEX_X_OFFSET;
 				if (flyingCard) {
 					positionAndRotationVo.y += this.FLY_CREATURE_Z_OFFSET;
@@ -283,11 +283,11 @@ namespace Dorrefen {
 					return positionAndRotationVo;
 				}
 			} else if (positionType==CardPositionType.OPPENENT_DRAW_STACK) {
-				positionAndRotationVo = (PositionAndRotationVo) this.OPPONENT_DRAW_STACK_POSITION.Clone();
+				positionAndRotationVo = this.OPPONENT_DRAW_STACK_POSITION.Clone();
 				positionAndRotationVo.x += slot*2;
 				return positionAndRotationVo;
 			} else if (positionType==CardPositionType.OPPONENT_ITEMS) {
-				return (PositionAndRotationVo) this.OPPONENT_UNUSED_ITEM_STACK_POSITION.Clone();
+				return this.OPPONENT_UNUSED_ITEM_STACK_POSITION.Clone();
 			}
 			// Unknown position types return null.
 			return null;

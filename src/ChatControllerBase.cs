@@ -638,7 +638,7 @@ namespace Dorrefen
 			// add missing
 			for (int i = usedChatPlayerEntries.Count;i < localRoomData.userList.Count; i++) 
 			{
-				GameObject entry 		= (GameObject)NGUITools.AddChild(usedParent.gameObject, baseViewBindings.prefabChatPlayerEntry);
+				GameObject entry 		= NGUITools.AddChild(usedParent.gameObject, baseViewBindings.prefabChatPlayerEntry);
 				ChatPlayerEntryViewBindings playerEntryViewBindings = entry.GetComponent<ChatPlayerEntryViewBindings>();
 				playerEntryViewBindings.name = "ChatPlayerEntry" + i.ToString();
 				usedChatPlayerEntries.Add(playerEntryViewBindings);

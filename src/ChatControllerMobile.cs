@@ -195,7 +195,7 @@ namespace Dorrefen
 			int indexOfPastLastMessageOnScreen = indexOfFirstMessageOnScreen + MAX_CHAT_MESSAGE - 8;
 			for (int i = 0; i < usedChatPlayerEntries.Count; i++)
 			{
-				ChatPlayerEntryViewBindings chatPlayerEntry = (ChatPlayerEntryViewBindings)usedChatPlayerEntries[i];
+				ChatPlayerEntryViewBindings chatPlayerEntry = usedChatPlayerEntries[i];
 				if (i >= indexOfFirstMessageOnScreen && i <= indexOfPastLastMessageOnScreen)
 				{
 					NGUITools.SetActiveSelf(chatPlayerEntry.gameObject, true);
@@ -386,7 +386,7 @@ namespace Dorrefen
 				GameObject gameObject = NGUITools.AddChild(usedParent.gameObject, usedPrefab);
 				ChatTextEntryViewBindingsMobile chatTextEntry = gameObject.GetComponent<ChatTextEntryViewBindingsMobile>();
 				chatTextEntry.UpdateText(chatMessages[i].coloredText);
-				chatTextEntry.labelPlayer.text = (string)chatMessages[i].coloredName;
+				chatTextEntry.labelPlayer.text = chatMessages[i].coloredName;
 				chatTextEntry.labelTime.text = chatMessages[i].timeStamp.ToShortTimeString();
 				chatTextEntry.messageId = chatMessages[i].messageId;
 				chatTextEntry.name = "ChatEntry" + chatTextEntry.messageId;

@@ -1048,7 +1048,7 @@ namespace Dorrefen
 				HideDecks (ANIMATION_TIME_DECKS, MOVED_PIXELS_X_DECKS_DECKEDITOR);
 			}
 
-			SmallCardViewBindings cardViewBinding = sourceCard.GetComponent<SmallCardViewBindings> () as SmallCardViewBindings;
+			SmallCardViewBindings cardViewBinding = sourceCard.GetComponent<SmallCardViewBindings> ();
 
 			if (cardViewBinding == null) {
 				return;

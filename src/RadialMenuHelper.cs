@@ -58,7 +58,7 @@ namespace Dorrefen
 			// If this is the first time, it will be instantiated. On all following cases it will be just found and reused ( DoNotDestroy )			
 			if ( viewBindings == null)
 			{
-				var parent = NGUITools.AddChild( null, prefabUIRootGlobalMenu) as GameObject;
+				var parent = NGUITools.AddChild( null, prefabUIRootGlobalMenu);
 				viewBindings = parent.GetComponentInChildren(typeof(GlobalMenuViewBindings)) as GlobalMenuViewBindings;
 				viewBindings.gameObject.name = "UIRootGlobalMenuAndChat";
 			}
@@ -131,7 +131,7 @@ namespace Dorrefen
 		
 		private void InitChatGUI(GameObject platformChatPrefab) 
 		{
-			var chat = NGUITools.AddChild(viewBindings.gameObject, platformChatPrefab) as GameObject;
+			var chat = NGUITools.AddChild(viewBindings.gameObject, platformChatPrefab);
 			chat.name =  platformChatPrefab.name;
 			chat.transform.localPosition = platformChatPrefab.transform.localPosition;
 			// Finds the chat bindings by a scene-wide search, so exactly one chat instance should

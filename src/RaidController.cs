@@ -29,9 +29,7 @@ namespace Dorrefen {
 			base.ActivateSharedControllerFunctions (questsViewBindings);
 			
 			this.questsViewBindings = questsViewBindings;	
-			// The raid-only panels are reached through this cast, so the caller must pass a
-			// RaidViewBindings.
-			raidViewBindings = (RaidViewBindings) questsViewBindings;	
+			raidViewBindings = questsViewBindings;	
 			
 			clickAndDragContainerLocations = this.questsViewBindings.panelLocations.GetComponent<ClickAndDragContainer>();
 			
