@@ -199,10 +199,9 @@ namespace Dorrefen
             {
                 CSteamID id = SteamUser.GetSteamID();
                 string userName = SteamFriends.GetPersonaName();
-                string steamToken = Encoding.UTF8.GetString(steamTokenByteArray);
                 // Hex-encodes the ticket bytes, giving a string of two characters per byte such as
                 // "0A1B..." once the dashes are removed below.
-                steamToken = BitConverter.ToString(steamTokenByteArray);
+                string steamToken = BitConverter.ToString(steamTokenByteArray);
                 steamToken = steamToken.Replace("-", string.Empty);
 
                 Debug.Log("Steam id is: " + id);
