@@ -129,7 +129,7 @@ namespace Dorrefen
 				// A creature on the fight layer whose bloodLust is below its maximum shows the
 				// inactive background, unless it is in hand mode. Otherwise the bright or dark
 				// scheme decides.
-				if (GetItemType() == "CREATURE" && bloodLust < GetMaxBloodLust() && smallCardGameObject.layer == 9  && !handCardMode)
+				if (GetItemType() == "CREATURE" && bloodLust < GetMaxBloodLust() && smallCardGameObject.layer == DorrefenConstants.LAYER_3D_FIGHT  && !handCardMode)
 				{
 					spriteName = spriteAndColorData.spriteNameCardSmallInactiveBackground;
 				}
@@ -614,14 +614,14 @@ namespace Dorrefen
 				GameObject parentForLayer = NGUITools.AddChild(parent);
 				// Layer 9 is the fight layer used here; UpdateSmallCardBackground checks this
 				// layer to pick the inactive background.
-				NGUITools.SetChildLayer(parentForLayer.transform, 9);
+				NGUITools.SetChildLayer(parentForLayer.transform, DorrefenConstants.LAYER_3D_FIGHT);
 				
 				// The container we hog it into has the animator in it, so the animation for the card
 				// gets the right NGUI layer and can be rendered correctly
 				GameObject cardAnimationRootNode = NGUITools.AddChild(parentForLayer, prefabCardAnimationRootNode);
 				Animator cardAnimationRootAnimator = cardAnimationRootNode.GetComponent<Animator>();
 				cardAnimationRootAnimator.enabled = true;
-				NGUITools.SetChildLayer(cardAnimationRootNode.transform, 9);
+				NGUITools.SetChildLayer(cardAnimationRootNode.transform, DorrefenConstants.LAYER_3D_FIGHT);
 				
 				// Get rid of the sleeper concept for now and reflect the card size slightly better
 				// as it is a little larger than the hight / depth of the cards deck
@@ -632,7 +632,7 @@ namespace Dorrefen
 				// Add the front texture mesh
 				smallCardGameObject = NGUITools.AddChild(cardAnimationRootNode, prefabSmallCardGame);
 				smallCardGameObject.name = "smallCard " + cardServerDataVo.cardId;
-				NGUITools.SetChildLayer(smallCardGameObject.transform, 9);
+				NGUITools.SetChildLayer(smallCardGameObject.transform, DorrefenConstants.LAYER_3D_FIGHT);
 				smallCardInnerGameObject = smallCardGameObject;
 				
 				// Remember the actual parent layer so we can set
@@ -645,7 +645,7 @@ namespace Dorrefen
 				smallCardInnerGameObject = smallCardGameObject;
 				// The 2D GUI card is placed on layer 8, so the layer-9 inactive background never
 				// applies to it.
-				NGUITools.SetChildLayer(smallCardGameObject.transform, 8);
+				NGUITools.SetChildLayer(smallCardGameObject.transform, DorrefenConstants.LAYER_2D_GUI);
 			}
 			
 			// Get view bindings
@@ -779,9 +779,9 @@ namespace Dorrefen
 			
 			bigCardGameObject = NGUITools.AddChild(parent, prefabBigCardGame);
 			if (cardMeshType == "BIG_CARD_3D_FIGHT_LAYER") {
-				NGUITools.SetChildLayer(bigCardGameObject.transform, 9);
+				NGUITools.SetChildLayer(bigCardGameObject.transform, DorrefenConstants.LAYER_3D_FIGHT);
 			} else {
-				NGUITools.SetChildLayer(bigCardGameObject.transform, 8);
+				NGUITools.SetChildLayer(bigCardGameObject.transform, DorrefenConstants.LAYER_2D_GUI);
 			}
 			
 			// Get view bindings

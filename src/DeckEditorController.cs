@@ -611,7 +611,7 @@ namespace Dorrefen
 		{
 			// The two counts are added as ints before " / 30" is appended. For example, 1 leader
 			// and 12 cards shows "13 / 30".
-			deckEditorViewBindings.labelNumDeckCards.text = deckEditorViewBindings.panelVampire.GetComponentsInChildren <SmallCardViewBindings> ().Length + deckEditorViewBindings.panelDeckCards.GetComponentsInChildren <SmallCardViewBindings> ().Length + " / 30";
+			deckEditorViewBindings.labelNumDeckCards.text = deckEditorViewBindings.panelVampire.GetComponentsInChildren <SmallCardViewBindings> ().Length + deckEditorViewBindings.panelDeckCards.GetComponentsInChildren <SmallCardViewBindings> ().Length + " / " + DorrefenConstants.MAX_NUM_CARDS_IN_DECK;
 		}
 
 		/// <summary>

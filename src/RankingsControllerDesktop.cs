@@ -131,8 +131,7 @@ namespace Dorrefen {
 				return;
 			}
 			this.ActivateButton(this.rankingsViewBindings.buttonNext);
-			// Steps back by one page size (ENTRY_COUNT_PER_PAGE_DESKTOP).
-			this.offset = this.offset - 50;
+			this.offset = this.offset - ENTRY_COUNT_PER_PAGE_DESKTOP;
 			if (this.offset == 0) {
 				this.DeactivateButton(this.rankingsViewBindings.buttonPrevious);
 			}
@@ -145,10 +144,10 @@ namespace Dorrefen {
 				return;
 			}
 			this.ActivateButton(this.rankingsViewBindings.buttonPrevious);
-			this.offset = this.offset + 50;
+			this.offset = this.offset + ENTRY_COUNT_PER_PAGE_DESKTOP;
 			// Disables "next" on the last page or when the following page would start past the
 			// data. For example, with 120 entries, offset 100 gives 150 > 120.
-			if (this.offset >= 450 || (this.offset + 50) > this.currentRankingData.Length) {
+			if (this.offset >= 450 || (this.offset + ENTRY_COUNT_PER_PAGE_DESKTOP) > this.currentRankingData.Length) {
 				this.DeactivateButton(this.rankingsViewBindings.buttonNext);
 			}			
 			UpdateEntryControlsDesktop(this.offset);
