@@ -47,6 +47,17 @@ namespace Dorrefen
 
         protected bool menuActivatedBecauseOfError = false;
 
+        /// <summary>
+        /// The first error of the loading enables the menu, so the player can leave the loading screen.
+        /// </summary>
+        protected void EnableMenuAfterError()
+        {
+            if (!menuActivatedBecauseOfError) {
+                menuActivatedBecauseOfError = true;
+                radialMenuHelper.EnableMenu(MenuTopBars.NONE, MenuMiddleButton.NONE);
+            }
+        }
+
         protected GameObject permanentGameObject;
 
         public BaseLoadAndLoginController(GameServerCommunicator gameServerCommunicator , RadialMenuHelper radialMenuHelper, CachedTextureLoader textureLoader,SoundManager soundManager, BaseAtlasAndRessourceManager atlasAndRessourceLoader, IAchievementManager achievementManager, PlayerDataStorageVo playerDataVo, CoreDataStorageVo coreDataStorageVo, GameObject permanentGameObject) : 
@@ -426,10 +437,7 @@ namespace Dorrefen
                         G.Message(loadViewBindings.labelFileDownloadError, "loading.errorMessage",error);
                         NGUITools.SetActive(loadViewBindings.labelFileDownloadError.gameObject,true);
                       
-                        if (!menuActivatedBecauseOfError) { 
-                            menuActivatedBecauseOfError = true;
-                            radialMenuHelper.EnableMenu(MenuTopBars.NONE, MenuMiddleButton.NONE);
-                        }
+                        EnableMenuAfterError();
                     } else
                     {
                         NGUITools.SetActive(loadViewBindings.labelFileDownloadError.gameObject, false);
@@ -507,11 +515,7 @@ namespace Dorrefen
                 ProceedMobileLoginAfterServerUrlReceived(getServerForPlatformLogin.data.serverUrl, urlIsFromAccountServer: true);
             } else
             {
-                if (!menuActivatedBecauseOfError)
-                {
-                    menuActivatedBecauseOfError = true;
-                    radialMenuHelper.EnableMenu(MenuTopBars.NONE, MenuMiddleButton.NONE);
-                }
+                EnableMenuAfterError();
             }
         }
 
@@ -619,10 +623,7 @@ namespace Dorrefen
 
             } else
             {
-                if (!menuActivatedBecauseOfError) {
-                    menuActivatedBecauseOfError = true;
-                    radialMenuHelper.EnableMenu(MenuTopBars.NONE, MenuMiddleButton.NONE);
-                }
+                EnableMenuAfterError();
             }
         }
 
@@ -648,10 +649,7 @@ namespace Dorrefen
             GetDefinitionDataForAllCardsAsJsonVo getDefinitionDataForAllCardsAsJsonVo;
             if (CheckResponseError(response, out getDefinitionDataForAllCardsAsJsonVo))
             {
-                if (!menuActivatedBecauseOfError) {
-                    menuActivatedBecauseOfError = true;
-                    radialMenuHelper.EnableMenu(MenuTopBars.NONE, MenuMiddleButton.NONE);
-                }
+                EnableMenuAfterError();
             }
             else
             {
@@ -709,10 +707,7 @@ namespace Dorrefen
             GetDefinitionDataForAllCardsAsJsonVo getDefinitionDataForAllCardsAsJsonVo;
             if (CheckResponseError(response, out getDefinitionDataForAllCardsAsJsonVo))
             {
-                if (!menuActivatedBecauseOfError) {
-                    menuActivatedBecauseOfError = true;
-                    radialMenuHelper.EnableMenu(MenuTopBars.NONE, MenuMiddleButton.NONE);
-                }
+                EnableMenuAfterError();
             }
             else
             {
