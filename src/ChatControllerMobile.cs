@@ -105,20 +105,15 @@ namespace Dorrefen
 			if (showPlayers)
 			{
 				mobileViewBindings.buttonToggleHorizontalChatView.transform.localPosition = new Vector3(552f, 687f, 0);
-				if (isChatReady)
-				{
-					UpdateChatOverlayMessageEntries();
-					UpdateUserList();
-				}
 			}
 			else
 			{
 				mobileViewBindings.buttonToggleHorizontalChatView.transform.localPosition = new Vector3(50f, 687f, 0);
-				if (isChatReady)
-				{
-					UpdateChatOverlayMessageEntries();
-					UpdateUserList();
-				}
+			}
+			if (isChatReady)
+			{
+				UpdateChatOverlayMessageEntries();
+				UpdateUserList();
 			}
 		}
 
