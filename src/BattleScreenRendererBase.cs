@@ -819,8 +819,6 @@ namespace Dorrefen
 		{
 			for (int i = 0; i < this.fieldCards.Count; i++)
 			{
-				// The loop removes while stepping forward, so a second matching card directly
-				// after a removed one is skipped.
 				if (
 					(this.fieldCards[i].positionType == "OPPONENT_PLAYED_CARD" && ownSpell == false ) ||
 					(this.fieldCards[i].positionType == "OWN_PLAYED_CARD" && ownSpell == true)
@@ -828,6 +826,7 @@ namespace Dorrefen
 				{
 					BattleScreenCardVo cardToDelete = this.fieldCards[i];
 					this.fieldCards.RemoveAt(i);
+					i--;
 					cardToDelete.DisposeMeshes();
 				}	
 			}
@@ -3583,12 +3582,12 @@ namespace Dorrefen
 				
 				if (rearrangeCardsEvent.ownMount != null && ownLordClientCard != null)
 				{
-					this.UpdateCardValues(ownLordClientCard, ItemType.MOUNT, rearrangeCardsEvent.ownMount.bloodlust, -1,-1,-1, 0f);
+					this.UpdateCardValues(ownLordClientCard, ItemType.MOUNT, -1, -1, rearrangeCardsEvent.ownMount.bloodlust, -1, 0f);
 				}
 				
 				if (rearrangeCardsEvent.opponentMount != null && opponentVampireLordClientCard != null)
 				{
-					this.UpdateCardValues(opponentVampireLordClientCard, ItemType.MOUNT, rearrangeCardsEvent.opponentMount.bloodlust, -1,-1,-1, 0f);
+					this.UpdateCardValues(opponentVampireLordClientCard, ItemType.MOUNT, -1, -1, rearrangeCardsEvent.opponentMount.bloodlust, -1, 0f);
 				}
 				
 				

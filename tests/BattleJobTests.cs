@@ -1,5 +1,7 @@
 // A quest from the quest map is fought round by round on the battle screen (desktop:
 // click a hand card) and won; the reward screen steps to the rewards and goes back to the quests.
+// A mount keeps its health through a rearranged board, and the opponent's card clears all own
+// played spells.
 using System.IO;
 using Player;
 using UnityEngine;
@@ -69,6 +71,59 @@ public class BattleJobTests
 				Assert.Equal("+40", game.Get<UILabel>("labelExperienceValue").text);
 			}
 		}
+	}
+
+	[Fact]
+	public void AMountKeepsItsHealthWhenTheBoardIsRearranged()
+	{
+		using (DataCopy data = new DataCopy())
+		{
+			FirstRound(data, "14, 6, 2, 12, 8",
+				"{\"id\": 4, \"combatEventType\": \"PLAY_CARD\", \"selectedHandSlot\": 0, \"cardId\": 14, \"cardType\": \"MOUNT\", \"targetType\": \"OWN_VAMPIRE_LORD\", \"cardSlot\": 0, \"baseDamage\": -1, \"health\": -1, \"flying\": false}, " +
+				"{\"id\": 5, \"combatEventType\": \"REARRANGE_CARDS\", \"playerId\": 1001, \"ownMount\": {\"cardId\": 14, \"slot\": 0, \"active\": false, \"bloodlust\": 1, \"decayCounter\": 0, \"baseDamage\": 0}, " +
+				"\"ownCreatures\": [], \"ownArtifacts\": [], \"opponentCreatures\": [], \"opponentArtifacts\": []}");
+			using (Game game = new Game(data.Folder, log: TextWriter.Null))
+			{
+				StartTheFirstQuest(game);
+				Assert.True(game.Run(10, () => game.Find("buttonSurrender") != null && game.Find(HandCard + 14) != null), game.Screen());
+				game.Command("click " + HandCard + 14);
+
+				const string Mount = "OWN_VAMPIRE_LORD 0_0/prefabCardAnimationRootNode(Clone)/smallCard 14/labelHealth";
+				Assert.True(game.Run(10, () => game.Find(Mount) != null && game.Find("OWN_HAND 0/prefabCardAnimationRootNode(Clone)/smallCard 6") != null), game.Screen());
+				game.Run(1);
+				Assert.Equal("2", game.Get<UILabel>(Mount).text);
+			}
+		}
+	}
+
+	[Fact]
+	public void TwoOwnSpellsLeaveTheFieldWhenTheOpponentPlays()
+	{
+		using (DataCopy data = new DataCopy())
+		{
+			FirstRound(data, "12, 13, 1, 6, 2",
+				"{\"id\": 4, \"combatEventType\": \"PLAY_CARD\", \"selectedHandSlot\": 0, \"cardId\": 12, \"cardType\": \"POWER\", \"targetType\": \"OWN_PLAYED_CARD\", \"cardSlot\": 0, \"baseDamage\": -1, \"health\": -1, \"flying\": false}, " +
+				"{\"id\": 5, \"combatEventType\": \"PLAY_CARD\", \"selectedHandSlot\": 0, \"cardId\": 13, \"cardType\": \"POWER\", \"targetType\": \"OWN_PLAYED_CARD\", \"cardSlot\": 0, \"baseDamage\": -1, \"health\": -1, \"flying\": false}, " +
+				"{\"id\": 6, \"combatEventType\": \"PLAY_CARD\", \"selectedHandSlot\": 0, \"cardId\": 3, \"cardType\": \"CREATURE\", \"targetType\": \"OPPONENT_CREATURE\", \"cardSlot\": 0, \"baseDamage\": 2, \"health\": 7, \"flying\": false}");
+			using (Game game = new Game(data.Folder, log: TextWriter.Null))
+			{
+				StartTheFirstQuest(game);
+				Assert.True(game.Run(10, () => game.Find("buttonSurrender") != null && game.Find(HandCard + 12) != null), game.Screen());
+				game.Command("click " + HandCard + 12);
+
+				Assert.True(game.Run(10, () => game.Find("OPPONENT_CREATURE 0/prefabCardAnimationRootNode(Clone)/smallCard 3") != null), game.Screen());
+				game.Run(1);
+				Assert.Null(game.Find("OWN_PLAYED_CARD 1"));
+			}
+		}
+	}
+
+	// The quest's first hand and the events that answer the first hand card.
+	static void FirstRound(DataCopy data, string hand, string events)
+	{
+		data["dorrefen/quests/doQuest.json"] = data["dorrefen/quests/doQuest.json"].Replace("[1, 6, 2, 12, 8]", "[" + hand + "]");
+		string round = data["dorrefen/quests/nextRound@turn=0.json"];
+		data["dorrefen/quests/nextRound@turn=0.json"] = round.Substring(0, round.IndexOf("[") + 1) + events + "]}}";
 	}
 
 	// Starts on the desktop and opens the first quest of the quest map.
