@@ -28,11 +28,8 @@ namespace Dorrefen
 			GooglePlayManager.ActionAchievementUpdated += OnAchievementUpdated;
 
 			if(! GooglePlayConnection.CheckState()) {
+				// The achievements are loaded once the connection result arrives.
 				GooglePlayConnection.instance.connect() ;
-				// The loaded handler is added without a prior removal; it detaches itself after
-				// the first result.
-				GooglePlayManager.ActionAchievementsLoaded+= OnAchievmentsLoaded;
-				GooglePlayManager.instance.LoadAchievements ();
 			} else {
 				GooglePlayManager.ActionAchievementsLoaded+= OnAchievmentsLoaded;
 				GooglePlayManager.instance.LoadAchievements ();

@@ -1,7 +1,9 @@
 // The start: the game starts through GlobalControllerStarter with the stand-ins and
-// reaches the home screen with the player that the login data gives.
+// reaches the home screen with the player that the login data gives, on the desktop and on
+// Android, where the achievements load once Google Play is connected.
 using System;
 using System.IO;
+using System.Linq;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -26,5 +28,30 @@ public class StartTests
 			string ticket = game.Server.Requests.Find(r => r.Path == "/dorrefen/mobileAccount/login").Form["externalAccessToken"];
 			Assert.DoesNotContain((byte)0, Convert.FromHexString(ticket));
 		}
+	}
+
+	[Fact]
+	public void AndroidLoginReachesHomeAndLoadsTheAchievementsOnceConnected()
+	{
+		StringWriter text = new StringWriter();
+		TextWriter log = TextWriter.Synchronized(text);
+		using (Game game = new Game(android: true, log: log))
+		{
+			game.Start();
+			Assert.True(game.Run(20, () => game.Find("homeViewBindings/labelCurrentAccount") != null), game.Screen());
+			Assert.Contains(game.Server.Requests, r => r.Path == "/dorrefen/mobileAccount/login" && r.Form["loginType"] == "ANDROID_GOOGLE_ACCOUNT");
+
+			// The achievement manager's start loads the achievements once (its retry comes 10 s later).
+			Assert.True(game.Run(5, () => Achievements(log, text) == "IL"), Achievements(log, text));
+			game.Run(1);
+			Assert.Equal("IL", Achievements(log, text));
+		}
+	}
+
+	// The achievement manager's starts (I) and finished loads (L), in their order in the log; the
+	// synchronized writer locks itself while it writes.
+	static string Achievements(TextWriter log, StringWriter text)
+	{
+		lock (log) return string.Concat(text.ToString().Split('\n').Select(l => l.Contains("achievement manager init") ? "I" : l.Contains("Achievements loaded") ? "L" : ""));
 	}
 }
