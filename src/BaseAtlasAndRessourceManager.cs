@@ -564,9 +564,9 @@ namespace Dorrefen
 				// The reference is pointed at the empty atlas before the destroy so widgets never
 				// draw with a destroyed atlas.
 				referenceAtlasDict[bundleName].replacement = atlasEmptyRealAtlas ;
-				UnityEngine.Object.DestroyImmediate(atlasToUnload, true) ;					
 				UnityEngine.Object.DestroyImmediate(atlasToUnload.texture, true) ;
 				UnityEngine.Object.DestroyImmediate(atlasToUnload.spriteMaterial, true) ;
+				UnityEngine.Object.DestroyImmediate(atlasToUnload, true) ;					
 				loadedImageAtlasDict.Remove(bundleName) ;
 			}
 		}
