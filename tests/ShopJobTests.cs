@@ -2,7 +2,6 @@
 // second price, a deck answered NOT_ENOUGH_DIAMONDS whose popup leads to the payment page, and a
 // Blood Diamonds offer bought through the billing stand-in, which leaves it unpaid.
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Dorrefen;
 using Player;
@@ -14,9 +13,8 @@ public class ShopJobTests
 	[Fact]
 	public void BuyCardThenNotEnoughDiamondsLeadsToAnUnpaidDiamondPurchase()
 	{
-		StringWriter text = new StringWriter();
-		TextWriter log = TextWriter.Synchronized(text);
-		using (Game game = new Game(android: true, log: log))
+		TestLog log = new TestLog();
+		using (Game game = new Game(android: true, log: log.Writer))
 		{
 			game.Start();
 			Assert.True(game.Run(20, () => game.Find("homeViewBindings/labelCurrentAccount") != null), game.Screen());
@@ -49,7 +47,7 @@ public class ShopJobTests
 			Assert.True(game.Get<UIToggle>("buttonDiamonds").value);
 
 			game.Command("click Payment offer 11");
-			Assert.True(game.Run(5, () => Logged(log, text, "Purchased Response: 1")), game.Screen());
+			Assert.True(game.Run(5, () => log.Text.Contains("Purchased Response: 1")), game.Screen());
 			game.Run(0.5);
 			Assert.Equal("30", game.Get<UILabel>("labelDiamonds").text);
 			Assert.DoesNotContain(game.Server.Requests, r => r.Path.StartsWith("/googleplay/"));
@@ -59,11 +57,5 @@ public class ShopJobTests
 	static List<GameObject> Images(Game game)
 	{
 		return game.Objects().Where(g => g.name == "prefabShopItemTexture(Clone)" && g.transform.parent.name == "panelShopContent").ToList();
-	}
-
-	// The synchronized writer locks itself while it writes.
-	static bool Logged(TextWriter log, StringWriter text, string line)
-	{
-		lock (log) return text.ToString().Contains(line);
 	}
 }

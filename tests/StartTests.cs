@@ -33,25 +33,23 @@ public class StartTests
 	[Fact]
 	public void AndroidLoginReachesHomeAndLoadsTheAchievementsOnceConnected()
 	{
-		StringWriter text = new StringWriter();
-		TextWriter log = TextWriter.Synchronized(text);
-		using (Game game = new Game(android: true, log: log))
+		TestLog log = new TestLog();
+		using (Game game = new Game(android: true, log: log.Writer))
 		{
 			game.Start();
 			Assert.True(game.Run(20, () => game.Find("homeViewBindings/labelCurrentAccount") != null), game.Screen());
 			Assert.Contains(game.Server.Requests, r => r.Path == "/dorrefen/mobileAccount/login" && r.Form["loginType"] == "ANDROID_GOOGLE_ACCOUNT");
 
 			// The achievement manager's start loads the achievements once (its retry comes 10 s later).
-			Assert.True(game.Run(5, () => Achievements(log, text) == "IL"), Achievements(log, text));
+			Assert.True(game.Run(5, () => Achievements(log) == "IL"), Achievements(log));
 			game.Run(1);
-			Assert.Equal("IL", Achievements(log, text));
+			Assert.Equal("IL", Achievements(log));
 		}
 	}
 
-	// The achievement manager's starts (I) and finished loads (L), in their order in the log; the
-	// synchronized writer locks itself while it writes.
-	static string Achievements(TextWriter log, StringWriter text)
+	// The achievement manager's starts (I) and finished loads (L), in their order in the log.
+	static string Achievements(TestLog log)
 	{
-		lock (log) return string.Concat(text.ToString().Split('\n').Select(l => l.Contains("achievement manager init") ? "I" : l.Contains("Achievements loaded") ? "L" : ""));
+		return string.Concat(log.Text.Split('\n').Select(l => l.Contains("achievement manager init") ? "I" : l.Contains("Achievements loaded") ? "L" : ""));
 	}
 }

@@ -1,5 +1,5 @@
-// Shared by the tests: a test's own copy of the stand-in servers' data, and the desktop start
-// past the intro video.
+// Shared by the tests: a test's own copy of the stand-in servers' data, the desktop start
+// past the intro video, and a log that a test reads.
 using System;
 using System.IO;
 using Player;
@@ -46,5 +46,23 @@ sealed class DataCopy : IDisposable
 	{
 		StartDesktop(game);
 		return game.Run(15, () => game.Find("homeViewBindings/labelCurrentAccount") != null);
+	}
+}
+
+// The game's log, which the game and the servers write from their threads and the test reads.
+sealed class TestLog
+{
+	readonly StringWriter text = new StringWriter();
+	public readonly TextWriter Writer;
+
+	public TestLog()
+	{
+		Writer = TextWriter.Synchronized(text);
+	}
+
+	// The synchronized writer locks itself while it writes.
+	public string Text
+	{
+		get { lock (Writer) return text.ToString(); }
 	}
 }
